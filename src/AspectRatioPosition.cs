@@ -1,0 +1,60 @@
+using System;
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class AspectRatioPosition : MonoBehaviour
+{
+	[Serializable]
+	public class Position
+	{
+        public Vector2 AspectRatio;
+
+        public Vector3 LocalPosition;
+
+		public float Factor
+		{
+			get
+			{
+				return AspectRatio.x / AspectRatio.y;
+			}
+		}
+	}
+
+    [SerializeField]
+    protected Position[] positions;
+
+	protected void Awake()
+	{
+		Reposition();
+	}
+
+	private void Reposition()
+	{
+		float aspectRatio = NGUITools.screenSize.x / NGUITools.screenSize.y;
+		Position position = GetNearestPosition(aspectRatio);
+		if (position != null)
+		{
+			base.transform.localPosition = position.LocalPosition;
+		}
+	}
+
+	private Position GetNearestPosition(float aspectRatio)
+	{
+		Position result = null;
+		if (positions != null)
+		{
+			float num = float.MaxValue;
+			Position[] array = positions;
+			foreach (Position position in array)
+			{
+				float num2 = Mathf.Abs(position.Factor - aspectRatio);
+				if (num2 < num)
+				{
+					num = num2;
+					result = position;
+				}
+			}
+		}
+		return result;
+	}
+}

@@ -1,0 +1,7 @@
+public class CardOfFate
+{
+  // Fields
+  public string descriptionKey;
+  public string nameKey;
+  public string spriteName;
+}

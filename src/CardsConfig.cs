@@ -1,0 +1,6 @@
+public class CardsConfig
+{
+  // Fields
+  public CardOfFate[] bonusGameCards;
+  public CoinsCardOfFate[] coinsCards;
+}

@@ -1,0 +1,64 @@
+using DarkTonic.MasterAudio;
+using UnityEngine;
+
+public class Coin : Entity {
+    private bool atCoinZone;
+    private bool isPlaying;
+
+  #region Method
+  protected void OnTriggerEnter(Collider other) {
+    GameObject obj = other.gameObject;
+    if (obj.CompareTag(ConstCoinPusher.TAG_COIN_ZONE))
+    {
+        atCoinZone = true;
+    }
+    if (obj.CompareTag(ConstCoinPusher.TAG_EDGE) || atCoinZone)
+    {
+        Utility.PlaySoundHit(rigidbodyCached.velocity.sqrMagnitude);
+    }
+    PlaySoundCollectors(obj);
+  }
+
+  protected void OnTriggerExit(Collider other)
+  {
+      GameObject obj = other.gameObject;
+      if (obj.CompareTag(ConstCoinPusher.TAG_COIN_ZONE))
+      {
+          atCoinZone = false;
+      }
+  }
+
+  protected void Start() {
+    Score = Mathf.FloorToInt(GameContext.GameLogic.Bet.MaxBet / 4f);
+  }
+
+  protected void Update() {
+
+      if (Singleton<Pusher>.Instance.TouchedList.Contains(gameObjectCached) &&
+            Singleton<CoinZone>.Instance.TouchedList.Contains(gameObjectCached) &&
+            !isPlaying) {
+          DarkTonic.MasterAudio.MasterAudio.PlaySound3DAtTransformAndForget(ConstCoinPusher.SOUND_CARRY, transformCached);
+          isPlaying = true;
+      }
+      if (!Singleton<Pusher>.Instance.TouchedList.Contains(gameObjectCached) &&
+          !Singleton<CoinZone>.Instance.TouchedList.Contains(gameObjectCached) && 
+          isPlaying) {
+          DarkTonic.MasterAudio.MasterAudio.StopSoundGroupOfTransform(transformCached, ConstCoinPusher.SOUND_CARRY);
+          isPlaying = false;
+      }
+  }
+
+  private void PlaySoundCollectors(GameObject go)
+  {
+      if (go.CompareTag(ConstCoinPusher.TAG_COLLECTOR_OUTSIDE))
+      {
+          AudioManager.PlaySound(ConstCoinPusher.SOUND_COIN_DROP_OUTSIDE);
+          DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget(ConstCoinPusher.SOUND_SCORE_COIN_CANCEL, 1f, 1f, Singleton<Preference>.Instance.DelayScore);
+      }
+      else if (go.CompareTag(ConstCoinPusher.TAG_COLLECTOR_FORWARD))
+      {
+          DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget(ConstCoinPusher.SOUND_SCORE_COIN_OK, 1f, 1f, Singleton<Preference>.Instance.DelayScore);
+      }
+  }
+  #endregion
+}

@@ -1,0 +1,5 @@
+public class CoinsCardOfFate : CardOfFate
+{
+  // Fields
+  public FateItem fateItem;
+}

@@ -1,0 +1,24 @@
+/*
+ * Contract for an object that takes named custom events with a world position. It reports which
+ * event names it subscribes to and which event groups it holds.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DarkTonic.MasterAudio
+{
+	public interface ICustomEventReceiver
+	{
+		void CheckForIllegalCustomEvents();
+
+		void ReceiveEvent(string customEventName, Vector3 originPoint);
+
+		bool SubscribesToEvent(string customEventName);
+
+		void RegisterReceiver();
+
+		void UnregisterReceiver();
+
+		IList<AudioEventGroup> GetAllEvents();
+	}
+}

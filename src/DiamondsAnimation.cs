@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[RequireComponent(typeof(ParticleSystem))]
+public class DiamondsAnimation : MonoBehaviour
+{
+    [SerializeField] protected int maxEmissionRate;
+
+    public void Show(float size)
+    {
+        var ii = (int)(maxEmissionRate * size + 0.5f);
+        GetComponent<ParticleSystem>().emissionRate = ii + 1;
+        GetComponent<ParticleSystem>().Play(true);
+    }
+}

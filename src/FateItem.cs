@@ -1,0 +1,7 @@
+public class FateItem
+{
+  // Fields
+  public string coinsBonusKey;
+  public string spriteName;
+  public string titleKey;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace HybridLobby
+{
+    public class Dot : MonoBehaviour
+    {
+        public UISprite mainSprite;
+    }
+}

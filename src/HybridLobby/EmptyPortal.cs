@@ -1,0 +1,9 @@
+namespace HybridLobby
+{
+	public class EmptyPortal : PortalBase
+	{
+		public override void LoadImage()
+		{
+		}
+	}
+}

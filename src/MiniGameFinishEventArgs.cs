@@ -1,0 +1,6 @@
+using System;
+
+public class MiniGameFinishEventArgs : EventArgs
+{
+    public long Coins { get; set; }
+}

@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+
+public abstract class MinigameController : MonoBehaviour
+{
+    public abstract void StartMiniGameWithoutAds();
+    public abstract void StartMiniGameWithAds();
+    protected void Awake()
+    {
+        Instance = this;
+    }
+
+    public static MinigameController Instance { get; private set; }
+
+    public event Action<long> Hided;
+
+    protected void OnHided(long obj)
+    {
+        var handler = Hided;
+        if (handler != null)
+        {
+            handler(obj);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+public abstract class PrizeAction : ExecutingAction
+{
+    public long Prize { get; protected set; }
+}

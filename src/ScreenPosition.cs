@@ -1,0 +1,15 @@
+/// <summary>
+/// Nine positions of a 3-by-3 grid, numbered 0 to 8 row by row from the upper left.
+/// </summary>
+public enum ScreenPosition
+{
+	UpperLeft = 0,
+	UpperMiddle,
+	UpperRight,
+	Left,
+	Middle,
+	Right,
+	LowerLeft,
+	LowerMiddle,
+	LowerRight
+}

@@ -1,0 +1,18 @@
+/*
+ * Reads this transform's position as a screen point and labels its viewport x and y to four
+ * decimals, even in edit mode.
+ */
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class ScreenToViewport : MonoBehaviour 
+{
+	public Camera cameraCached;
+
+	void OnGUI()
+	{
+		Vector3 v = cameraCached.ScreenToViewportPoint (transform.position);
+
+		GUI.Label (new Rect (5, 5, 100, 50), new Vector2 (v.x, v.y).ToString ("F4"));
+	}
+}

@@ -1,0 +1,7 @@
+/*
+ * Callback type with no arguments and no return value.
+ */
+namespace UnionAssets.FLE
+{
+	public delegate void EventHandlerFunction();
+}
