@@ -140,7 +140,7 @@ namespace GameLogic
                     record.value = oneWin.value;
                     record.cells = getSymList(roll, betCfg[i], own_max, is_left);
                     record.classWin = is5OfKind_left ? GameClassWin.cw5OfKind : GameClassWin.cwNone;
-                    record.lineSide = is_left ? GameWinSideLine.gwlLeftSide : GameWinSideLine.gwlRightSide;
+                    record.lineSide = is_left ? GameWinSideLine.slLeft : GameWinSideLine.slRight;
                     bet.Add(record);
                 }
             }
