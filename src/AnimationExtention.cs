@@ -1,6 +1,18 @@
+/*
+ * Drives an Animation state frame by frame from real seconds measured with
+ * Time.realtimeSinceStartup, not from scaled game time. The coroutine is started by
+ * IgnoreTimeScaleAnimation. It ends by itself for states that do not loop; looping states keep
+ * going until the caller stops the coroutine.
+ */
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// Waits for realtime when necessary.
+/// </summary>
+/// <remarks>
+/// Warning: predicted to be deprecated.
+/// </remarks>
 public static class AnimationExtention
 {
 	public static IEnumerator PlayAnimationIgnoreTimeScaleCoroutine(this Animation animationComponent, string clipName)

@@ -216,7 +216,7 @@ namespace Program.Tests
         [Fact]
         public void GameBoxPaysItsBoxesAtTheBetLevelAndGameDoublerDoublesOrLoses()
         {
-            var box = new GameBox(new MemoryIO().Put("exp", "gamebox=5,*10\ngamebox_dist=0,2\ngamebox_num=4"), 3);
+            var box = new GameLogic.GameBox(new MemoryIO().Put("exp", "gamebox=5,*10\ngamebox_dist=0,2\ngamebox_num=4"), 3);
             Assert.Equal(4, box.getMaxTurn());
             for (int i = 0; i < 4; i++)
             {
@@ -226,7 +226,7 @@ namespace Program.Tests
             box.turn();
             Assert.Equal((0L, GameClassWin.cwNoWin), (box.getCurrentWin(), box.getClassWin()));
             Assert.Equal(120, box.getCoins());
-            Assert.Equal(12, new GameBox(new MemoryIO().Put("exp", "gamebox_dist=0"), 1).getMaxTurn());
+            Assert.Equal(12, new GameLogic.GameBox(new MemoryIO().Put("exp", "gamebox_dist=0"), 1).getMaxTurn());
 
             var win = new GameDoubler(new MemoryIO().Put("exp", "doubler=1000"));
             win.setCoins(50);

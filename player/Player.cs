@@ -1,0 +1,137 @@
+// The start: plays the engine's part for the game's scripts. It registers the scene builders, loads
+// "Start", runs frames, and reads one command a line, printing the screen after each.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace Player
+{
+    public static class Player
+    {
+        public static void Main()
+        {
+            Run(Console.In, Console.Out);
+        }
+
+        public static void Run(TextReader input, TextWriter output)
+        {
+            Scenes.Register();
+            Engine.Start("Start");
+            PrintScreen(output);
+            string line;
+            while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
+            {
+                string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0)
+                    continue;
+                if (words[0] == "quit")
+                    break;
+                if (Execute(words, output))
+                    PrintScreen(output);
+            }
+            if (!Engine.QuitRequested)
+                Engine.Quit();
+        }
+
+        static bool Execute(string[] words, TextWriter output)
+        {
+            string name = words.Length > 1 ? words[1] : null;
+            switch (words[0])
+            {
+                case "tap":
+                    return Deliver(name, output, target => Engine.Deliver(target, "OnClick", null));
+                case "press":
+                    return Deliver(name, output, target => Engine.Deliver(target, "OnPress", true));
+                case "release":
+                    return Deliver(name, output, target => Engine.Deliver(target, "OnPress", false));
+                case "touch":
+                    GameObject other = words.Length > 2 ? Find(words[2]) : null;
+                    if (other == null)
+                    {
+                        output.WriteLine("no active object named " + (words.Length > 2 ? words[2] : string.Empty));
+                        return false;
+                    }
+                    return Deliver(name, output, target =>
+                    {
+                        Collider collider = other.GetComponent<Collider>() ?? other.AddComponent<Collider>();
+                        Engine.Deliver(target, "OnTriggerEnter", collider);
+                        Engine.Deliver(target, "OnCollisionEnter", new Collision(collider));
+                    });
+                case "key":
+                    KeyCode key;
+                    if (!Enum.TryParse(name, out key))
+                    {
+                        output.WriteLine("no key named " + name);
+                        return false;
+                    }
+                    Input.PressKey(key);
+                    Engine.Frame();
+                    return true;
+                case "wait":
+                    float seconds;
+                    if (!float.TryParse(name, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    {
+                        output.WriteLine("wait takes seconds");
+                        return false;
+                    }
+                    Wait(seconds);
+                    return true;
+                case "screen":
+                    return true;
+                default:
+                    output.WriteLine("unknown command " + words[0]);
+                    return false;
+            }
+        }
+
+        static bool Deliver(string name, TextWriter output, Action<GameObject> deliver)
+        {
+            GameObject target = Find(name);
+            if (target == null)
+            {
+                output.WriteLine("no active object named " + name);
+                return false;
+            }
+            deliver(target);
+            Engine.Frame();
+            return true;
+        }
+
+        /// <summary>Runs frames for that much game time (real time while the game is paused).</summary>
+        static void Wait(float seconds)
+        {
+            float gameStart = Time.time, realStart = Time.realtimeSinceStartup;
+            while (!Engine.QuitRequested && Time.time - gameStart < seconds - 0.0001f
+                && (Time.timeScale > 0 || Time.realtimeSinceStartup - realStart < seconds - 0.0001f))
+                Engine.Frame();
+        }
+
+        static IEnumerable<GameObject> Hierarchy()
+        {
+            return Engine.Roots().SelectMany(Descendants);
+        }
+
+        static IEnumerable<GameObject> Descendants(GameObject go)
+        {
+            if (!go.activeInHierarchy)
+                yield break;
+            yield return go;
+            foreach (Transform child in go.transform)
+                foreach (GameObject each in Descendants(child.gameObject))
+                    yield return each;
+        }
+
+        static GameObject Find(string name)
+        {
+            return Hierarchy().FirstOrDefault(go => go.name == name);
+        }
+
+        static void PrintScreen(TextWriter output)
+        {
+            output.WriteLine("== " + Application.loadedLevelName);
+        }
+    }
+}

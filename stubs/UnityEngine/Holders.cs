@@ -1,0 +1,428 @@
+// Stand-in for Unity's rendering, animation, audio, physics and platform types (the engine cannot
+// run here): plain holders of their values. Animation.Play marks a clip playing for its length (1 s
+// for a clip the scene gave no length); particles record play and stop; nothing is drawn or simulated.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public sealed class HideInInspector : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditMode : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public RequireComponent(Type requiredComponent)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class ContextMenu : Attribute
+    {
+        public ContextMenu(string itemName)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class RangeAttribute : Attribute
+    {
+        public RangeAttribute(float min, float max)
+        {
+        }
+    }
+
+    public enum WrapMode
+    {
+        Default = 0,
+        Once = 1,
+        Loop = 2,
+        PingPong = 4,
+        ClampForever = 8
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length { get; set; } = 1f;
+
+        public WrapMode wrapMode { get; set; }
+    }
+
+    public class AnimationState
+    {
+        internal float startTime = float.NegativeInfinity;
+
+        public AnimationClip clip { get; internal set; }
+
+        public string name { get; internal set; }
+
+        public float length
+        {
+            get { return clip.length; }
+        }
+
+        public WrapMode wrapMode { get; set; }
+
+        public float normalizedTime { get; set; }
+
+        internal bool playing
+        {
+            get { return wrapMode == WrapMode.Loop || Time.time - startTime < length; }
+        }
+    }
+
+    public class Animation : Behaviour, IEnumerable
+    {
+        readonly List<AnimationState> states = new List<AnimationState>();
+        AnimationState current;
+
+        public AnimationClip clip { get; set; }
+
+        public WrapMode wrapMode { get; set; }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            states.RemoveAll(s => s.name == newName);
+            states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip.wrapMode });
+            if (this.clip == null)
+                this.clip = clip;
+        }
+
+        public AnimationClip GetClip(string name)
+        {
+            AnimationState state = this[name];
+            return state == null ? null : state.clip;
+        }
+
+        /// <summary>A clip the scene did not give is made on first use, with the default length.</summary>
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState state = states.FirstOrDefault(s => s.name == name);
+                if (state == null && name != null)
+                {
+                    AddClip(new AnimationClip { name = name }, name);
+                    state = states.Last();
+                }
+                return state;
+            }
+        }
+
+        public bool Play()
+        {
+            return clip != null && Play(clip.name);
+        }
+
+        public bool Play(string animation)
+        {
+            Stop();
+            current = this[animation];
+            current.startTime = Time.time;
+            current.normalizedTime = 0;
+            return true;
+        }
+
+        public void Stop()
+        {
+            foreach (AnimationState state in states)
+                state.startTime = float.NegativeInfinity;
+            current = null;
+        }
+
+        public void Stop(string name)
+        {
+            this[name].startTime = float.NegativeInfinity;
+        }
+
+        public bool IsPlaying(string name)
+        {
+            AnimationState state = states.FirstOrDefault(s => s.name == name);
+            return state != null && state.playing;
+        }
+
+        public bool isPlaying
+        {
+            get { return states.Any(s => s.playing); }
+        }
+
+        public void Sample()
+        {
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return states.ToArray().GetEnumerator();
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+
+        public float duration { get; set; } = 1f;
+
+        public bool loop { get; set; }
+
+        public bool enableEmission { get; set; } = true;
+
+        public float emissionRate { get; set; }
+
+        public void Play(bool withChildren = true)
+        {
+            isPlaying = true;
+        }
+
+        public void Stop(bool withChildren = true)
+        {
+            isPlaying = false;
+        }
+
+        public void Simulate(float t, bool withChildren = true, bool restart = true)
+        {
+        }
+
+        public void Clear(bool withChildren = true)
+        {
+        }
+    }
+
+    public class Material : Object
+    {
+        public Material(Material source)
+        {
+            renderQueue = source.renderQueue;
+        }
+
+        public int renderQueue { get; set; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled { get; set; } = true;
+
+        public Material material { get; set; }
+
+        public Material sharedMaterial { get; set; }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time { get; set; }
+    }
+
+    public class Texture2D : Object
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public int width { get; private set; }
+
+        public int height { get; private set; }
+    }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main
+        {
+            get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); }
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            return position;
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            return position;
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            return position;
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            return position;
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 position)
+        {
+            return position;
+        }
+    }
+
+    public class GUILayer : Behaviour
+    {
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+
+        public bool isTrigger { get; set; }
+    }
+
+    public class Collision
+    {
+        public Collision(Collider collider)
+        {
+            this.collider = collider;
+        }
+
+        public Collider collider { get; private set; }
+
+        public Vector3 relativeVelocity { get; set; }
+
+        public GameObject gameObject
+        {
+            get { return collider.gameObject; }
+        }
+
+        public Transform transform
+        {
+            get { return collider.transform; }
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+
+        public bool isKinematic { get; set; }
+    }
+
+    public struct Rect
+    {
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public float x { get; set; }
+
+        public float y { get; set; }
+
+        public float width { get; set; }
+
+        public float height { get; set; }
+    }
+
+    public static class GUI
+    {
+        public static void Label(Rect position, string text)
+        {
+        }
+    }
+
+    public static class GUILayout
+    {
+        public static Vector2 BeginScrollView(Vector2 scrollPosition)
+        {
+            return scrollPosition;
+        }
+
+        public static bool Button(string text)
+        {
+            return false;
+        }
+
+        public static void EndScrollView()
+        {
+        }
+    }
+
+    public class AssetBundle : Object
+    {
+    }
+
+    /// <summary>A download: a file:// address is read from disk; nothing else can be reached here.</summary>
+    public class WWW : IDisposable
+    {
+        readonly byte[] data;
+
+        public WWW(string url)
+        {
+            if (url.StartsWith("file://") && System.IO.File.Exists(url.Substring(7)))
+                data = System.IO.File.ReadAllBytes(url.Substring(7));
+            else
+                error = "Cannot connect to " + url;
+        }
+
+        public static WWW LoadFromCacheOrDownload(string url, int version)
+        {
+            return new WWW(url);
+        }
+
+        public string error { get; private set; }
+
+        public bool isDone
+        {
+            get { return true; }
+        }
+
+        public float progress
+        {
+            get { return 1f; }
+        }
+
+        public AssetBundle assetBundle
+        {
+            get { return null; }
+        }
+
+        public Texture2D texture
+        {
+            get { return data == null ? null : new Texture2D(1, 1); }
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>The Android native layer: not on this machine; calls do nothing and answer the default.</summary>
+    public class AndroidJavaClass
+    {
+        public AndroidJavaClass(string className)
+        {
+        }
+
+        public void CallStatic(string methodName, params object[] args)
+        {
+        }
+
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            return default(T);
+        }
+    }
+}
