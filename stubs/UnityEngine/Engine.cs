@@ -227,12 +227,21 @@ namespace UnityEngine
                 Activate(go, false);
                 return;
             }
-            foreach (GameObject each in go.SelfAndDescendants(true).Where(g => g.active).ToArray())
+            foreach (GameObject each in WereActive(go).ToArray())
                 foreach (Behaviour behaviour in each.components.OfType<Behaviour>().Where(b => b.awoken && b.enabled).ToArray())
                 {
                     coroutines.RemoveAll(c => c.owner == behaviour);
                     Send(behaviour, "OnDisable", null);
                 }
+        }
+
+        /// <summary>The object that was just deactivated and those below it that were active with it.</summary>
+        static IEnumerable<GameObject> WereActive(GameObject go)
+        {
+            yield return go;
+            foreach (Transform child in go.transform.children.Where(c => c.gameObject.active).ToArray())
+                foreach (GameObject each in WereActive(child.gameObject))
+                    yield return each;
         }
 
         internal static void EnabledChanged(Behaviour behaviour)
