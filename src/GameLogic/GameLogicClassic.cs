@@ -141,7 +141,7 @@ namespace GameLogic
 
 		public int leftSpin ()
 		{
-			if (getCurrentState () == GameState.gsFreespin) {
+			if (getCurrentState () == GameState.gsFreespin || getNextState () == GameState.gsFreespin) {
 				return left_freespin;
 			} else {
 				return 0;
