@@ -88,7 +88,7 @@ public class Diamonds
         {
             switch (r.type)
             {
-                case GameBonusType.COINS:
+                case GameClassBonus.cbCoins:
                     fee.stop(fee.startCoins(r.value));
                     break;
             }

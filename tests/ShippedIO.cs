@@ -13,8 +13,7 @@ namespace Program.Tests
     public class ShippedIO : IIOService
     {
         readonly MemoryIO profiles = new MemoryIO();
-        readonly string folder = new[] { "Resources", "src/Resources" }
-            .Select(p => Path.Combine(AppContext.BaseDirectory, p, "config")).First(Directory.Exists);
+        readonly string folder = Path.Combine(AppContext.BaseDirectory, "Resources", "config");
         byte[] rollerWin;
 
         /// <summary>Forces the next spins, one line each; the spins after them are random.</summary>
