@@ -42,11 +42,11 @@ namespace Player
             switch (words[0])
             {
                 case "tap":
-                    return Deliver(name, output, target => Engine.Deliver(target, "OnClick", null));
+                    return Deliver(name, output, target => target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver));
                 case "press":
-                    return Deliver(name, output, target => Engine.Deliver(target, "OnPress", true));
+                    return Deliver(name, output, target => target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver));
                 case "release":
-                    return Deliver(name, output, target => Engine.Deliver(target, "OnPress", false));
+                    return Deliver(name, output, target => target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver));
                 case "touch":
                     GameObject other = words.Length > 2 ? Find(words[2]) : null;
                     if (other == null)
@@ -57,8 +57,8 @@ namespace Player
                     return Deliver(name, output, target =>
                     {
                         Collider collider = other.GetComponent<Collider>() ?? other.AddComponent<Collider>();
-                        Engine.Deliver(target, "OnTriggerEnter", collider);
-                        Engine.Deliver(target, "OnCollisionEnter", new Collision(collider));
+                        target.SendMessage("OnTriggerEnter", collider, SendMessageOptions.DontRequireReceiver);
+                        target.SendMessage("OnCollisionEnter", new Collision(collider), SendMessageOptions.DontRequireReceiver);
                     });
                 case "key":
                     KeyCode key;

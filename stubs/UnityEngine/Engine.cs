@@ -74,13 +74,6 @@ namespace UnityEngine
             return roots.Where(r => !r.destroyed).ToArray();
         }
 
-        /// <summary>Calls a message on the scripts of an object, as a contact or a click would.</summary>
-        public static void Deliver(GameObject target, string message, object argument)
-        {
-            foreach (Component component in target.components.ToArray())
-                Send(component, message, argument);
-        }
-
         public static void Frame()
         {
             Time.Advance(FrameTime);

@@ -223,7 +223,7 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Color color { get; set; } = Color.white;
+        public Color color { get; set; } = new Color(1, 1, 1, 1);
     }
 
     public class TrailRenderer : Renderer
@@ -284,8 +284,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-
-        public bool isTrigger { get; set; }
     }
 
     public class Collision
@@ -313,8 +311,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-
-        public bool isKinematic { get; set; }
     }
 
     public struct Rect

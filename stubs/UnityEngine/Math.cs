@@ -144,16 +144,6 @@ namespace UnityEngine
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
 
-        public static float Dot(Vector3 a, Vector3 b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z;
-        }
-
-        public static float Distance(Vector3 a, Vector3 b)
-        {
-            return (a - b).magnitude;
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -355,11 +345,6 @@ namespace UnityEngine
 
         public Color(float r, float g, float b) : this(r, g, b, 1)
         {
-        }
-
-        public static Color white
-        {
-            get { return new Color(1, 1, 1, 1); }
         }
 
         public static Color Lerp(Color a, Color b, float t)

@@ -26,11 +26,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return id;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -77,21 +72,7 @@ namespace UnityEngine
             return (T)Engine.Instantiate(original);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object clone = Engine.Instantiate(original);
-            Transform t = clone is GameObject go ? go.transform : ((Component)clone).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return clone;
-        }
-
         public static void Destroy(Object obj)
-        {
-            Engine.Destroy(obj, false);
-        }
-
-        public static void Destroy(Object obj, float t)
         {
             Engine.Destroy(obj, false);
         }
@@ -253,38 +234,12 @@ namespace UnityEngine
             return SelfAndDescendants(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transformComponent; t != null; t = t.parent)
-            {
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null)
-                    return found;
-            }
-            return default(T);
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             foreach (Component component in components.ToArray())
                 Engine.Send(component, methodName, value);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (GameObject go in SelfAndDescendants(false).ToArray())
-                go.SendMessage(methodName, parameter, options);
-        }
-
-        public static GameObject Find(string name)
-        {
-            return Engine.Roots().SelectMany(r => r.SelfAndDescendants(false)).FirstOrDefault(go => go.name == name);
-        }
     }
 
     public class Component : Object
@@ -305,12 +260,6 @@ namespace UnityEngine
         {
             get { return owner.name; }
             set { owner.name = value; }
-        }
-
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
         }
 
         public bool CompareTag(string tag)
@@ -343,20 +292,6 @@ namespace UnityEngine
             return owner.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return owner.GetComponentInParent<T>();
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.BroadcastMessage(methodName, parameter, options);
-        }
     }
 
     public class Behaviour : Component
@@ -405,15 +340,5 @@ namespace UnityEngine
             Engine.StopCoroutines(this, null);
         }
 
-        public void Invoke(string methodName, float time)
-        {
-            Engine.StartCoroutine(this, InvokeLater(methodName, time));
-        }
-
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.Send(this, methodName, null);
-        }
     }
 }

@@ -125,11 +125,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Menu = 319,
         Mouse0 = 323,
         Mouse1,
         Mouse2,
