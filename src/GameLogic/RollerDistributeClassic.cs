@@ -22,8 +22,8 @@ namespace GameLogic
 		protected int col;
 		protected int row;
 		protected int [][] roller_cfg;
-		protected int [][] betline_cfg;
-		protected List<GamePayRecord> payline_cfg;
+		protected PayLine payline;
+		protected CfgTables tables;
 		protected BetLine betline;
 
 		protected int [] pos;
@@ -39,9 +39,12 @@ namespace GameLogic
 			this.random = random;
 			this.col = col;
 			this.row = row;
-			this.betline_cfg = betline_cfg;
 			this.roller_cfg = roller_cfg;
-			this.payline_cfg = payline_cfg;
+			payline = new PayLine ();
+			tables = new CfgTables ();
+			tables.Add ("pay", payline_cfg, pay_row);
+			tables.Add ("bet", betline_cfg, line => Util.a_stringval (line));
+			payline.readConfig (tables);
 			pos = new int[col];
 			hold = new bool[col];
 			roller_win = new int[row][];
@@ -56,12 +59,7 @@ namespace GameLogic
 
 		public void SetCheckLeftRight (bool check_left, bool check_right)
 		{
-			PayLine payline = new PayLine ();
-			CfgTables tables = new CfgTables ();
-			tables.Add ("pay", payline_cfg, pay_row);
-			payline.readConfig (tables);
 			betline = new BetLine (payline, check_left, check_right, wild_sym);
-			tables.Add ("bet", betline_cfg, line => Util.a_stringval (line));
 			betline.readConfig (tables);
 		}
 
@@ -199,7 +197,7 @@ namespace GameLogic
 		/// <summary>
 		/// The tables the roller was handed, as the rows PayLine and BetLine read from a config.
 		/// </summary>
-		class CfgTables : IConfigmanager
+		protected class CfgTables : IConfigmanager
 		{
 			readonly Dictionary<string, string[][]> tables = new Dictionary<string, string[][]> ();
 

@@ -18,7 +18,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
-        static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int building;
         static string pendingScene;
@@ -42,18 +41,6 @@ namespace UnityEngine
             prefab.isAsset = true;
             RemoveRoot(prefab);
             return prefab;
-        }
-
-        /// <summary>Makes an object loadable through Resources.Load under that path.</summary>
-        public static void RegisterResource(string path, Object asset)
-        {
-            resources[path] = asset;
-        }
-
-        internal static Object GetResource(string path)
-        {
-            Object asset;
-            return resources.TryGetValue(path, out asset) ? asset : null;
         }
 
         /// <summary>The start: clears what a previous run left, loads the scene and runs its first frame.</summary>
@@ -140,7 +127,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs a builder with Awake held back until its objects and fields are all set.</summary>
-        public static void Build(Action build)
+        static void Build(Action build)
         {
             building++;
             try

@@ -195,9 +195,6 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
-            Object registered = Engine.GetResource(path);
-            if (registered != null)
-                return type.IsInstanceOfType(registered) ? registered : null;
             string directory = Path.GetDirectoryName(Path.Combine(Root, path));
             string name = Path.GetFileName(path);
             if (!Directory.Exists(directory))
