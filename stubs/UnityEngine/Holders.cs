@@ -1,10 +1,13 @@
 // Stand-in for Unity's rendering, animation, audio, physics and platform types (the engine cannot
 // run here): plain holders of their values. Animation.Play marks a clip playing for its length (1 s
 // for a clip the scene gave no length); particles record play and stop; nothing is drawn or simulated.
+// AndroidJavaClass reaches the C# stand-in named like the Java class (stubs/Slib).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -405,20 +408,53 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The Android native layer: not on this machine; calls do nothing and answer the default.</summary>
+    /// <summary>
+    /// A Java class of the Android native layer: a C# stand-in of the same full name in this assembly
+    /// (e.g. com.symphonyapps.slib.Bridge) answers its public static methods; other classes do nothing
+    /// and answer the default. A method the stand-in lacks throws, as a missing Java method does.
+    /// </summary>
     public class AndroidJavaClass
     {
+        readonly Type standIn;
+
         public AndroidJavaClass(string className)
         {
+            standIn = typeof(AndroidJavaClass).Assembly.GetType(className);
         }
 
         public void CallStatic(string methodName, params object[] args)
         {
+            Invoke(methodName, args);
         }
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
-            return default(T);
+            object result = Invoke(methodName, args);
+            return result == null ? default(T) : (T)Convert.ChangeType(result, typeof(T));
+        }
+
+        object Invoke(string methodName, object[] args)
+        {
+            if (standIn == null)
+                return null;
+            args = args ?? new object[0];
+            MethodInfo method = standIn.GetMethods(BindingFlags.Public | BindingFlags.Static)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+            if (method == null)
+                throw new MissingMethodException(standIn.FullName, methodName);
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] values = new object[args.Length];
+            for (int i = 0; i < args.Length; i++)
+                values[i] = args[i] == null ? null : Convert.ChangeType(args[i], parameters[i].ParameterType);
+            try
+            {
+                return method.Invoke(null, values);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
         }
     }
 }

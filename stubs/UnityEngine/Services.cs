@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine services (the engine cannot run here): simulated Time, Application
-// (scene loading through Engine, running as in the editor), Screen, Input keys set by the player,
+// (scene loading through Engine, running as the Android app), Screen, Input keys set by the player,
 // Resources read from Resources/ beside the program, PlayerPrefs in a JSON file.
 using System;
 using System.Collections.Generic;
@@ -40,9 +40,10 @@ namespace UnityEngine
 
     public static class Application
     {
+        /// <summary>The game runs as the Android app it is: AndroidJavaClass reaches the native layer's stand-in.</summary>
         public static bool isEditor
         {
-            get { return true; }
+            get { return false; }
         }
 
         public static bool isPlaying
@@ -268,7 +269,7 @@ namespace UnityEngine
     {
         static Dictionary<string, object> values;
 
-        static string FilePath
+        internal static string FilePath
         {
             get { return Environment.GetEnvironmentVariable("PROGRAM_PREFS") ?? "prefs.json"; }
         }
