@@ -1,0 +1,23 @@
+// Stand-in for PlayMaker's ActionCategoryAttribute (the plug-in cannot be had here): the group an
+// action is listed under in the editor; nothing reads it here.
+using System;
+
+namespace HutongGames.PlayMaker
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ActionCategoryAttribute : Attribute
+    {
+        public ActionCategoryAttribute(string category)
+        {
+        }
+    }
+}
+
+namespace HutongGames.PlayMaker.Actions
+{
+    // PlayMaker's own actions live in this namespace; the game names it (CardsOfFateController) but
+    // uses none of them, so it only has to exist.
+    internal static class BuiltInActions
+    {
+    }
+}
