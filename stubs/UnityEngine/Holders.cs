@@ -356,8 +356,22 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>No bundle is ever loaded here (WWW.assetBundle is null); the members only let the game compile.</summary>
     public class AssetBundle : Object
     {
+        public AssetBundleRequest LoadAsync(string name, Type type)
+        {
+            return new AssetBundleRequest { isDone = true };
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+        }
+    }
+
+    public class AssetBundleRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
     }
 
     /// <summary>A download: a file:// address is read from disk; nothing else can be reached here.</summary>
