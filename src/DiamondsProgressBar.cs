@@ -75,7 +75,7 @@ public class DiamondsProgressBar : MonoBehaviour
 
     private void UpdateLabelText()
     {
-        var percent = Mathf.Clamp01(diamondsLogic.LevelProgress);
+        var percent = Mathf.Clamp01((float)diamondsLogic.LevelProgress);
         progressBar.value = percent;
 
         switch (format)

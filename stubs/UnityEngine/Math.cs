@@ -25,6 +25,11 @@ namespace UnityEngine
             get { return Mathf.Sqrt(x * x + y * y); }
         }
 
+        public float sqrMagnitude
+        {
+            get { return x * x + y * y; }
+        }
+
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -214,6 +219,19 @@ namespace UnityEngine
             this.z = z;
             this.w = w;
         }
+    }
+
+    public struct Bounds
+    {
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            this.center = center;
+            this.size = size;
+        }
+
+        public Vector3 center { get; set; }
+
+        public Vector3 size { get; set; }
     }
 
     public struct Quaternion
