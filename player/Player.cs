@@ -42,11 +42,11 @@ namespace Player
             switch (words[0])
             {
                 case "tap":
-                    return Deliver(name, output, target => target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver));
+                    return DeliverTouch(name, output, "OnClick", null);
                 case "press":
-                    return Deliver(name, output, target => target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver));
+                    return DeliverTouch(name, output, "OnPress", true);
                 case "release":
-                    return Deliver(name, output, target => target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver));
+                    return DeliverTouch(name, output, "OnPress", false);
                 case "touch":
                     GameObject other = words.Length > 2 ? Find(words[2]) : null;
                     if (other == null)
@@ -100,6 +100,28 @@ namespace Player
             return true;
         }
 
+        /// <summary>
+        /// An NGUI touch: the UI camera of the object's layer sends the message (a UIButton runs its
+        /// onClick on OnClick), and records itself and the touched point; a disabled UI camera sends nothing.
+        /// </summary>
+        static bool DeliverTouch(string name, TextWriter output, string message, object value)
+        {
+            GameObject found = Find(name);
+            UICamera uiCamera = found == null ? null : UICamera.FindCameraForLayer(found.layer);
+            if (uiCamera != null && !uiCamera.enabled)
+            {
+                output.WriteLine("input is blocked");
+                return false;
+            }
+            return Deliver(name, output, target =>
+            {
+                if (uiCamera != null)
+                    UICamera.currentCamera = uiCamera.cachedCamera;
+                UICamera.lastWorldPosition = target.transform.position;
+                target.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+            });
+        }
+
         /// <summary>Runs frames for that much game time (real time while the game is paused).</summary>
         static void Wait(float seconds)
         {
@@ -129,9 +151,18 @@ namespace Player
             return Hierarchy().FirstOrDefault(go => go.name == name);
         }
 
+        /// <summary>The scene's name, then the active labels and buttons in hierarchy order.</summary>
         static void PrintScreen(TextWriter output)
         {
             output.WriteLine("== " + Application.loadedLevelName);
+            foreach (GameObject go in Hierarchy())
+                foreach (Component component in go.GetComponents<Component>())
+                {
+                    if (component is UILabel label && label.enabled)
+                        output.WriteLine("label " + go.name + ": " + (label.text ?? string.Empty).Replace("\r\n", "\n").Replace("\n", " / "));
+                    else if (component is UIButton button)
+                        output.WriteLine("button " + go.name + (button.isEnabled ? string.Empty : " (disabled)"));
+                }
         }
     }
 }
