@@ -119,7 +119,7 @@ public class BuyCoinsController : MonoBehaviour
         }
         else
         {
-            if (BaseGenericSingleton<ApplicationManager>.Instance.CurrentMode == ApplicationMode.Normal)
+            if (BaseGenericSingleton<ApplicationManager>.Instance.CurrentMode == ApplicationManager.Mode.prch)
             {
                 if (!BaseGenericSingleton<PaymentManager>.Instance.IsInited)
                     return;
@@ -147,7 +147,7 @@ public class BuyCoinsController : MonoBehaviour
 
     private void BuyCoinsButtonClick()
     {
-        if (BaseGenericSingleton<ApplicationManager>.Instance.CurrentMode == ApplicationMode.Normal)
+        if (BaseGenericSingleton<ApplicationManager>.Instance.CurrentMode == ApplicationManager.Mode.prch)
         {
             AudioManager.PlaySound("BuyCoinsButtonClick");
 

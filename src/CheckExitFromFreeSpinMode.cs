@@ -7,7 +7,7 @@ public class CheckExitFromFreeSpinMode : GameStateFsmAction
     {
         base.OnEnter();
 
-        if (GameLogic.NextGameMode == global::GameLogic.GameState.gsIdle && GameLogic.GameMode == global::GameLogic.GameState.gsFreespin)
+        if (GameLogic.NextGameMode == global::GameLogic.GameState.gsBasic && GameLogic.GameMode == global::GameLogic.GameState.gsFreespin)
         {
             slotsController.SetFreeSpinMode(false);
             betController.SetFreeSpinMode(false);

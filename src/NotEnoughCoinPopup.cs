@@ -23,7 +23,7 @@ public class NotEnoughCoinPopup : MonoBehaviour
 
     protected void OnEnable()
     {
-        if (BaseGenericSingleton<ApplicationManager>.Instance.CurrentMode == ApplicationMode.GAME)
+        if (BaseGenericSingleton<ApplicationManager>.Instance.CurrentMode == ApplicationManager.Mode.prch)
         {
             AudioManager.PlaySound(ConstCoinPusher.SOUND_NOT_ENOUGH_COIN);
             anim.Play("NotEnoughCoinsPopup-Show");

@@ -45,8 +45,8 @@ public class NotEnoughTime : AnimatedPopup
     public override void Show()
     {
         var applicationMode = BaseGenericSingleton<ApplicationManager>.Instance.CurrentMode;
-        //client-server
-        if (applicationMode == ApplicationManager.Mode.CLIENT_SERVER)
+        //purchase flow
+        if (applicationMode == ApplicationManager.Mode.prch)
         {
             base.Show();
 

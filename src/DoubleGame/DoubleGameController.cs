@@ -1,5 +1,5 @@
 using GameLogic;
-using GameLogicWrapper;
+using static GameLogicWrapper;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -445,7 +445,7 @@ namespace HybridLobby
             if (portal != null)
             {
                 var key = String.Format("ShowGameLockedDialog{0}", portal.Item.PackageId);
-                if (PersistenceManager.GetInt(key) == 0)
+                if (PersistenceManager.GetInt(key, 0) == 0)
                 {
                     var popup = popups.gameLockedPopup;
                     if (portal.Image == null)
@@ -531,7 +531,7 @@ namespace HybridLobby
 
         private bool WasPortalAnimationShown(Game gameForAnimation)
         {
-            return PersistenceManager.GetInt(GetPortalShownKey(gameForAnimation)) > 0;
+            return PersistenceManager.GetInt(GetPortalShownKey(gameForAnimation), 0) > 0;
         }
     }
 }
