@@ -47,6 +47,8 @@ namespace Player
                     return Deliver(name, output, target => target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver));
                 case "release":
                     return Deliver(name, output, target => target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver));
+                case "swipe":
+                    return Deliver(name, output, target => target.SendMessage("OnFingerMove", FingerGestures.SwipeOver(target), SendMessageOptions.DontRequireReceiver));
                 case "touch":
                     GameObject other = words.Length > 2 ? Find(words[2]) : null;
                     if (other == null)

@@ -1,5 +1,4 @@
 using System;
-using SimpleLocalization;
 using UnityEngine;
 
 public class BonusGameCardDescriptionView : MonoBehaviour

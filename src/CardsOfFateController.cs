@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker.Actions;
-using SimpleLocalization;
 using UnityEngine;
 
 public class CardsOfFateController : MinigameController

@@ -1,4 +1,3 @@
-using SpinPanel;
 using UnityEngine;
 
 public class ConnectAction : PrizeAction

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FB_MiniJSON;
-using FB_SimpleJSON;
 using UnityEngine;
 
 public class FacebookWrapper : IFacebookWrapper

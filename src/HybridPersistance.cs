@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using SimpleJSON;
 using UnityEngine;
 
 public class HybridPersistance : IPersistance

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using SimpleJSON;
 
 public class PaymentManager : BaseGenericSingleton<PaymentManager>
 {

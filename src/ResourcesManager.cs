@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
-using DataResources.ConfigData.GameFlow;
-using SimpleJSON;
 using Slots.GameFlow;
 using UnityEngine;
 

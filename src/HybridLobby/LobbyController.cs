@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GameLogic;
-using HybridLobby.Upgrades.Slingshot;
 using Slots.GameFlow;
 using UnityEngine;
 

@@ -229,6 +229,10 @@ namespace UnityEngine
     public class TrailRenderer : Renderer
     {
         public float time { get; set; }
+
+        public float startWidth { get; set; }
+
+        public float endWidth { get; set; }
     }
 
     public class Texture2D : Object

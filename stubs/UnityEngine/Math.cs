@@ -25,6 +25,20 @@ namespace UnityEngine
             get { return Mathf.Sqrt(x * x + y * y); }
         }
 
+        public float sqrMagnitude
+        {
+            get { return x * x + y * y; }
+        }
+
+        public Vector2 normalized
+        {
+            get
+            {
+                float length = magnitude;
+                return length > 1E-05f ? new Vector2(x / length, y / length) : zero;
+            }
+        }
+
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
         {
             t = Mathf.Clamp01(t);
