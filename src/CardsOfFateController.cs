@@ -1,5 +1,3 @@
-using HutongGames.PlayMaker.Actions;
-using SimpleLocalization;
 using UnityEngine;
 
 public class CardsOfFateController : MinigameController

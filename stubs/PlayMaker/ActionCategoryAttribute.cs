@@ -12,12 +12,3 @@ namespace HutongGames.PlayMaker
         }
     }
 }
-
-namespace HutongGames.PlayMaker.Actions
-{
-    // PlayMaker's own actions live in this namespace; the game names it (CardsOfFateController) but
-    // uses none of them, so it only has to exist.
-    internal static class BuiltInActions
-    {
-    }
-}
