@@ -289,6 +289,18 @@ namespace UnityEngine
     {
     }
 
+    public static class LayerMask
+    {
+        /// <summary>The layers of the project's settings: Unity's built-in ones and the interface's NGUI layer.</summary>
+        static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "NGUI" };
+
+        /// <summary>The layer's index, -1 for a name no layer has.</summary>
+        public static int NameToLayer(string layerName)
+        {
+            return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(layers, layerName);
+        }
+    }
+
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;

@@ -240,6 +240,11 @@ namespace UnityEngine
                 Engine.Send(component, methodName, value);
         }
 
+        /// <summary>Poses the object as the clip would at that time: nothing to pose where nothing is drawn.</summary>
+        public void SampleAnimation(AnimationClip clip, float time)
+        {
+        }
+
     }
 
     public class Component : Object
