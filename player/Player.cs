@@ -47,6 +47,8 @@ namespace Player
                     return DeliverTouch(name, output, "OnPress", true);
                 case "release":
                     return DeliverTouch(name, output, "OnPress", false);
+                case "swipe":
+                    return Deliver(name, output, target => target.SendMessage("OnFingerMove", FingerGestures.SwipeOver(target), SendMessageOptions.DontRequireReceiver));
                 case "touch":
                     GameObject other = words.Length > 2 ? Find(words[2]) : null;
                     if (other == null)
