@@ -15,19 +15,17 @@ namespace Program.Tests
         {
             Environment.SetEnvironmentVariable("PROGRAM_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
             PlayerPrefs.Reload();
-            IPersistance persistance = new PlayerPrefsPersistance();
-            persistance.SetInt("Tutorial Step 2", 1);
-            persistance.SetFloat("NextLevelProgressBetAd", 0.25f);
-            persistance.SetString("PlayedGamesCoins", "[\"WheelOfFortune\"]");
-            persistance.Save();
+            PersistenceManager.SetInt("Tutorial Step 2", 1);
+            PersistenceManager.SetFloat("NextLevelProgressBetAd", 0.25f);
+            PersistenceManager.SetString("PlayedGamesCoins", "[\"WheelOfFortune\"]");
+            PersistenceManager.Save();
 
             PlayerPrefs.Reload();
-            persistance = new PlayerPrefsPersistance();
 
-            Assert.Equal(1, persistance.GetInt("Tutorial Step 2", 0));
-            Assert.Equal(0.25f, persistance.GetFloat("NextLevelProgressBetAd", 0f));
-            Assert.Equal("[\"WheelOfFortune\"]", persistance.GetString("PlayedGamesCoins", string.Empty));
-            Assert.Equal(-1, persistance.GetInt("LevepPopupWasShown", -1));
+            Assert.Equal(1, PersistenceManager.GetInt("Tutorial Step 2", 0));
+            Assert.Equal(0.25f, PersistenceManager.GetFloat("NextLevelProgressBetAd", 0f));
+            Assert.Equal("[\"WheelOfFortune\"]", PersistenceManager.GetString("PlayedGamesCoins", string.Empty));
+            Assert.Equal(-1, PersistenceManager.GetInt("LevepPopupWasShown", -1));
         }
 
         [Fact]
