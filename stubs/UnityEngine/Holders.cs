@@ -227,6 +227,9 @@ namespace UnityEngine
         public Material material { get; set; }
 
         public Material sharedMaterial { get; set; }
+
+        /// <summary>Nothing is drawn, so whatever is rendered counts as seen.</summary>
+        public bool isVisible { get; set; } = true;
     }
 
     public class SpriteRenderer : Renderer
@@ -320,9 +323,24 @@ namespace UnityEngine
         }
     }
 
+    public enum ForceMode
+    {
+        Impulse
+    }
+
+    /// <summary>Not simulated: an impulse only changes the velocity (unit mass), a torque is dropped.</summary>
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
+
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            velocity = velocity + force;
+        }
+
+        public void AddTorque(Vector3 torque, ForceMode mode)
+        {
+        }
     }
 
     public struct Rect

@@ -402,6 +402,11 @@ namespace UnityEngine
             return (float)Math.Atan(f);
         }
 
+        public static float Atan2(float y, float x)
+        {
+            return (float)Math.Atan2(y, x);
+        }
+
         public static float Abs(float f)
         {
             return Math.Abs(f);
