@@ -138,7 +138,7 @@ public class FruitManager : Singleton<FruitManager>
         int amount = Random.Range(1, preferences.FruitMax + 1);
         for (int i = 0; i < amount; i++)
         {
-            // Every bomb of the wave goes out by its last throw.
+            // A bomb takes a fruit's place, the likelier the fewer throws the wave has left.
             if (bombsLeft > 0 && Random.Range(0, shootsLeft + 1) < bombsLeft)
             {
                 bombsLeft--;
