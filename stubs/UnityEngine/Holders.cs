@@ -320,9 +320,25 @@ namespace UnityEngine
         }
     }
 
+    public enum ForceMode
+    {
+        Impulse = 1
+    }
+
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
+
+        /// <summary>Nothing is simulated: a force moves nothing.</summary>
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+        }
+
+        /// <summary>A body at rest sleeps.</summary>
+        public bool IsSleeping()
+        {
+            return velocity == Vector3.zero;
+        }
     }
 
     public struct Rect
