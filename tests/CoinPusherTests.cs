@@ -8,7 +8,7 @@ namespace Program.Tests
 {
     public class CoinPusherTests
     {
-        /// <summary>Builds the board in a scene of its own and runs its first frame: the pool of the coins (an Entity, as Coin is), both collectors, the managers.</summary>
+        /// <summary>Builds the board in a scene of its own and runs its first frame: the pool of the coins, both collectors, the managers.</summary>
         static void Board(Action more = null)
         {
             Engine.RegisterScene("CoinPusherBoard", () =>
@@ -16,7 +16,7 @@ namespace Program.Tests
                 GameObject coin = Engine.CreatePrefab(ConstCoinPusher.COIN);
                 coin.layer = ConstCoinPusher.LAYER_COIN;
                 coin.AddComponent<Rigidbody>();
-                coin.AddComponent<Entity>().Score = 25;
+                coin.AddComponent<Coin>();
                 SpawnPool pool = new GameObject(ConstCoinPusher.ENVIRONMENT).AddComponent<SpawnPool>();
                 pool._perPrefabPoolOptions.Add(new PrefabPool { prefab = coin.transform });
 
@@ -54,12 +54,15 @@ namespace Program.Tests
         {
             Board();
             Transform forward = Spawn(), outside = Spawn();
+            Engine.Frame();
+            int score = forward.GetComponent<Coin>().Score;
+            Assert.True(score > 0);
             Assert.Equal(2, Singleton<EntityCounter>.Instance.EntityList.Count);
 
             Fall(outside, "CollectorOutside");
             Assert.Equal(0L, Singleton<ScoreCounter>.Instance.Score);
             Fall(forward, "CollectorForward");
-            Assert.Equal(25L, Singleton<ScoreCounter>.Instance.Score);
+            Assert.Equal(score, Singleton<ScoreCounter>.Instance.Score);
 
             Assert.False(forward.gameObject.activeSelf || outside.gameObject.activeSelf);
             Assert.Empty(Singleton<EntityCounter>.Instance.EntityList);
