@@ -353,6 +353,12 @@ namespace UnityEngine
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
         }
+
+        /// <summary>A body at rest sleeps.</summary>
+        public bool IsSleeping()
+        {
+            return velocity == Vector3.zero;
+        }
     }
 
     public struct Rect
