@@ -60,6 +60,7 @@ namespace Player
                     {
                         Collider collider = other.GetComponent<Collider>() ?? other.AddComponent<Collider>();
                         target.SendMessage("OnTriggerEnter", collider, SendMessageOptions.DontRequireReceiver);
+                        target.SendMessage("OnTriggerStay", collider, SendMessageOptions.DontRequireReceiver);
                         target.SendMessage("OnCollisionEnter", new Collision(collider), SendMessageOptions.DontRequireReceiver);
                     });
                 case "key":

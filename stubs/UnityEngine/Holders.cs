@@ -88,6 +88,8 @@ namespace UnityEngine
 
         public float normalizedTime { get; set; }
 
+        public float speed { get; set; } = 1;
+
         internal bool playing
         {
             get { return wrapMode == WrapMode.Loop || Time.time - startTime < length; }
