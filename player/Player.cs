@@ -153,7 +153,10 @@ namespace Player
             return Hierarchy().FirstOrDefault(go => go.name == name);
         }
 
-        /// <summary>The scene's name, then the active labels and buttons in hierarchy order.</summary>
+        /// <summary>
+        /// The scene's name, then the active labels, buttons and odometers (the number they roll to:
+        /// their digit strips are no text) in hierarchy order.
+        /// </summary>
         static void PrintScreen(TextWriter output)
         {
             output.WriteLine("== " + Application.loadedLevelName);
@@ -164,6 +167,8 @@ namespace Player
                         output.WriteLine("label " + go.name + ": " + (label.text ?? string.Empty).Replace("\r\n", "\n").Replace("\n", " / "));
                     else if (component is UIButton button)
                         output.WriteLine("button " + go.name + (button.isEnabled ? string.Empty : " (disabled)"));
+                    else if (component is Odometer odometer)
+                        output.WriteLine("number " + go.name + ": " + odometer.TargetValue);
                 }
         }
     }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,22 +13,117 @@ namespace Program.Tests
         /// <summary>Runs the player on these commands with a fresh prefs file and returns what it printed.</summary>
         public static string Play(params string[] commands)
         {
-            Environment.SetEnvironmentVariable("PROGRAM_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
-            UnityEngine.PlayerPrefs.Reload();
+            return PlayWith(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"), commands);
+        }
+
+        /// <summary>Runs the player as a new process would, on that prefs file.</summary>
+        public static string PlayWith(string prefs, params string[] commands)
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_PREFS", prefs);
+            PlayerPrefs.Reload();
+            GameContext.GameLogic = null;
+            typeof(NotificationController).GetField("wasShown", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+            // The slot scenes come from their own builders; until a game's builder is there, an empty scene stands in.
+            Engine.RegisterScene("MythicMaiden", () => { });
             var output = new StringWriter();
             global::Player.Player.Run(new StringReader(string.Join("\n", commands)), output);
             return output.ToString();
         }
 
+        /// <summary>The screens printed after each command, the first being the start's.</summary>
+        static string[] Screens(string output)
+        {
+            return output.Split("== ", StringSplitOptions.RemoveEmptyEntries);
+        }
+
         [Fact]
         public void StartSceneBringsUpTheSingletons()
         {
-            string screen = Play("wait 1", "quit");
+            string screen = Play("wait 0.1", "quit");
 
             Assert.StartsWith("== Start", screen);
-            Assert.True(QualityManager.Instance);
             Assert.Equal("QualityManager", QualityManager.Instance.name);
-            Assert.Equal(1, UnityEngine.QualitySettings.level);
+            Assert.Equal(1, QualitySettings.level);
+            Assert.True(ResourcesManager.Instance.IsInitialized);
+            Assert.True(ResourcesManager.Instance.assetsBundlesManager);
+            Assert.NotNull(GameContext.GameFlow);
+            Assert.Equal("Lobby1", GameContext.GameFlow.Lobbies[0].Scene.Name);
+            Assert.Equal(Language.EN, LocalizationManager.Instance.CurrentLanguage);
+            Assert.True(ScenesManager.Instance);
+            Assert.True(SlibBridge.Instance);
+            Assert.True(ApplicationManager.Instance);
+            Assert.True(PaymentManager.Instance);
+            Assert.True(FacebookManager.Instance);
+            Assert.True(MinigamesManager.Instance);
+            Assert.True(AudioManager.Instance);
+            Assert.True(CursorManager.Instance);
+            Assert.True(PopupsManager.Instance.exitConfirmationPopup);
+            Assert.True(UnityEngine.Object.FindObjectOfType<NotificationController>());
+        }
+
+        [Fact]
+        public void StartUpShowsTheLoadingScreenThenTheLobbyWithTheStartUpBonus()
+        {
+            string[] screens = Screens(Play("wait 0.3", "wait 6", "tap BonusOk", "wait 4", "quit"));
+
+            Assert.StartsWith("Loading\nlabel LoadingText: LOADING...", screens[1]);
+            Assert.StartsWith("Lobby1", screens[2]);
+            Assert.Contains("label YouGotBonusTitle: YOU GOT A BONUS!", screens[2]);
+            Assert.Contains("button BonusOk", screens[2]);
+            Assert.Contains("number CoinsOdometer: 2000", screens[2]);
+            Assert.Contains("number CoinsOdometer: 2040", screens[3]);
+            Assert.DoesNotContain("YouGotBonusTitle", screens[4]);
+        }
+
+        [Fact]
+        public void LobbyOpensUnlockedGamesOnlyAndTheBackKeyAsksToQuit()
+        {
+            string[] screens = Screens(Play("wait 6", "tap Angler", "wait 3", "tap NextLobby", "wait 4", "tap PreviousLobby", "wait 4",
+                "key Escape", "wait 2", "tap ExitClose", "wait 2", "tap MythicMaiden", "wait 3", "quit"));
+
+            Assert.Contains("label MythicMaidenPlay: PLAY", screens[1]);
+            Assert.Contains("label AnglerLocked: LOCKED", screens[1]);
+            Assert.StartsWith("Lobby1", screens[3]);
+            Assert.StartsWith("Lobby2", screens[5]);
+            Assert.Contains("label PreviousLobbyPlay: ", screens[5]);
+            Assert.StartsWith("Lobby1", screens[7]);
+            Assert.Contains("label ExitQuestion: Do you really want to quit?", screens[9]);
+            Assert.DoesNotContain("ExitQuestion", screens[11]);
+            Assert.StartsWith("MythicMaiden", screens[13]);
+
+            string[] quitting = Screens(Play("wait 6", "key Escape", "wait 2", "tap ExitYes", "screen"));
+
+            Assert.Contains("button ExitYes", quitting[3]);
+            Assert.Equal(5, quitting.Length);
+            Assert.True(Engine.QuitRequested);
+        }
+
+        [Fact]
+        public void LobbyLabelsShowTheirEnglishTexts()
+        {
+            string lobby = Screens(Play("wait 6", "quit"))[1];
+
+            Assert.Contains("label MythicMaidenTitle: MYTHIC MAIDEN", lobby);
+            Assert.Contains("label JackHammerTitle: JACK HAMMER", lobby);
+            Assert.Contains("label AnglerLocked: LOCKED", lobby);
+            Assert.Contains("label YouAreHereText: YOU ARE HERE", lobby);
+            Assert.Contains("label BuyCoinsText: BUY COINS", lobby);
+            Assert.Contains("label LevelCaption: LEVEL", lobby);
+            Assert.Contains("label RateUsText: RATE US", lobby);
+            Assert.Contains("label MenuText: MENU", lobby);
+            Assert.Contains("label NextLobbyPlay: MORE GAMES", lobby);
+        }
+
+        [Fact]
+        public void CoinsAndLevelShownComeFromTheSavedProfileAfterARestart()
+        {
+            string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            PlayWith(prefs, "wait 6", "tap BonusOk", "wait 4", "quit");
+
+            string lobby = Screens(PlayWith(prefs, "wait 6", "quit"))[1];
+
+            Assert.Contains("number CoinsOdometer: 2040", lobby);
+            Assert.Contains("label LevelNumber: 1", lobby);
         }
     }
 }

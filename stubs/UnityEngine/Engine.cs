@@ -13,6 +13,9 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 30f;
 
+        /// <summary>How long, in real time, LoadLevelAsync takes to load a scene in the background.</summary>
+        public const float AsyncLoadTime = 1f;
+
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -81,7 +84,7 @@ namespace UnityEngine
             foreach (Object obj in destroyQueue.ToArray())
                 DestroyNow(obj);
             destroyQueue.Clear();
-            if (pendingScene != null)
+            if (pendingScene != null && (pendingOperation == null || pendingOperation.Loaded))
                 LoadPendingScene();
         }
 
@@ -97,10 +100,10 @@ namespace UnityEngine
 
         #region Scenes
 
-        internal static AsyncOperation LoadScene(string name)
+        internal static AsyncOperation LoadScene(string name, float duration)
         {
             pendingScene = name;
-            pendingOperation = new AsyncOperation();
+            pendingOperation = new AsyncOperation { startTime = Time.realtimeSinceStartup, duration = duration };
             return pendingOperation;
         }
 
@@ -115,11 +118,15 @@ namespace UnityEngine
             AsyncOperation operation = pendingOperation;
             pendingScene = null;
             pendingOperation = null;
-            foreach (GameObject root in Roots().Where(r => !r.kept))
-                DestroyNow(root);
             Action build;
             if (!sceneBuilders.TryGetValue(name, out build))
-                throw new InvalidOperationException("No scene named " + name);
+            {
+                // As in Unity, a scene that is not in the build is not loaded, and the game goes on.
+                Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+                return;
+            }
+            foreach (GameObject root in Roots().Where(r => !r.kept))
+                DestroyNow(root);
             LoadedScene = name;
             Build(build);
             if (operation != null)
@@ -554,11 +561,20 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
+        internal float startTime;
+        internal float duration;
+
         public bool isDone { get; internal set; }
 
+        /// <summary>As in Unity, a background load reaches 0.9 when the scene is loaded, and 1 once it is the current one.</summary>
         public float progress
         {
-            get { return isDone ? 1f : 0f; }
+            get { return isDone ? 1f : duration <= 0 ? 0.9f : Mathf.Min(0.9f, 0.9f * (Time.realtimeSinceStartup - startTime) / duration); }
+        }
+
+        internal bool Loaded
+        {
+            get { return Time.realtimeSinceStartup - startTime >= duration - 0.0001f; }
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's rendering, animation, audio, physics and platform types (the engine cannot
 // run here): plain holders of their values. Animation.Play marks a clip playing for its length (1 s
-// for a clip the scene gave no length); particles record play and stop; nothing is drawn or simulated.
+// for a clip the scene gave no length) and applies the clip's curves that switch objects on and off
+// (the only curves modelled); particles record play and stop; nothing is drawn or simulated.
 // AndroidJavaClass reaches the C# stand-in named like the Java class (stubs/Slib).
 using System;
 using System.Collections;
@@ -66,9 +67,57 @@ namespace UnityEngine
 
     public class AnimationClip : Object
     {
+        readonly List<(string path, AnimationCurve curve)> activeCurves = new List<(string, AnimationCurve)>();
+
         public float length { get; set; } = 1f;
 
         public WrapMode wrapMode { get; set; }
+
+        /// <summary>Only a GameObject's "m_IsActive" is animated here: the object at that path below the animated one.</summary>
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            if (type == typeof(GameObject) && propertyName == "m_IsActive")
+                activeCurves.Add((relativePath, curve));
+        }
+
+        internal void Apply(GameObject target, float time)
+        {
+            foreach ((string path, AnimationCurve curve) in activeCurves)
+            {
+                Transform animated = string.IsNullOrEmpty(path) ? target.transform : target.transform.Find(path);
+                if (animated != null)
+                    animated.gameObject.SetActive(curve.Evaluate(Mathf.Min(time, length)) > 0.5f);
+            }
+        }
+    }
+
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+
+        public Keyframe(float time, float value)
+        {
+            this.time = time;
+            this.value = value;
+        }
+    }
+
+    /// <summary>Evaluated as steps: the value of the last key at or before the time (how a switch on or off is animated).</summary>
+    public class AnimationCurve
+    {
+        readonly Keyframe[] keys;
+
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            this.keys = keys.OrderBy(k => k.time).ToArray();
+        }
+
+        public float Evaluate(float time)
+        {
+            Keyframe[] reached = keys.Where(k => k.time <= time).ToArray();
+            return reached.Length > 0 ? reached.Last().value : keys.Length > 0 ? keys[0].value : 0f;
+        }
     }
 
     public class AnimationState
@@ -98,6 +147,7 @@ namespace UnityEngine
     {
         readonly List<AnimationState> states = new List<AnimationState>();
         AnimationState current;
+        AnimationState applying;
 
         public AnimationClip clip { get; set; }
 
@@ -143,6 +193,7 @@ namespace UnityEngine
             current = this[animation];
             current.startTime = Time.time;
             current.normalizedTime = 0;
+            applying = current;
             return true;
         }
 
@@ -151,6 +202,18 @@ namespace UnityEngine
             foreach (AnimationState state in states)
                 state.startTime = float.NegativeInfinity;
             current = null;
+            applying = null;
+        }
+
+        /// <summary>Applies the playing clip's curves, up to its end.</summary>
+        void LateUpdate()
+        {
+            if (applying == null)
+                return;
+            AnimationState state = applying;
+            if (!state.playing || state.wrapMode == WrapMode.Loop)
+                applying = null;
+            state.clip.Apply(gameObject, Time.time - state.startTime);
         }
 
         public void Stop(string name)

@@ -240,9 +240,10 @@ namespace UnityEngine
                 Engine.Send(component, methodName, value);
         }
 
-        /// <summary>Poses the object as the clip would at that time: nothing to pose where nothing is drawn.</summary>
+        /// <summary>Poses the object as the clip would at that time: only the objects it switches on and off.</summary>
         public void SampleAnimation(AnimationClip clip, float time)
         {
+            clip.Apply(this, time);
         }
 
     }

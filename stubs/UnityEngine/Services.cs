@@ -71,12 +71,12 @@ namespace UnityEngine
 
         public static void LoadLevel(string name)
         {
-            Engine.LoadScene(name);
+            Engine.LoadScene(name, 0f);
         }
 
         public static AsyncOperation LoadLevelAsync(string name)
         {
-            return Engine.LoadScene(name);
+            return Engine.LoadScene(name, Engine.AsyncLoadTime);
         }
 
         public static void Quit()
