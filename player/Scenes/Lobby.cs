@@ -78,7 +78,7 @@ namespace Player
             UIButton rateUs = TextButton(lobby, "RateUs", "RateUs");
             Set(lobby, "rateUsButton", rateUs);
             UIButton menu = TextButton(lobby, "Menu", "Menu");
-            EventDelegate.Add(menu.onClick, menu.gameObject.AddComponent<MenuController>().ButtonClick);
+            menu.onClick.Add(new EventDelegate(menu.gameObject.AddComponent<MenuController>(), "ButtonClick"));
             return lobby;
         }
 

@@ -66,9 +66,118 @@ namespace Player
 
             manager.ratePopup = Rate(manager);
             manager.menuPopup = Menu(manager);
-            manager.inGamePopups = new PopupsManager.InGame();
-            manager.wheelOfFortunePopups = new PopupsManager.WheelOfFortunePopups();
+            manager.inGamePopups = new PopupsManager.InGame
+            {
+                betPopup = Shown<BetPopup>(manager, "BetChanged", "betLabel", "crystalsLabel"),
+                spinLeftPopup = Shown<SpinLeftPopup>(manager, "SpinsLeft", "spinsLabel"),
+                levelPopup = Level(manager),
+                winPopup = Child<WinPopup>(manager, "Win")
+            };
+            foreach ((string field, string key) in new[] { ("bigWinSplash", "BigWin"), ("megaWinSplash", "MegaWin"), ("ultraWinSplash", "UltraWin"),
+                ("fiveOfAKindSplash", "FiveOfAKind"), ("freeSpinsIntroSplash", "FreeSpins"), ("freeSpinsOutroSplash", "FreeSpinsWon") })
+                Set(manager.inGamePopups.winPopup, field, WinSplash(manager.inGamePopups.winPopup, key));
+
+            WheelOfFortuneBonusGamePopup wheelBonusGame = Child<WheelOfFortuneBonusGamePopup>(manager, "WheelBonusGame");
+            Animation wheelPromoted = Child<Animation>(wheelBonusGame, "WheelTryNewSlot");
+            Localized(wheelPromoted, "WheelTryNewSlotTitle", "TryNewSlot");
+            Set(wheelBonusGame, "tryNewSlot", wheelPromoted);
+            Set(wheelBonusGame, "gameName", Label(wheelPromoted, "WheelTryNewSlotGameName"));
+            Set(wheelBonusGame, "gameIcon", Child<UITexture>(wheelPromoted, "WheelTryNewSlotIcon"));
+            Set(wheelBonusGame, "installButton", TextButton(wheelPromoted, "WheelTryNewSlotInstall", "Install"));
+            Set(wheelBonusGame, "closeButton", TextButton(wheelPromoted, "WheelTryNewSlotClose", "Close"));
+            wheelBonusGame.gameObject.SetActive(false);
+            manager.wheelOfFortunePopups = new PopupsManager.WheelOfFortunePopups
+            {
+                coinsPopup = WinSplash(manager, "WheelWin"),
+                bonusGamePopup = wheelBonusGame
+            };
             return manager;
+        }
+
+        /// <summary>A popup whose view shows its labels for the length of the view's clip.</summary>
+        static T Shown<T>(Component parent, string name, params string[] labels) where T : Component
+        {
+            T popup = Child<T>(parent, name);
+            Animation view = Child<Animation>(popup, name + "View");
+            Clip(view, "Show", 1.5f);
+            Set(popup, "animationComponent", view);
+            foreach (string label in labels)
+                Set(popup, label, Label(view, name + char.ToUpperInvariant(label[0]) + label.Substring(1, label.Length - "Label".Length - 1)));
+            view.gameObject.SetActive(false);
+            return popup;
+        }
+
+        /// <summary>A win splash: its title and the win rolling up, for the length of its clip.</summary>
+        static AnimatedWinPopup WinSplash(Component parent, string name)
+        {
+            AnimatedWinPopup splash = Child<AnimatedWinPopup>(parent, name);
+            Animation view = Child<Animation>(splash, name + "View");
+            Clip(view, "Show", 3f);
+            Localized(view, name + "Title", name);
+            Set(splash, "animator", view);
+            Set(splash, "view", view.gameObject);
+            Set(splash, "odometer", ResizebleOdometer(view, name + "Coins"));
+            Set(splash, "soundKey", "win-long_4");
+            view.gameObject.SetActive(false);
+            return splash;
+        }
+
+        /// <summary>
+        /// The level-up popup (inactive until shown): the new level, then each bonus of the level and the
+        /// game it unlocks, one view after another, each view's button going on to the next.
+        /// </summary>
+        static LevelPopup Level(Component parent)
+        {
+            LevelPopup popup = Child<LevelPopup>(parent, "LevelUp");
+            Animation main = popup.gameObject.AddComponent<Animation>();
+            Clip(main, "Show", 1f);
+            Clip(main, "Hide", 1f);
+            Set(popup, "mainAnimation", main);
+            Set(popup, "soundKey", "LevelUp");
+            Set(popup, "rotationSoundKey", "LevelPopupRotation");
+            var levelUnlocked = new LevelPopup.LevelUnlocked { animation = LevelView(popup, "LevelUnlocked") };
+            levelUnlocked.levelLabel = Label(levelUnlocked.animation, "LevelUnlockedLevel");
+            var coinsReward = new LevelPopup.CoinsReward { animation = LevelView(popup, "CoinsReward") };
+            coinsReward.coinsLabel = Label(coinsReward.animation, "CoinsRewardCoins");
+            var maxBetIncreased = new LevelPopup.MaxBetIncreased { animation = LevelView(popup, "MaxBetIncreased") };
+            maxBetIncreased.maxBetLabel = Label(maxBetIncreased.animation, "MaxBetIncreasedBet");
+            var sameBetMoreDiamonds = new LevelPopup.SameBetMoreDiamonds { animation = LevelView(popup, "SameBetMoreDiamonds") };
+            sameBetMoreDiamonds.currentDiamondsLabel = Label(sameBetMoreDiamonds.animation, "SameBetMoreDiamondsNow");
+            sameBetMoreDiamonds.lastDiamondsLabel = Label(sameBetMoreDiamonds.animation, "SameBetMoreDiamondsBefore");
+            foreach (Animation view in new[] { levelUnlocked.animation, coinsReward.animation, maxBetIncreased.animation, sameBetMoreDiamonds.animation })
+                TextButton(view, view.name + "Ok", "Ok").onClick.Add(new EventDelegate(popup, "ButtonOnClick"));
+            var newGameUnlocked = new LevelPopup.NewGameUnlocked { animation = LevelView(popup, "NewGameUnlocked") };
+            newGameUnlocked.newGameLabel = Label(newGameUnlocked.animation, "NewGameUnlockedName");
+            newGameUnlocked.splashParent = Child(newGameUnlocked.animation, "NewGameUnlockedSplash");
+            newGameUnlocked.playNowButton = TextButton(newGameUnlocked.animation, "NewGameUnlockedPlayNow", "PlayNow");
+            newGameUnlocked.laterButton = TextButton(newGameUnlocked.animation, "NewGameUnlockedLater", "Later");
+            var newGameUnlockedHybrid = new LevelPopup.NewGameUnlockedHybrid { animation = LevelView(popup, "NewGameUnlockedHybrid") };
+            newGameUnlockedHybrid.newGameLabel = Label(newGameUnlockedHybrid.animation, "NewGameUnlockedHybridName");
+            newGameUnlockedHybrid.rewardText = Label(newGameUnlockedHybrid.animation, "NewGameUnlockedHybridReward");
+            newGameUnlockedHybrid.splashParent = Child(newGameUnlockedHybrid.animation, "NewGameUnlockedHybridSplash");
+            newGameUnlockedHybrid.getButton = TextButton(newGameUnlockedHybrid.animation, "NewGameUnlockedHybridGet", "Get");
+            var secretLevel = new LevelPopup.SecretLevel { animation = LevelView(popup, "SecretLevel") };
+            secretLevel.getButton = TextButton(secretLevel.animation, "SecretLevelGet", "Get");
+            Set(popup, "levelUnlocked", levelUnlocked);
+            Set(popup, "coinsReward", coinsReward);
+            Set(popup, "maxBetIncreased", maxBetIncreased);
+            Set(popup, "sameBetMoreDiamonds", sameBetMoreDiamonds);
+            Set(popup, "newGameUnlocked", newGameUnlocked);
+            Set(popup, "newGameUnlockedHybrid", newGameUnlockedHybrid);
+            Set(popup, "secretLevel", secretLevel);
+            popup.gameObject.SetActive(false);
+            return popup;
+        }
+
+        /// <summary>One view of the level-up popup, with its title; hidden until the popup turns to it.</summary>
+        static Animation LevelView(Component popup, string name)
+        {
+            Animation view = Child<Animation>(popup, name);
+            Clip(view, "Open", 0.5f);
+            Clip(view, "Close", 0.5f);
+            Localized(view, name + "Title", name);
+            view.gameObject.SetActive(false);
+            return view;
         }
 
         /// <summary>A popup whose view (the child its Animation sits on) is hidden until shown, with a close button.</summary>
@@ -201,7 +310,7 @@ namespace Player
             SupportMenuController support = Child<SupportMenuController>(rotation, "Support");
             Set(support, "comments", Child<UIInput>(support, "SupportComments"));
             Set(support, "mail", Child<UIInput>(support, "SupportMail"));
-            EventDelegate.Add(TextButton(support, "SupportSubmit", "Submit").onClick, support.SubmitButtonClick);
+            TextButton(support, "SupportSubmit", "Submit").onClick.Add(new EventDelegate(support, "SubmitButtonClick"));
             Set(menu, "support", support);
             support.gameObject.SetActive(false);
             GameObject rules = Child(rotation, "GameRules");

@@ -339,6 +339,8 @@ namespace UnityEngine
                 Component copy = clone.AddComponent(component.GetType());
                 if (component is Behaviour b)
                     ((Behaviour)copy).enabled = b.enabled;
+                if (component is Animation animation)
+                    ((Animation)copy).CopyClips(animation);
                 map[component] = copy;
             }
             foreach (Transform child in source.transform.children)

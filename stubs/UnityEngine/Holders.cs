@@ -161,6 +161,15 @@ namespace UnityEngine
                 this.clip = clip;
         }
 
+        /// <summary>A clone's animation has the original's clips (the clips themselves are shared assets).</summary>
+        internal void CopyClips(Animation source)
+        {
+            foreach (AnimationState state in source.states)
+                states.Add(new AnimationState { clip = state.clip, name = state.name, wrapMode = state.wrapMode });
+            clip = source.clip;
+            wrapMode = source.wrapMode;
+        }
+
         public AnimationClip GetClip(string name)
         {
             AnimationState state = this[name];
