@@ -55,6 +55,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             QuitRequested = false;
             pendingScene = scene;
+            pendingOperation = null;
             LoadPendingScene();
             Frame();
         }
