@@ -17,14 +17,15 @@ namespace Player
             cursor.transform.GetChild(0).gameObject.SetActive(false);
             SlibBridge slib = Prefab<SlibBridge>("SlibBridge");
             slib.defaultGameName = "Program";
+            // SlibBridge first: the hybrid build's PersistenceManager reads its values through it.
             manager.singletons = new BaseSingleton[]
             {
+                slib,
                 resources,
                 Prefab<GameFlowManager>("GameFlowManager"),
                 Prefab<LocalizationManager>("LocalizationManager"),
                 Prefab<QualityManager>("QualityManager"),
                 Prefab<ApplicationManager>("ApplicationManager"),
-                slib,
                 Prefab<PaymentManager>("PaymentManager"),
                 Prefab<FacebookManager>("FacebookManager"),
                 Prefab<MinigamesManager>("MinigamesManager"),
