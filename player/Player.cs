@@ -19,6 +19,8 @@ namespace Player
         public static void Run(TextReader input, TextWriter output)
         {
             Scenes.Register();
+            // The build: PROGRAM_CONFIGURATION names the Configuration asset to start with (the hybrid one, say).
+            Resources.LoadInstead("Configuration/Configuration", Environment.GetEnvironmentVariable("PROGRAM_CONFIGURATION"));
             Engine.Start("Start");
             PrintScreen(output);
             string line;

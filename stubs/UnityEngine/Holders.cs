@@ -151,6 +151,11 @@ namespace UnityEngine
         AnimationState current;
         AnimationState applying;
 
+        /// <summary>The clips the scene gave, kept (as Unity serializes them) so that a clone plays them too.</summary>
+        [SerializeField]
+        List<AnimationClip> clips = new List<AnimationClip>();
+
+        [field: SerializeField]
         public AnimationClip clip { get; set; }
 
         public WrapMode wrapMode { get; set; }
@@ -159,6 +164,8 @@ namespace UnityEngine
         {
             states.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip.wrapMode });
+            if (clip.name == newName && !clips.Contains(clip))
+                clips.Add(clip);
             if (this.clip == null)
                 this.clip = clip;
         }
@@ -177,7 +184,7 @@ namespace UnityEngine
                 AnimationState state = states.FirstOrDefault(s => s.name == name);
                 if (state == null && name != null)
                 {
-                    AddClip(new AnimationClip { name = name }, name);
+                    AddClip(clips.FirstOrDefault(c => c.name == name) ?? new AnimationClip { name = name }, name);
                     state = states.Last();
                 }
                 return state;
@@ -470,11 +477,21 @@ namespace UnityEngine
     }
 
     /// <summary>No bundle is ever loaded here (WWW.assetBundle is null); the members only let the game compile.</summary>
+    /// <summary>A bundle file holds the assets the player registered under the file's name (without extension).</summary>
     public class AssetBundle : Object
     {
+        static readonly Dictionary<(string, string), Object> registered = new Dictionary<(string, string), Object>();
+
+        public static void Register(string bundleName, string assetName, Object asset)
+        {
+            registered[(bundleName, assetName)] = asset;
+        }
+
         public AssetBundleRequest LoadAsync(string name, Type type)
         {
-            return new AssetBundleRequest { isDone = true };
+            Object asset;
+            registered.TryGetValue((this.name, name), out asset);
+            return new AssetBundleRequest { isDone = true, asset = asset != null && type.IsInstanceOfType(asset) ? asset : null };
         }
 
         public void Unload(bool unloadAllLoadedObjects)
@@ -487,15 +504,17 @@ namespace UnityEngine
         public Object asset { get; internal set; }
     }
 
-    /// <summary>A download: a file:// address is read from disk; nothing else can be reached here.</summary>
+    /// <summary>A download: a file:// address is read from disk (a relative one beside the program); nothing else can be reached here.</summary>
     public class WWW : IDisposable
     {
         readonly byte[] data;
+        readonly string file;
 
         public WWW(string url)
         {
-            if (url.StartsWith("file://") && System.IO.File.Exists(url.Substring(7)))
-                data = System.IO.File.ReadAllBytes(url.Substring(7));
+            file = url.StartsWith("file://") ? System.IO.Path.Combine(AppContext.BaseDirectory, url.Substring(7)) : null;
+            if (file != null && System.IO.File.Exists(file))
+                data = System.IO.File.ReadAllBytes(file);
             else
                 error = "Cannot connect to " + url;
         }
@@ -519,7 +538,7 @@ namespace UnityEngine
 
         public AssetBundle assetBundle
         {
-            get { return null; }
+            get { return data == null ? null : new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(file) }; }
         }
 
         public Texture2D texture

@@ -179,9 +179,20 @@ namespace UnityEngine
 
     public static class Resources
     {
+        static readonly Dictionary<string, string> loadedInstead = new Dictionary<string, string>();
+
         static string Root
         {
             get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
+        }
+
+        /// <summary>The player's choice of build: loading that path loads the other asset (none: the path's own).</summary>
+        public static void LoadInstead(string path, string otherPath)
+        {
+            if (string.IsNullOrEmpty(otherPath))
+                loadedInstead.Remove(path);
+            else
+                loadedInstead[path] = otherPath;
         }
 
         public static Object Load(string path)
@@ -196,6 +207,9 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
+            string otherPath;
+            if (loadedInstead.TryGetValue(path, out otherPath))
+                path = otherPath;
             string directory = Path.GetDirectoryName(Path.Combine(Root, path));
             string name = Path.GetFileName(path);
             if (!Directory.Exists(directory))
