@@ -66,6 +66,7 @@ namespace Program.Tests
                 Assert.Contains("label GameName: HIDDEN GEMS", first[2]);
                 Assert.Contains("button SecretGameClose", first[2]);
                 Assert.Contains("label GameName: WILD WEST", first[4]);
+                Assert.Contains("label GameName: SECRET\nlabel GameName: HIDDEN GEMS", first[4]);
                 Assert.Contains("label GameName: MYTHIC MAIDEN\nbutton Play", first[4]);
                 Assert.Contains("label GameName: ANGLER\nbutton Locked\nlabel LockedLevel: LEVEL 2", first[4]);
                 Assert.Contains("label GameLockedText: Reach level 2 / to unlock it.", first[4]);
@@ -81,12 +82,14 @@ namespace Program.Tests
                 Assert.True(angler.GetComponent<UnityEngine.Animation>().IsPlaying("level-locked"));
                 Assert.Contains("SecretPortalCreation", MasterAudio.PlayedSounds);
 
-                string[] again = PlayHybrid(prefs, "wait 8", "tap SecretGameClose", "wait 8", "tap Play", "wait 5", "quit").Split("== ");
+                string[] again = PlayHybrid(prefs, "wait 8", "tap SecretGameClose", "wait 8", "tap PreviousPage", "tap Play", "wait 5", "quit").Split("== ");
 
                 Assert.DoesNotContain("GameLockedText", again[4]);
                 Assert.DoesNotContain("Collect", again[4]);
                 Assert.Contains("number CoinsOdometer: 2100", again[4]);
-                Assert.StartsWith("MythicMaiden", again[6]);
+                Assert.Contains("button PreviousPage\nbutton NextPage (disabled)", again[4]);
+                Assert.Contains("button PreviousPage (disabled)\nbutton NextPage", again[5]);
+                Assert.StartsWith("MythicMaiden", again[7]);
             }
             finally
             {

@@ -44,6 +44,7 @@ namespace Player
 
             UIScrollBar scrollBar = Child<UIScrollBar>(lobby, "PagesScrollBar");
             Set(lobby, "scrollBar", scrollBar);
+            scrollView.horizontalScrollBar = scrollBar;
             UIScrollBarIndicator indicator = Child<UIScrollBarIndicator>(lobby, "PageDots");
             Set(indicator, "scrollBar", scrollBar);
             Set(lobby, "indicator", indicator);
@@ -131,18 +132,20 @@ namespace Player
             return portal;
         }
 
-        /// <summary>A secret portal: a locked sign with its level, and the clip that opens it onto its image.</summary>
+        /// <summary>A secret portal: a locked sign with its level, which its opening clip (the first) takes away.</summary>
         static SecretPortal SecretPortal()
         {
             SecretPortal portal = Prefab<SecretPortal>("SecretPortal");
+            Animation open = portal.gameObject.AddComponent<Animation>();
+            var opening = new AnimationClip { name = "open", length = 1f };
+            opening.SetCurve("SecretLocked", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0f)));
+            open.AddClip(opening, "open");
+            Set(portal, "animationComponent", open);
             PortalWithImage(portal, "SecretLocked");
             Set(portal, "downloadButton", Button(portal, "SecretDownload"));
             portal.transform.Find("SecretDownload").gameObject.SetActive(false);
             Set(portal, "loadingView", Child(portal, "SecretLoading"));
             Set(portal, "imageParent", Child(portal, "SecretImage"));
-            Animation open = Child<Animation>(portal, "SecretOpen");
-            Clip(open, "open", 1f);
-            Set(portal, "animationComponent", open);
             return portal;
         }
 
@@ -153,7 +156,7 @@ namespace Player
             UIButton locked = Button(portal, lockedName);
             Set(portal, "lockedButton", locked);
             Set(portal, "lockedLevelLabel", Label(locked, lockedName + "Level"));
-            Animation lockAnimation = portal.gameObject.AddComponent<Animation>();
+            Animation lockAnimation = portal.GetComponent<Animation>() ?? portal.gameObject.AddComponent<Animation>();
             Clip(lockAnimation, "level-locked", 0.5f);
             Clip(lockAnimation, "level-activate", 1f);
             Set(portal, "lockAnimation", lockAnimation);

@@ -1,8 +1,8 @@
 // Stand-in for NGUI's controls (NGUI cannot run here): UIButton runs its onClick delegates on a
 // click (the OnClick message) while enabled; UIToggle flips its value on a click and runs onChange;
 // UISlider and UIScrollBar hold a value and run onChange when it changes; UIInput holds its text
-// and shows it, or its default text, in its label; UIGrid, UIScrollView and UICenterOnChild hold
-// their state (nothing is laid out or scrolled here).
+// and shows it, or its default text, in its label; UIGrid and UIScrollView hold their state (nothing
+// is laid out or scrolled here); UICenterOnChild centres at once, its scroll view's bar following.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -158,6 +158,8 @@ public class UIGrid : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
+    /// <summary>Shows where the view is: 0 on the first of the centred children, 1 on the last.</summary>
+    public UIScrollBar horizontalScrollBar;
 }
 
 public class UICenterOnChild : MonoBehaviour
@@ -167,10 +169,23 @@ public class UICenterOnChild : MonoBehaviour
 
     public GameObject centeredObject { get; private set; }
 
-    /// <summary>Centres the view on the child at once and reports it finished.</summary>
+    /// <summary>Centres the view on the child at once (its scroll view's scroll bar follows) and reports it finished.</summary>
     public void CenterOn(Transform target)
     {
         centeredObject = target == null ? null : target.gameObject;
+        UIScrollView view = null;
+        for (Transform parent = transform; parent != null && view == null; parent = parent.parent)
+            view = parent.GetComponent<UIScrollView>();
+        if (target != null && view != null && view.horizontalScrollBar != null)
+        {
+            float first = float.MaxValue, last = float.MinValue;
+            foreach (Transform child in transform)
+            {
+                first = Mathf.Min(first, child.position.x);
+                last = Mathf.Max(last, child.position.x);
+            }
+            view.horizontalScrollBar.value = last > first ? (target.position.x - first) / (last - first) : 0f;
+        }
         if (onFinished != null)
             onFinished();
     }
