@@ -55,6 +55,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             QuitRequested = false;
             pendingScene = scene;
+            pendingOperation = null;
             LoadPendingScene();
             Frame();
         }
@@ -339,6 +340,8 @@ namespace UnityEngine
                 Component copy = clone.AddComponent(component.GetType());
                 if (component is Behaviour b)
                     ((Behaviour)copy).enabled = b.enabled;
+                if (component is Animation animation)
+                    ((Animation)copy).CopyClips(animation);
                 map[component] = copy;
             }
             foreach (Transform child in source.transform.children)

@@ -151,11 +151,6 @@ namespace UnityEngine
         AnimationState current;
         AnimationState applying;
 
-        /// <summary>The clips the scene gave, kept (as Unity serializes them) so that a clone plays them too.</summary>
-        [SerializeField]
-        List<AnimationClip> clips = new List<AnimationClip>();
-
-        [field: SerializeField]
         public AnimationClip clip { get; set; }
 
         public WrapMode wrapMode { get; set; }
@@ -164,10 +159,17 @@ namespace UnityEngine
         {
             states.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip.wrapMode });
-            if (clip.name == newName && !clips.Contains(clip))
-                clips.Add(clip);
             if (this.clip == null)
                 this.clip = clip;
+        }
+
+        /// <summary>A clone's animation has the original's clips (the clips themselves are shared assets).</summary>
+        internal void CopyClips(Animation source)
+        {
+            foreach (AnimationState state in source.states)
+                states.Add(new AnimationState { clip = state.clip, name = state.name, wrapMode = state.wrapMode });
+            clip = source.clip;
+            wrapMode = source.wrapMode;
         }
 
         public AnimationClip GetClip(string name)
@@ -184,7 +186,7 @@ namespace UnityEngine
                 AnimationState state = states.FirstOrDefault(s => s.name == name);
                 if (state == null && name != null)
                 {
-                    AddClip(clips.FirstOrDefault(c => c.name == name) ?? new AnimationClip { name = name }, name);
+                    AddClip(new AnimationClip { name = name }, name);
                     state = states.Last();
                 }
                 return state;
@@ -476,7 +478,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>No bundle is ever loaded here (WWW.assetBundle is null); the members only let the game compile.</summary>
     /// <summary>A bundle file holds the assets the player registered under the file's name (without extension).</summary>
     public class AssetBundle : Object
     {
