@@ -478,12 +478,21 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>No bundle is ever loaded here (WWW.assetBundle is null); the members only let the game compile.</summary>
+    /// <summary>A bundle file holds the assets the player registered under the file's name (without extension).</summary>
     public class AssetBundle : Object
     {
+        static readonly Dictionary<(string, string), Object> registered = new Dictionary<(string, string), Object>();
+
+        public static void Register(string bundleName, string assetName, Object asset)
+        {
+            registered[(bundleName, assetName)] = asset;
+        }
+
         public AssetBundleRequest LoadAsync(string name, Type type)
         {
-            return new AssetBundleRequest { isDone = true };
+            Object asset;
+            registered.TryGetValue((this.name, name), out asset);
+            return new AssetBundleRequest { isDone = true, asset = asset != null && type.IsInstanceOfType(asset) ? asset : null };
         }
 
         public void Unload(bool unloadAllLoadedObjects)
@@ -496,15 +505,17 @@ namespace UnityEngine
         public Object asset { get; internal set; }
     }
 
-    /// <summary>A download: a file:// address is read from disk; nothing else can be reached here.</summary>
+    /// <summary>A download: a file:// address is read from disk (a relative one beside the program); nothing else can be reached here.</summary>
     public class WWW : IDisposable
     {
         readonly byte[] data;
+        readonly string file;
 
         public WWW(string url)
         {
-            if (url.StartsWith("file://") && System.IO.File.Exists(url.Substring(7)))
-                data = System.IO.File.ReadAllBytes(url.Substring(7));
+            file = url.StartsWith("file://") ? System.IO.Path.Combine(AppContext.BaseDirectory, url.Substring(7)) : null;
+            if (file != null && System.IO.File.Exists(file))
+                data = System.IO.File.ReadAllBytes(file);
             else
                 error = "Cannot connect to " + url;
         }
@@ -528,7 +539,7 @@ namespace UnityEngine
 
         public AssetBundle assetBundle
         {
-            get { return null; }
+            get { return data == null ? null : new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(file) }; }
         }
 
         public Texture2D texture
