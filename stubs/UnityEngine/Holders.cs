@@ -212,6 +212,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
+        public Material()
+        {
+        }
+
         public Material(Material source)
         {
             renderQueue = source.renderQueue;

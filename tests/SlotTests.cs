@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Serialization;
+using GameLogic;
+using Slots.GameFlow;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>The slot's jobs, driven through the player's commands in a game scene.</summary>
+    public class SlotTests : IDisposable
+    {
+        static readonly string RollerWin = Path.Combine(AppContext.BaseDirectory, "Resources", "config", "roller_win.txt");
+
+        /// <summary>The player's input: commands, with the test's own steps run between them.</summary>
+        class Script : TextReader
+        {
+            readonly Queue<object> steps;
+
+            public Script(IEnumerable<object> steps)
+            {
+                this.steps = new Queue<object>(steps);
+            }
+
+            public override string ReadLine()
+            {
+                while (steps.Count > 0)
+                {
+                    object step = steps.Dequeue();
+                    if (step is Action action)
+                        action();
+                    else
+                        return (string)step;
+                }
+                return null;
+            }
+        }
+
+        readonly StringWriter screen = new StringWriter();
+
+        public void Dispose()
+        {
+            File.Delete(RollerWin);
+        }
+
+        /// <summary>Forces the game's next spins, one grid each (rows top first); later spins are random.</summary>
+        static void ForceSpins(params string[][] grids)
+        {
+            var lines = grids.Select(rows => "0,0,0,0,0|" + string.Join(",", rows.SelectMany((r, row) => Util.a_intval3(r).Select((sym, col) => col + "," + row + "," + sym))));
+            File.WriteAllText(RollerWin, string.Concat(lines.Concat(Enumerable.Repeat("", 50)).Select(l => l + "\r\n")));
+        }
+
+        /// <summary>Runs the player from a fresh profile through these steps: command strings and actions between them.</summary>
+        void Play(params object[] steps)
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+            PlayerPrefs.Reload();
+            GameContext.GameLogic = null;
+            global::Player.Player.Run(new Script(steps), screen);
+        }
+
+        /// <summary>Until the Start scene has them: the singletons the game scene uses, then the game's scene.</summary>
+        static Action OpenGame(string scene)
+        {
+            return () =>
+            {
+                Engine.RegisterScene("SlotTestStart", TestSingletons);
+                Engine.RegisterScene("SlotTestWait", () => { });
+                Application.LoadLevel("SlotTestStart");
+                Engine.Frame();
+                Application.LoadLevel(scene);
+                Engine.Frame();
+            };
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (info != null)
+                {
+                    info.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new ArgumentException(field);
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.parent = parent.transform;
+            return child;
+        }
+
+        static AnimatedWinPopup Splash(GameObject parent, string name)
+        {
+            AnimatedWinPopup splash = Child(parent, name).AddComponent<AnimatedWinPopup>();
+            GameObject view = Child(splash.gameObject, name + "View");
+            Animation animation = view.AddComponent<Animation>();
+            animation.AddClip(new AnimationClip { name = name, length = 2 }, name);
+            Set(splash, "animator", animation);
+            Set(splash, "view", view);
+            view.SetActive(false);
+            return splash;
+        }
+
+        static Animation ClipView(GameObject parent, string name)
+        {
+            GameObject view = Child(parent, name);
+            Animation animation = view.AddComponent<Animation>();
+            animation.AddClip(new AnimationClip { name = name, length = 1.5f }, name);
+            view.SetActive(false);
+            return animation;
+        }
+
+        static void TestSingletons()
+        {
+            GameContext.GameFlow = ((GameFlowData)new XmlSerializer(typeof(GameFlowData)).Deserialize(new StringReader(Configuration.Instance.gameFlow.text))).ToGlobalGameFlow();
+            GameContext.GameFlow.UpdateMultiSlotGames();
+            PopupsManager popups = PopupsTests.BuildPopups();
+            GameObject root = popups.gameObject;
+            popups.adPopups.adPopupBetSection = popups.adPopups.adPopupFullScreen;
+            var inGame = new PopupsManager.InGame();
+            inGame.betPopup = Child(root, "BetPopup").AddComponent<BetPopup>();
+            Set(inGame.betPopup, "animationComponent", ClipView(inGame.betPopup.gameObject, "BetPopupView"));
+            Set(inGame.betPopup, "betLabel", Child(inGame.betPopup.transform.GetChild(0).gameObject, "PopupBet").AddComponent<UILabel>());
+            Set(inGame.betPopup, "crystalsLabel", Child(inGame.betPopup.transform.GetChild(0).gameObject, "PopupCrystals").AddComponent<UILabel>());
+            inGame.spinLeftPopup = Child(root, "SpinLeftPopup").AddComponent<SpinLeftPopup>();
+            Set(inGame.spinLeftPopup, "animationComponent", ClipView(inGame.spinLeftPopup.gameObject, "SpinLeftView"));
+            Set(inGame.spinLeftPopup, "spinsLabel", Child(inGame.spinLeftPopup.transform.GetChild(0).gameObject, "SpinsLeft").AddComponent<UILabel>());
+            inGame.winPopup = Child(root, "WinPopup").AddComponent<WinPopup>();
+            foreach (string splash in new[] { "bigWinSplash", "fiveOfAKindSplash", "freeSpinsIntroSplash", "freeSpinsOutroSplash", "megaWinSplash", "ultraWinSplash" })
+                Set(inGame.winPopup, splash, Splash(inGame.winPopup.gameObject, splash));
+            popups.inGamePopups = inGame;
+            new GameObject("PaymentManager").AddComponent<PaymentManager>();
+            new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
+            new GameObject("ScenesManager").AddComponent<ScenesManager>();
+            new GameObject("SlibBridge").AddComponent<SlibBridge>();
+        }
+
+        static UIBridge Game
+        {
+            get { return UIBridge.Instance; }
+        }
+
+        static GameLogicWrapper Logic
+        {
+            get { return GameContext.GameLogic; }
+        }
+
+        static long Balance
+        {
+            get { return Game.coinsController.GetComponentInChildren<Odometer>().TargetValue; }
+        }
+
+        static readonly string[] Blank = { "3,4,5,6,7", "3,4,5,6,7", "3,4,5,6,7" };
+        static readonly string[] NinesWin = { "4,5,6,7,8", "9,9,9,1,3", "5,6,7,8,4" };
+        static readonly string[] ManyLines = { "3,3,3,4,5", "3,3,3,6,7", "4,5,6,7,8" };
+
+        /// <summary>The reels show the spin's result: the card of each symbol on its cell.</summary>
+        static void AssertReelsShow(SpinResult result)
+        {
+            SlotsController slots = UnityEngine.Object.FindObjectOfType<SlotsController>();
+            for (int col = 0; col < 5; col++)
+                for (int row = 0; row < 3; row++)
+                    Assert.Equal("Card" + result.Columns[col].Rows[row], slots.columns[col].GetVisibleCardByIndex(row).Prefab.name);
+        }
+
+        [Theory]
+        [InlineData("MythicMaiden", GameLogicList.glMythicMaiden)]
+        [InlineData("Angler", GameLogicList.glAngler)]
+        [InlineData("Starburst", GameLogicList.glStarburst)]
+        [InlineData("JackHammer", GameLogicList.glJackHammer)]
+        public void J4_SpinChargesTheBetShowsTheResultAndPaysIt(string scene, GameLogicList mechanic)
+        {
+            ForceSpins(NinesWin);
+            long before = 0, bet = 0;
+            Play(OpenGame(scene), "wait 1",
+                () =>
+                {
+                    Assert.Equal(mechanic, Logic.CurrentGameLogic);
+                    before = Logic.Coins.Value;
+                    bet = Logic.Bet.Value;
+                    Assert.Equal(before, Balance);
+                    Assert.Equal(bet.ToString(), Game.betController.transform.Find("BetValue").GetComponent<UILabel>().text);
+                },
+                "tap Spin", "wait 0.5",
+                () => Assert.Equal(before - bet, Logic.Coins.Value),
+                "wait 8",
+                () =>
+                {
+                    SpinResult result = Logic.SpinResult;
+                    long win = result.TotalWin.Where(w => w.type == GameTypeWin.wtBetline).Sum(w => w.value);
+                    Assert.True(win > 0);
+                    AssertReelsShow(result);
+                    Assert.Equal(before - bet + win, Balance);
+                    Assert.Equal(win.ToString(), Game.coinsController.transform.Find("Win").GetComponent<UILabel>().text);
+                    Assert.True(Game.spinButtonController.IsButtonEnable);
+                },
+                "quit");
+            Assert.Contains("== " + scene, screen.ToString());
+        }
+
+        [Fact]
+        public void J4_SpinPressDuringThePresentationSkipsIt()
+        {
+            ForceSpins(ManyLines, Blank);
+            int turn = 0;
+            Play(OpenGame("MythicMaiden"), "wait 1", "tap Spin", "wait 3",
+                () =>
+                {
+                    turn = Logic.Turn;
+                    Assert.True(Logic.SpinResult.AllSimpleLines.Count > 1);
+                    Assert.Contains(UnityEngine.Object.FindObjectsOfType<Line>(), line => !line.FreeToUse);
+                },
+                "tap Spin", "wait 1",
+                () =>
+                {
+                    Assert.Equal(turn + 1, Logic.Turn);
+                    Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Line>(), line => !line.FreeToUse);
+                },
+                "quit");
+        }
+
+        [Fact]
+        public void J4_TooFewCoinsOpensTheOutOfCoinsOffer()
+        {
+            Play(OpenGame("MythicMaiden"), "wait 1",
+                () => Logic.Coins.Add(-Logic.Coins.Value),
+                "tap Spin", "wait 1",
+                () =>
+                {
+                    Assert.Equal(0, Logic.Turn);
+                    Assert.True(PopupsManager.Instance.outOfCoinsPopupFirstTime.IsShowing);
+                    Assert.True(Game.spinButtonController.IsButtonEnable);
+                },
+                "quit");
+        }
+    }
+}
