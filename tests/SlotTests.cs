@@ -242,5 +242,208 @@ namespace Program.Tests
                 },
                 "quit");
         }
+
+        static T Find<T>(string path) where T : Component
+        {
+            foreach (GameObject root in Engine.Roots())
+            {
+                Transform found = root.name == path.Split('/')[0] ? (path.Contains('/') ? root.transform.Find(path.Substring(path.IndexOf('/') + 1)) : root.transform) : null;
+                if (found != null)
+                    return found.GetComponent<T>();
+            }
+            return null;
+        }
+
+        static string Text(string objectName)
+        {
+            return Engine.Roots().SelectMany(root => root.GetComponentsInChildren<UILabel>(true)).First(label => label.name == objectName).text;
+        }
+
+        static Effect[] ShownEffects<T>() where T : Effect
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>().Where(effect => !effect.FreeToUse && effect.gameObject.activeInHierarchy).ToArray<Effect>();
+        }
+
+        [Fact]
+        public void J6_NextAndPreviousBetWithinTheLevelShowTheBetPopup()
+        {
+            GameObject betPopupView = null;
+            Play(OpenGame("MythicMaiden"), "wait 1",
+                () =>
+                {
+                    Assert.Equal("10", Text("BetValue"));
+                    betPopupView = PopupsManager.Instance.inGamePopups.betPopup.transform.GetChild(0).gameObject;
+                    Assert.False(betPopupView.activeSelf);
+                },
+                "tap NextBet",
+                () =>
+                {
+                    Assert.Equal(20, Logic.Bet.Value);
+                    Assert.Equal("20", Text("BetValue"));
+                    Assert.True(betPopupView.activeSelf);
+                    Assert.Equal("20", Text("PopupBet"));
+                    Assert.Equal(StringUtility.FormatWithMetricPrefix(Logic.Bet.CrystalPrice), Text("PopupCrystals"));
+                    Assert.False(Logic.Bet.IsAllowNextBetLevel);
+                },
+                "tap NextBet",
+                () => Assert.Equal("20", Text("BetValue")),
+                "wait 2",
+                () => Assert.False(betPopupView.activeSelf),
+                "tap PrevBet",
+                () =>
+                {
+                    Assert.Equal(10, Logic.Bet.Value);
+                    Assert.Equal("10", Text("BetValue"));
+                    Assert.Equal("10", Text("PopupBet"));
+                },
+                "tap PrevBet",
+                () => Assert.Equal(10, Logic.Bet.Value),
+                "tap Spin", "wait 1",
+                () => Assert.Equal(2000 - 10, Logic.Coins.Value),
+                "quit");
+        }
+
+        [Fact]
+        public void J5_AnglerWildsStayFrozenOnTheirCell()
+        {
+            ForceSpins(new[] { "4,5,6,7,8", "3,4,1,6,7", "5,6,7,8,4" }, Blank, Blank, Blank);
+            Play(OpenGame("Angler"), "wait 1", "tap Spin", "wait 6",
+                () =>
+                {
+                    Assert.Contains(Logic.SpinResult.FreezeLine.cells, cell => cell.col == 2 && cell.row == 1);
+                    Assert.Single(ShownEffects<AnimationAnglerEffect>());
+                },
+                "tap Spin", "wait 6",
+                () =>
+                {
+                    Assert.Equal(1, Logic.SpinResult.Columns[2].Rows[1]);
+                    AssertReelsShow(Logic.SpinResult);
+                    Assert.Single(ShownEffects<AnimationAnglerEffect>());
+                },
+                "tap Spin", "wait 6", "tap Spin", "wait 6",
+                () =>
+                {
+                    Assert.Null(Logic.SpinResult.FreezeLine);
+                    Assert.Empty(ShownEffects<AnimationAnglerEffect>());
+                },
+                "quit");
+        }
+
+        [Fact]
+        public void J5_StarburstWildExpandsAndRespins()
+        {
+            ForceSpins(new[] { "4,5,6,7,8", "3,4,1,6,7", "5,6,7,8,4" }, Blank, Blank);
+            long coins = 0;
+            Play(OpenGame("Starburst"), "wait 1", "tap Spin", "wait 6",
+                () =>
+                {
+                    Assert.Equal(3, Logic.SpinResult.FreezeLine.cells.Count(cell => cell.col == 2));
+                    Assert.Single(ShownEffects<AnimationEffect>());
+                    Assert.False(UnityEngine.Object.FindObjectOfType<SlotsController>().columns[2].IsEnabled);
+                    Assert.Equal(GameState.gsFreespin, Logic.NextGameMode);
+                    coins = Logic.Coins.Value;
+                },
+                "tap Spin", "wait 6",
+                () =>
+                {
+                    Assert.Equal(GameState.gsFreespin, Logic.GameMode);
+                    Assert.Equal(new[] { 1, 1, 1 }, Logic.SpinResult.Columns[2].Rows);
+                    Assert.Equal(coins + Logic.SpinResult.TotalWin.Where(w => w.type == GameTypeWin.wtBetline).Sum(w => w.value), Logic.Coins.Value);
+                },
+                "tap Spin", "wait 6",
+                () =>
+                {
+                    Assert.Empty(ShownEffects<AnimationEffect>());
+                    Assert.True(UnityEngine.Object.FindObjectOfType<SlotsController>().columns[2].IsEnabled);
+                },
+                "quit");
+        }
+
+        static AnimatedWinPopup Splash(string name)
+        {
+            return PopupsManager.Instance.inGamePopups.winPopup.transform.Find(name).GetComponent<AnimatedWinPopup>();
+        }
+
+        [Fact]
+        public void J7_FreeSpinsInSpinsLeftAndOutWithTheirTotal()
+        {
+            string[] scatters = { "0,4,5,6,7", "3,0,5,6,7", "3,4,0,6,7" };
+            var grids = new List<string[]> { scatters, ManyLines };
+            grids.AddRange(Enumerable.Repeat(Blank, 7));
+            grids.Add(Blank);
+            ForceSpins(grids.ToArray());
+            var shown = new List<string>();
+            long coins = 0, total = 0;
+            var steps = new List<object>
+            {
+                OpenGame("MythicMaiden"), "wait 1",
+                (Action)(() =>
+                {
+                    Splash("freeSpinsIntroSplash").Hided += () => shown.Add("intro");
+                    Splash("freeSpinsOutroSplash").Hided += () => shown.Add("outro " + Logic.SubTotalWin);
+                }),
+                "tap Spin", "wait 8",
+                (Action)(() =>
+                {
+                    Assert.Equal(new[] { "intro" }, shown);
+                    Assert.Equal(8, Logic.FreeSpinsCount);
+                    Assert.Equal("8", Text("SpinsLeft"));
+                    coins = Logic.Coins.Value;
+                })
+            };
+            for (int spin = 1; spin <= 8; spin++)
+            {
+                int left = 8 - spin;
+                steps.Add("tap Spin");
+                steps.Add("wait 8");
+                steps.Add((Action)(() =>
+                {
+                    total += Logic.SpinResult.TotalWin.Where(w => w.type == GameTypeWin.wtBetline).Sum(w => w.value);
+                    Assert.Equal(left, Logic.FreeSpinsCount);
+                    Assert.Equal(coins + total, Logic.Coins.Value);
+                    if (left > 0)
+                        Assert.Equal(left.ToString(), Text("SpinsLeft"));
+                }));
+            }
+            steps.Add((Action)(() =>
+            {
+                Assert.True(total > 0);
+                Assert.Equal(new[] { "intro", "outro " + total }, shown);
+                Assert.Equal(GameState.gsBasic, Logic.NextGameMode);
+            }));
+            steps.Add("tap Spin");
+            steps.Add("wait 1");
+            steps.Add((Action)(() => Assert.Equal(coins + total - 10, Logic.Coins.Value)));
+            steps.Add("quit");
+            Play(steps.ToArray());
+        }
+
+        [Fact]
+        public void J9_BigWinAndFiveOfAKindSplashes()
+        {
+            ForceSpins(new[] { "4,5,6,7,8", "10,10,10,10,3", "5,6,7,8,4" }, new[] { "4,5,6,7,8", "3,3,3,3,3", "5,6,7,8,4" });
+            var shown = new List<string>();
+            Play(OpenGame("MythicMaiden"), "wait 1",
+                () =>
+                {
+                    foreach (string splash in new[] { "bigWinSplash", "fiveOfAKindSplash", "megaWinSplash", "ultraWinSplash" })
+                        Splash(splash).Hided += () => shown.Add(splash);
+                },
+                "tap Spin", "wait 8",
+                () =>
+                {
+                    Assert.True(Splash("bigWinSplash").IsShown);
+                    Assert.False(Game.spinButtonController.IsButtonEnable);
+                },
+                "wait 6",
+                () =>
+                {
+                    Assert.Equal(new[] { "bigWinSplash" }, shown);
+                    Assert.True(Game.spinButtonController.IsButtonEnable);
+                },
+                "tap Spin", "wait 12",
+                () => Assert.Equal(new[] { "bigWinSplash", "fiveOfAKindSplash" }, shown),
+                "quit");
+        }
     }
 }
