@@ -445,5 +445,94 @@ namespace Program.Tests
                 () => Assert.Equal(new[] { "bigWinSplash", "fiveOfAKindSplash" }, shown),
                 "quit");
         }
+
+        /// <summary>The saved profile as if the gift's half hour had passed; the game logic reads it again when the scene opens anew.</summary>
+        static Action GiftTimePassed(string scene)
+        {
+            return () =>
+            {
+                var stream = new MemoryStream(Convert.FromBase64String(PersistenceManager.GetString("profile", null)));
+                LocalCrypt.decrypt(stream);
+                string[] lines = new StreamReader(stream).ReadToEnd().Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                long past = (long)Util.ToUnixTimeStamp(DateTime.Now) - 1;
+                string text = string.Concat(lines.Select(line => (line.StartsWith("gift.time=") ? "gift.time=" + past : line) + "\r\n"));
+                var saved = new MemoryStream();
+                saved.Write(System.Text.Encoding.UTF8.GetBytes(text));
+                LocalCrypt.crypt(saved);
+                PersistenceManager.SetString("profile", Convert.ToBase64String(saved.ToArray()));
+                PersistenceManager.Save();
+                GameContext.GameLogic = null;
+                Application.LoadLevel(scene);
+                Engine.Frame();
+            };
+        }
+
+        [Fact]
+        public void J15_GiftTimerCountsDownThenCollectingAddsTheGift()
+        {
+            long coins = 0;
+            string time = null;
+            Play(OpenGame("MythicMaiden"), "wait 1",
+                () =>
+                {
+                    time = Text("GiftTime");
+                    Assert.Contains(time, new[] { "30:00", "29:59" });
+                    Assert.False(Logic.Coins.IsGiftCoins);
+                    System.Threading.Thread.Sleep(1100);
+                },
+                "wait 0.1",
+                () => Assert.Matches("^29:5[89]$", Text("GiftTime")),
+                "tap Gift",
+                () => Assert.Equal(2000, Logic.Coins.Value),
+                GiftTimePassed("MythicMaiden"), "wait 1",
+                () =>
+                {
+                    Assert.True(Logic.Coins.IsGiftCoins);
+                    coins = Logic.Coins.Value;
+                },
+                "tap Gift", "wait 1",
+                () =>
+                {
+                    Assert.Equal(coins + 1000, Logic.Coins.Value);
+                    Assert.Equal(coins + 1000, Balance);
+                    Assert.Equal("1000", Text("GiftCoinsValue"));
+                    Assert.False(Logic.Coins.IsGiftCoins);
+                    Assert.Matches("^(30:00|29:59)$", Text("GiftTime"));
+                },
+                "quit");
+        }
+
+        class Reached : HutongGames.PlayMaker.FsmStateAction
+        {
+            public bool Entered { get; private set; }
+
+            public override void OnEnter()
+            {
+                Entered = true;
+            }
+        }
+
+        [Fact]
+        public void J23_TheGiftTutorialStepOnceCompletedReadsBackAsCompleted()
+        {
+            Reached completed = new Reached(), notCompleted = new Reached();
+            Play(OpenGame("MythicMaiden"), "wait 1",
+                () => Assert.Equal(0, PersistenceManager.GetInt("Tutorial Step Gift", 0)),
+                GiftTimePassed("MythicMaiden"), "wait 1",
+                () =>
+                {
+                    Assert.Equal(1, PersistenceManager.GetInt("Tutorial Step Gift", 0));
+                    var check = new IfTutorialStepCompleted { step = new HutongGames.PlayMaker.FsmString { Value = "Gift" } };
+                    check.yesEvent = new HutongGames.PlayMaker.FsmEvent("YES");
+                    check.noEvent = new HutongGames.PlayMaker.FsmEvent("NO");
+                    HutongGames.PlayMaker.Fsm fsm = new GameObject("TutorialCheck").AddComponent<PlayMakerFSM>().Fsm;
+                    fsm.AddState("Check", check).AddTransition("YES", "Completed").AddTransition("NO", "NotCompleted");
+                    fsm.AddState("Completed", completed);
+                    fsm.AddState("NotCompleted", notCompleted);
+                },
+                "wait 0.1",
+                () => Assert.Equal((true, false), (completed.Entered, notCompleted.Entered)),
+                "quit");
+        }
     }
 }
