@@ -534,5 +534,57 @@ namespace Program.Tests
                 () => Assert.Equal((true, false), (completed.Entered, notCompleted.Entered)),
                 "quit");
         }
+
+        [Fact]
+        public void J16_TheShopFromTheBuyButtonAndFromOutOfCoinsFirstTimeFreeCoinsUnpaidAddsNothing()
+        {
+            PopupsManager popups = null;
+            long coins = 0;
+            Play(OpenGame("MythicMaiden"), "wait 1",
+                () => { popups = PopupsManager.Instance; },
+                "tap Buy", "wait 1",
+                () =>
+                {
+                    Assert.True(popups.buyCoinsPopup.IsShowing);
+                    coins = Logic.Coins.Value;
+                },
+                "tap Buy1", "wait 2",
+                () =>
+                {
+                    Assert.Equal(PurchaseSource.SlotPurchase, PaymentManager.Instance.LastPurchaseSource);
+                    Assert.False(popups.buyCoinsPopup.IsShowing);
+                    Assert.Equal(coins, Logic.Coins.Value);
+                    Logic.Coins.Add(-Logic.Coins.Value);
+                },
+                "tap Spin", "wait 1",
+                () => Assert.True(popups.outOfCoinsPopupFirstTime.IsShowing),
+                "tap OutOfCoinsFirstTimeBuy", "wait 2",
+                () => Assert.True(popups.buyCoinsPopupFirstTime.IsShowing),
+                "tap FreeCoins", "wait 2",
+                () =>
+                {
+                    Assert.Equal(500, Logic.Coins.Value);
+                    Assert.Equal(500, Balance);
+                    Assert.True(popups.purchaseConfirmationPopup.IsShowing);
+                    Assert.Equal("500", Text("PurchasedCoins"));
+                },
+                "tap PurchaseConfirmationClose", "wait 2",
+                () => Logic.Coins.Add(-Logic.Coins.Value),
+                "tap Spin", "wait 1",
+                () =>
+                {
+                    Assert.False(popups.outOfCoinsPopupFirstTime.IsShowing);
+                    Assert.True(popups.outOfCoinsPopup.IsShowing);
+                },
+                "tap OutOfCoinsBuy", "wait 1",
+                () => Assert.True(popups.buyCoinsPopup.IsShowing),
+                "tap Buy2", "wait 2",
+                () =>
+                {
+                    Assert.Equal(PurchaseSource.NoCoinsSplash, PaymentManager.Instance.LastPurchaseSource);
+                    Assert.Equal(0, Logic.Coins.Value);
+                },
+                "quit");
+        }
     }
 }
