@@ -33,6 +33,12 @@ namespace Program.Tests
                     object step = steps.Dequeue();
                     if (step is Action action)
                         action();
+                    else if (step is Func<string> command)
+                    {
+                        string line = command();
+                        if (line != null)
+                            return line;
+                    }
                     else
                         return (string)step;
                 }
@@ -119,6 +125,58 @@ namespace Program.Tests
             return animation;
         }
 
+        static Animation Page(GameObject parent, string name)
+        {
+            GameObject page = Child(parent, name);
+            Animation animation = page.AddComponent<Animation>();
+            animation.AddClip(new AnimationClip { name = "Open", length = 0.5f }, "Open");
+            animation.AddClip(new AnimationClip { name = "Close", length = 0.5f }, "Close");
+            page.SetActive(false);
+            return animation;
+        }
+
+        static LevelPopup LevelPopup(GameObject root)
+        {
+            GameObject go = Child(root, "LevelPopup");
+            LevelPopup popup = go.AddComponent<LevelPopup>();
+            Animation main = go.AddComponent<Animation>();
+            main.AddClip(new AnimationClip { name = "Show", length = 0.5f }, "Show");
+            main.AddClip(new AnimationClip { name = "Hide", length = 0.5f }, "Hide");
+            Set(popup, "mainAnimation", main);
+            Animation page = Page(go, "LevelUnlocked");
+            Set(popup, "levelUnlocked", new LevelPopup.LevelUnlocked { animation = page, levelLabel = Child(page.gameObject, "NewLevel").AddComponent<UILabel>() });
+            page = Page(go, "CoinsReward");
+            Set(popup, "coinsReward", new LevelPopup.CoinsReward { animation = page, coinsLabel = Child(page.gameObject, "LevelCoins").AddComponent<UILabel>() });
+            page = Page(go, "MaxBetIncreased");
+            Set(popup, "maxBetIncreased", new LevelPopup.MaxBetIncreased { animation = page, maxBetLabel = Child(page.gameObject, "MaxBet").AddComponent<UILabel>() });
+            page = Page(go, "SameBetMoreDiamonds");
+            Set(popup, "sameBetMoreDiamonds", new LevelPopup.SameBetMoreDiamonds { animation = page, currentDiamondsLabel = Child(page.gameObject, "CrystalPriceNow").AddComponent<UILabel>(), lastDiamondsLabel = Child(page.gameObject, "CrystalPriceBefore").AddComponent<UILabel>() });
+            page = Page(go, "NewGameUnlocked");
+            Set(popup, "newGameUnlocked", new LevelPopup.NewGameUnlocked
+            {
+                animation = page,
+                newGameLabel = Child(page.gameObject, "NewGameName").AddComponent<UILabel>(),
+                playNowButton = Child(page.gameObject, "PlayNow").AddComponent<UIButton>(),
+                laterButton = Child(page.gameObject, "Later").AddComponent<UIButton>(),
+                splashParent = Child(page.gameObject, "NewGameSplash")
+            });
+            page = Page(go, "NewGameUnlockedHybrid");
+            Set(popup, "newGameUnlockedHybrid", new LevelPopup.NewGameUnlockedHybrid
+            {
+                animation = page,
+                newGameLabel = Child(page.gameObject, "HybridGameName").AddComponent<UILabel>(),
+                rewardText = Child(page.gameObject, "HybridReward").AddComponent<UILabel>(),
+                getButton = Child(page.gameObject, "HybridGet").AddComponent<UIButton>(),
+                splashParent = Child(page.gameObject, "HybridSplash")
+            });
+            page = Page(go, "SecretLevel");
+            Set(popup, "secretLevel", new LevelPopup.SecretLevel { animation = page, getButton = Child(page.gameObject, "SecretGet").AddComponent<UIButton>() });
+            UIButton next = Child(go, "LevelNext").AddComponent<UIButton>();
+            EventDelegate.Set(next.onClick, popup.ButtonOnClick);
+            go.SetActive(false);
+            return popup;
+        }
+
         static void TestSingletons()
         {
             GameContext.GameFlow = ((GameFlowData)new XmlSerializer(typeof(GameFlowData)).Deserialize(new StringReader(Configuration.Instance.gameFlow.text))).ToGlobalGameFlow();
@@ -137,7 +195,10 @@ namespace Program.Tests
             inGame.winPopup = Child(root, "WinPopup").AddComponent<WinPopup>();
             foreach (string splash in new[] { "bigWinSplash", "fiveOfAKindSplash", "freeSpinsIntroSplash", "freeSpinsOutroSplash", "megaWinSplash", "ultraWinSplash" })
                 Set(inGame.winPopup, splash, Splash(inGame.winPopup.gameObject, splash));
+            inGame.levelPopup = LevelPopup(root);
             popups.inGamePopups = inGame;
+            GameObject resources = new GameObject("ResourcesManager");
+            resources.AddComponent<ResourcesManager>().assetsBundlesManager = resources.AddComponent<AssetsBundlesManager>();
             new GameObject("PaymentManager").AddComponent<PaymentManager>();
             new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
             new GameObject("ScenesManager").AddComponent<ScenesManager>();
@@ -583,6 +644,60 @@ namespace Program.Tests
                 {
                     Assert.Equal(PurchaseSource.NoCoinsSplash, PaymentManager.Instance.LastPurchaseSource);
                     Assert.Equal(0, Logic.Coins.Value);
+                },
+                "quit");
+        }
+
+        [Fact]
+        public void J8_CrystalsAndSpinsFillTheBarAndALevelUpShowsItsPopupWithItsBonus()
+        {
+            string[] crystals = { "2,2,2,2,2", "2,2,2,2,2", "2,2,2,2,2" };
+            ForceSpins(crystals, crystals, crystals, Blank);
+            LevelPopup popup = null;
+            long coins = 0;
+            Play(OpenGame("MythicMaiden"), "wait 1",
+                () =>
+                {
+                    popup = PopupsManager.Instance.inGamePopups.levelPopup;
+                    Assert.Equal("0 [ffd000]/ 100[-]", Text("Progress"));
+                },
+                "tap Spin", "wait 8",
+                () =>
+                {
+                    Diamonds diamonds = Logic.Diamonds;
+                    Assert.True(diamonds.Value > 15);
+                    Assert.Equal(diamonds.Value + " [ffd000]/ 100[-]", Text("Progress"));
+                    Assert.Equal((float)diamonds.LevelProgress, Find<UISlider>("UI Root/Game/Diamonds/ProgressBar").value, 3);
+                    Assert.Equal("1", Text("Level"));
+                    Assert.False(popup.gameObject.activeSelf);
+                },
+                "tap Spin", "wait 8",
+                () =>
+                {
+                    Assert.Equal(1, Logic.Diamonds.CurrentLevel);
+                    coins = Logic.Coins.Value - Logic.Bet.Value;
+                },
+                "tap Spin", "wait 8",
+                () =>
+                {
+                    Assert.Equal(2, Logic.Diamonds.CurrentLevel);
+                    Assert.True(popup.gameObject.activeSelf);
+                    Assert.Equal("2", Text("NewLevel"));
+                    Assert.Equal("2", Text("Level"));
+                    Assert.Equal(coins + 10 * Logic.Bet.MaxBet + Logic.SpinResult.TotalWin.Where(w => w.type == GameTypeWin.wtBetline).Sum(w => w.value), Logic.Coins.Value);
+                    Assert.False(Game.spinButtonController.IsButtonEnable);
+                },
+                "tap LevelNext", "wait 1",
+                () => Assert.Equal((10 * Logic.Bet.MaxBet).ToString(), Text("LevelCoins")),
+                (Func<string>)(() => popup.transform.Find("NewGameUnlocked").gameObject.activeSelf ? null : "tap LevelNext"), "wait 1",
+                (Func<string>)(() => popup.transform.Find("NewGameUnlocked").gameObject.activeSelf ? null : "tap LevelNext"), "wait 1",
+                (Func<string>)(() => popup.transform.Find("NewGameUnlocked").gameObject.activeSelf ? null : "tap LevelNext"), "wait 1",
+                () => Assert.Equal("Angler", Text("NewGameName")),
+                "tap Later", "wait 2",
+                () =>
+                {
+                    Assert.False(popup.gameObject.activeSelf);
+                    Assert.True(Game.spinButtonController.IsButtonEnable);
                 },
                 "quit");
         }
