@@ -177,6 +177,51 @@ namespace Program.Tests
             return popup;
         }
 
+        static T Animated<T>(GameObject parent, string name) where T : AnimatedPopup
+        {
+            T popup = Child(parent, name).AddComponent<T>();
+            GameObject view = Child(popup.gameObject, name + "View");
+            Set(popup, "animatedComponent", view.AddComponent<Animation>());
+            Set(popup, "closeButton", Child(view, name + "Close").AddComponent<UIButton>());
+            view.SetActive(false);
+            return popup;
+        }
+
+        static void RatePopups(PopupsManager popups)
+        {
+            GameObject root = popups.gameObject;
+            RatePopup rate = Animated<RatePopup>(root, "Rate");
+            GameObject view = rate.transform.GetChild(0).gameObject;
+            GameObject question = Child(view, "RateQuestion");
+            Set(rate, "rate", question);
+            Set(rate, "buttonExcellent", Child(question, "Excellent").AddComponent<UIButton>());
+            Set(rate, "buttonTerrible", Child(question, "Terrible").AddComponent<UIButton>());
+            GameObject whatChange = Child(view, "WhatChange");
+            Set(rate, "whatChange", whatChange);
+            Set(rate, "input", Child(whatChange, "WhatChangeText").AddComponent<UIInput>());
+            Set(rate, "whatChangeSubmitButton", Child(whatChange, "WhatChangeSubmit").AddComponent<UIButton>());
+            Set(rate, "whatChangeNoButton", Child(whatChange, "WhatChangeNo").AddComponent<UIButton>());
+            RateUsPopup rateUs = Animated<RateUsPopup>(root, "RateUs");
+            GameObject rateUsView = rateUs.transform.GetChild(0).gameObject;
+            Set(rateUs, "buttonYes", Child(rateUsView, "RateUsYes").AddComponent<UIButton>());
+            Set(rateUs, "buttonNo", Child(rateUsView, "RateUsNo").AddComponent<UIButton>());
+            Set(rateUs, "mainTextLabel", Child(rateUsView, "RateUsText").AddComponent<UILabel>());
+            Set(rateUs, "buttonTextLabel", Child(rateUs.transform.Find("RateUsView/RateUsYes").gameObject, "RateUsYesText").AddComponent<UILabel>());
+            Set(rate, "rateUsPopup", rateUs);
+            popups.ratePopup = rate;
+
+            GooglePlusPopup googlePlus = Child(root, "GooglePlus").AddComponent<GooglePlusPopup>();
+            AnimatedPopup step1 = Animated<AnimatedPopup>(googlePlus.gameObject, "GooglePlusStep1");
+            GooglePlusButtonPopup step2 = Animated<GooglePlusButtonPopup>(googlePlus.gameObject, "GooglePlusStep2");
+            AnimatedPopup step3 = Animated<AnimatedPopup>(googlePlus.gameObject, "GooglePlusStep3");
+            Set(step2, "buttonPosition", Child(step2.transform.GetChild(0).gameObject, "PlusOnePlace").transform);
+            Set(step2, "step3Popup", step3);
+            Set(googlePlus, "step1", step1);
+            Set(googlePlus, "step2", step2);
+            Set(googlePlus, "step3", step3);
+            popups.googlePlusPopup = googlePlus;
+        }
+
         static void TestSingletons()
         {
             GameContext.GameFlow = ((GameFlowData)new XmlSerializer(typeof(GameFlowData)).Deserialize(new StringReader(Configuration.Instance.gameFlow.text))).ToGlobalGameFlow();
@@ -196,6 +241,8 @@ namespace Program.Tests
             foreach (string splash in new[] { "bigWinSplash", "fiveOfAKindSplash", "freeSpinsIntroSplash", "freeSpinsOutroSplash", "megaWinSplash", "ultraWinSplash" })
                 Set(inGame.winPopup, splash, Splash(inGame.winPopup.gameObject, splash));
             inGame.levelPopup = LevelPopup(root);
+            RatePopups(popups);
+            Child(root, "Camera").AddComponent<Camera>();
             popups.inGamePopups = inGame;
             GameObject resources = new GameObject("ResourcesManager");
             resources.AddComponent<ResourcesManager>().assetsBundlesManager = resources.AddComponent<AssetsBundlesManager>();
@@ -507,16 +554,15 @@ namespace Program.Tests
                 "quit");
         }
 
-        /// <summary>The saved profile as if the gift's half hour had passed; the game logic reads it again when the scene opens anew.</summary>
-        static Action GiftTimePassed(string scene)
+        /// <summary>The saved profile with that value set; the game logic reads it again as the scene opens anew.</summary>
+        static Action SavedProfile(string scene, string key, long value)
         {
             return () =>
             {
                 var stream = new MemoryStream(Convert.FromBase64String(PersistenceManager.GetString("profile", null)));
                 LocalCrypt.decrypt(stream);
                 string[] lines = new StreamReader(stream).ReadToEnd().Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
-                long past = (long)Util.ToUnixTimeStamp(DateTime.Now) - 1;
-                string text = string.Concat(lines.Select(line => (line.StartsWith("gift.time=") ? "gift.time=" + past : line) + "\r\n"));
+                string text = string.Concat(lines.Select(line => (line.StartsWith(key + "=") ? key + "=" + value : line) + "\r\n"));
                 var saved = new MemoryStream();
                 saved.Write(System.Text.Encoding.UTF8.GetBytes(text));
                 LocalCrypt.crypt(saved);
@@ -526,6 +572,12 @@ namespace Program.Tests
                 Application.LoadLevel(scene);
                 Engine.Frame();
             };
+        }
+
+        /// <summary>The saved profile as if the gift's half hour had passed.</summary>
+        static Action GiftTimePassed(string scene)
+        {
+            return () => SavedProfile(scene, "gift.time", (long)Util.ToUnixTimeStamp(DateTime.Now) - 1)();
         }
 
         [Fact]
@@ -700,6 +752,119 @@ namespace Program.Tests
                     Assert.True(Game.spinButtonController.IsButtonEnable);
                 },
                 "quit");
+        }
+
+        static readonly string[] Crystals = { "2,2,2,2,2", "2,2,2,2,2", "2,2,2,2,2" };
+
+        /// <summary>Taps the level popup's next button until it has closed (at most a few times).</summary>
+        static object[] ThroughLevelPopup()
+        {
+            var steps = new List<object>();
+            for (int i = 0; i < 5; i++)
+            {
+                steps.Add((Func<string>)(() => PopupsManager.Instance.inGamePopups.levelPopup.gameObject.activeSelf ? "tap LevelNext" : null));
+                steps.Add("wait 1.5");
+            }
+            return steps.ToArray();
+        }
+
+        string Log(Action run)
+        {
+            TextWriter error = Console.Error;
+            var log = new StringWriter();
+            Console.SetError(log);
+            try
+            {
+                run();
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+            return log.ToString();
+        }
+
+        [Fact]
+        public void J19_RatePopupAfterLevelFiveExcellentLeadsToRateUsThenGooglePlusAfterSeven()
+        {
+            ForceSpins(Crystals, Crystals, Blank);
+            RatePopup rate = null;
+            var steps = new List<object>
+            {
+                OpenGame("MythicMaiden"), "wait 1", SavedProfile("MythicMaiden", "exp", 1199), "wait 1",
+                (Action)(() =>
+                {
+                    rate = PopupsManager.Instance.ratePopup;
+                    Assert.Equal(4, Logic.Diamonds.CurrentLevel);
+                }),
+                "tap Spin", "wait 8",
+                (Action)(() => Assert.Equal(5, Logic.Diamonds.CurrentLevel))
+            };
+            steps.AddRange(ThroughLevelPopup());
+            steps.AddRange(new object[]
+            {
+                (Action)(() =>
+                {
+                    Assert.True(rate.IsShowing);
+                    Assert.False(Game.spinButtonController.IsButtonEnable);
+                }),
+                "tap Excellent", "wait 2",
+                (Action)(() => Assert.Equal("RATE ON GOOGLE", Text("RateUsYesText"))),
+                "tap RateUsYes", "wait 2",
+                (Action)(() =>
+                {
+                    Assert.False(rate.IsShowing);
+                    Assert.True(Game.spinButtonController.IsButtonEnable);
+                }),
+                SavedProfile("MythicMaiden", "exp", 3099), "wait 1",
+                (Action)(() => Assert.Equal(6, Logic.Diamonds.CurrentLevel)),
+                "tap Spin", "wait 8"
+            });
+            steps.AddRange(ThroughLevelPopup());
+            steps.AddRange(new object[]
+            {
+                (Action)(() =>
+                {
+                    Assert.Equal(7, Logic.Diamonds.CurrentLevel);
+                    Assert.False(rate.IsShowing);
+                    Assert.True(PopupsManager.Instance.googlePlusPopup.IsShowing);
+                }),
+                "tap GooglePlusStep1Close", "wait 2", "tap PlusOne", "wait 2",
+                (Action)(() => Assert.True(PopupsManager.Instance.googlePlusPopup.transform.Find("GooglePlusStep3/GooglePlusStep3View").gameObject.activeSelf)),
+                "tap GooglePlusStep3Close", "wait 2",
+                (Action)(() =>
+                {
+                    Assert.False(PopupsManager.Instance.googlePlusPopup.IsShowing);
+                    Assert.True(Game.spinButtonController.IsButtonEnable);
+                }),
+                "quit"
+            });
+            string log = Log(() => Play(steps.ToArray()));
+            Assert.Contains("Slib: LaunchRater", log);
+        }
+
+        [Fact]
+        public void J19_TerribleLeadsToTheFeedbackForm()
+        {
+            ForceSpins(Crystals, Blank);
+            var steps = new List<object> { OpenGame("MythicMaiden"), "wait 1", SavedProfile("MythicMaiden", "exp", 1199), "wait 1", "tap Spin", "wait 8" };
+            steps.AddRange(ThroughLevelPopup());
+            steps.AddRange(new object[]
+            {
+                (Action)(() => Assert.True(PopupsManager.Instance.ratePopup.IsShowing)),
+                "tap Terrible", "wait 2",
+                (Action)(() =>
+                {
+                    Assert.True(Find<Transform>("PopupsManager/Rate/RateView/WhatChange").gameObject.activeSelf);
+                    Assert.False(Find<Transform>("PopupsManager/Rate/RateView/RateQuestion").gameObject.activeSelf);
+                    Find<UIInput>("PopupsManager/Rate/RateView/WhatChange/WhatChangeText").value = "More games";
+                }),
+                "tap WhatChangeSubmit", "wait 2",
+                (Action)(() => Assert.False(PopupsManager.Instance.ratePopup.IsShowing)),
+                "quit"
+            });
+            string log = Log(() => Play(steps.ToArray()));
+            Assert.Contains("Slib: SendEvent(More games, " + (long)SlibActions.SEND_EMAIL + ")", log);
         }
     }
 }
