@@ -222,13 +222,53 @@ namespace Program.Tests
             popups.googlePlusPopup = googlePlus;
         }
 
+        static MenuPopup MenuPopup(GameObject root)
+        {
+            MenuPopup menu = Child(root, "MenuPopup").AddComponent<MenuPopup>();
+            GameObject view = Child(menu.gameObject, "MenuView");
+            GameObject rotation = Child(view, "MenuPages");
+            GameObject front = Child(rotation, "MenuFront");
+            GameObject gameMenu = Child(front, "GameMenu");
+            GameObject lobbyMenu = Child(front, "LobbyMenu");
+            Set(menu, "view", view);
+            Set(menu, "rotationObject", rotation);
+            Set(menu, "front", front);
+            Set(menu, "gameMenu", gameMenu);
+            Set(menu, "lobbyMenu", lobbyMenu);
+            Set(menu, "lobbyButton", Child(gameMenu, "Lobby").AddComponent<UIButton>());
+            Set(menu, "gameRulesButton", Child(gameMenu, "Rules").AddComponent<UIButton>());
+            Set(menu, "payTableButton", Child(gameMenu, "Paytable").AddComponent<UIButton>());
+            Set(menu, "aboutButton", new[] { Child(gameMenu, "Support").AddComponent<UIButton>() });
+            Set(menu, "exitButton", new[] { Child(lobbyMenu, "Exit").AddComponent<UIButton>() });
+            Set(menu, "musicToogle", new[] { Child(front, "Music").AddComponent<UIToggle>() });
+            Set(menu, "soundToogle", new[] { Child(front, "Sound").AddComponent<UIToggle>() });
+            UIButton resume = Child(front, "Resume").AddComponent<UIButton>();
+            EventDelegate.Set(resume.onClick, menu.ResumeButtonClick);
+            GameObject rules = Child(rotation, "GameRulesPage");
+            GameObject paytable = Child(rotation, "PaytablePage");
+            Set(menu, "gameRules", rules);
+            Set(menu, "paytable", paytable);
+            Set(menu, "gameRulesScrollBar", rules.AddComponent<UIScrollBar>());
+            Set(menu, "paytableScrollBar", paytable.AddComponent<UIScrollBar>());
+            rules.SetActive(false);
+            paytable.SetActive(false);
+            SupportMenuController support = Child(rotation, "SupportPage").AddComponent<SupportMenuController>();
+            Set(support, "comments", Child(support.gameObject, "SupportComment").AddComponent<UIInput>());
+            Set(support, "mail", Child(support.gameObject, "SupportMail").AddComponent<UIInput>());
+            UIButton submit = Child(support.gameObject, "SupportSend").AddComponent<UIButton>();
+            EventDelegate.Set(submit.onClick, support.SubmitButtonClick);
+            support.gameObject.SetActive(false);
+            Set(menu, "support", support);
+            view.SetActive(false);
+            return menu;
+        }
+
         static void TestSingletons()
         {
             GameContext.GameFlow = ((GameFlowData)new XmlSerializer(typeof(GameFlowData)).Deserialize(new StringReader(Configuration.Instance.gameFlow.text))).ToGlobalGameFlow();
             GameContext.GameFlow.UpdateMultiSlotGames();
             PopupsManager popups = PopupsTests.BuildPopups();
             GameObject root = popups.gameObject;
-            popups.adPopups.adPopupBetSection = popups.adPopups.adPopupFullScreen;
             var inGame = new PopupsManager.InGame();
             inGame.betPopup = Child(root, "BetPopup").AddComponent<BetPopup>();
             Set(inGame.betPopup, "animationComponent", ClipView(inGame.betPopup.gameObject, "BetPopupView"));
@@ -242,6 +282,13 @@ namespace Program.Tests
                 Set(inGame.winPopup, splash, Splash(inGame.winPopup.gameObject, splash));
             inGame.levelPopup = LevelPopup(root);
             RatePopups(popups);
+            popups.menuPopup = MenuPopup(root);
+            AdPopup betAd = UnityEngine.Object.Instantiate(popups.adPopups.adPopupFullScreen.gameObject).GetComponent<AdPopup>();
+            betAd.name = "AdPopupBetSection";
+            betAd.transform.parent = root.transform;
+            betAd.transform.Find("AdView").name = "BetAdView";
+            popups.adPopups.adPopupBetSection = betAd;
+            new GameObject("AudioManager").AddComponent<AudioManager>();
             Child(root, "Camera").AddComponent<Camera>();
             popups.inGamePopups = inGame;
             GameObject resources = new GameObject("ResourcesManager");
@@ -865,6 +912,56 @@ namespace Program.Tests
             });
             string log = Log(() => Play(steps.ToArray()));
             Assert.Contains("Slib: SendEvent(More games, " + (long)SlibActions.SEND_EMAIL + ")", log);
+        }
+
+        [Fact]
+        public void J18_MenuFromTheGameSwitchesKeptRulesPaytableAndSupport()
+        {
+            string log = Log(() => Play(OpenGame("Angler"), "wait 1", "tap Menu",
+                () =>
+                {
+                    Assert.Equal(0f, Time.timeScale);
+                    Assert.True(Find<Transform>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront/GameMenu").gameObject.activeInHierarchy);
+                    Assert.False(Find<Transform>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront/LobbyMenu").gameObject.activeSelf);
+                    Assert.True(Find<UIToggle>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront/Music").value);
+                },
+                "tap Music", "tap Sound",
+                () => Assert.Equal((false, false), (AudioManager.Instance.Music, AudioManager.Instance.Sound)),
+                "tap Rules", "wait 1.5",
+                () =>
+                {
+                    Assert.False(Find<Transform>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront").gameObject.activeSelf);
+                    Assert.True(Find<Transform>("PopupsManager/MenuPopup/MenuView/MenuPages/GameRulesPage").gameObject.activeSelf);
+                    Assert.Equal("Angler rules", Text("GameRulesTitle"));
+                },
+                "tap Resume",
+                () => Assert.Equal(0f, Time.timeScale),
+                "tap MenuPopup",
+                () => Assert.Equal(1f, Time.timeScale),
+                "tap Menu",
+                () =>
+                {
+                    Assert.False(Find<UIToggle>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront/Music").value);
+                    Assert.False(Find<UIToggle>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront/Sound").value);
+                    Assert.True(Find<Transform>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront").gameObject.activeSelf);
+                },
+                "tap Paytable", "wait 1.5",
+                () => Assert.Equal("Angler paytable", Text("PaytableTitle")),
+                "tap MenuPopup", "tap Menu", "tap Support", "wait 1.5",
+                () =>
+                {
+                    Find<UIInput>("PopupsManager/MenuPopup/MenuView/MenuPages/SupportPage/SupportComment").value = "Reels stuck";
+                    Find<UIInput>("PopupsManager/MenuPopup/MenuView/MenuPages/SupportPage/SupportMail").value = "me@example.com";
+                },
+                "tap SupportSend",
+                () =>
+                {
+                    Assert.False(Find<Transform>("PopupsManager/MenuPopup/MenuView").gameObject.activeSelf);
+                    Assert.Equal(1f, Time.timeScale);
+                    Assert.Equal(0, PersistenceManager.GetInt("Music", 1));
+                },
+                "quit"));
+            Assert.Contains("Slib: SendEvent(me@example.com\nReels stuck, " + (long)SlibActions.SEND_PROBLEM + ")", log);
         }
     }
 }
