@@ -48,9 +48,14 @@ namespace Program.Tests
 
         readonly StringWriter screen = new StringWriter();
 
+        /// <summary>Whether the promoted game's pictures are there, which makes the ads ready.</summary>
+        static bool adReady;
+
         public void Dispose()
         {
             File.Delete(RollerWin);
+            adReady = false;
+            Environment.SetEnvironmentVariable("PROGRAM_SLIB", null);
         }
 
         /// <summary>Forces the game's next spins, one grid each (rows top first); later spins are random.</summary>
@@ -296,7 +301,13 @@ namespace Program.Tests
             new GameObject("PaymentManager").AddComponent<PaymentManager>();
             new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
             new GameObject("ScenesManager").AddComponent<ScenesManager>();
-            new GameObject("SlibBridge").AddComponent<SlibBridge>();
+            SlibBridge bridge = new GameObject("SlibBridge").AddComponent<SlibBridge>();
+            bridge.defaultGameName = "Promoted Slots";
+            if (adReady)
+            {
+                bridge.defaultTexture = new Texture2D(1, 1);
+                bridge.defaultSplash = new Texture2D(1, 1);
+            }
         }
 
         static UIBridge Game
@@ -962,6 +973,102 @@ namespace Program.Tests
                 },
                 "quit"));
             Assert.Contains("Slib: SendEvent(me@example.com\nReels stuck, " + (long)SlibActions.SEND_PROBLEM + ")", log);
+        }
+
+        [Fact]
+        public void J20_BetSectionAdDuringASpinWhenDue()
+        {
+            adReady = true;
+            ForceSpins(Blank, Blank);
+            AdPopup betAd = null;
+            Play(OpenGame("MythicMaiden"), "wait 1", SavedProfile("MythicMaiden", "exp", 300), "wait 1",
+                () =>
+                {
+                    betAd = PopupsManager.Instance.adPopups.adPopupBetSection;
+                    Assert.Equal(3, Logic.Diamonds.CurrentLevel);
+                    Assert.True(SlibBridge.Instance.IsNeedToShowBetAd());
+                    Assert.False(betAd.IsShowing);
+                },
+                "tap Spin", "wait 0.5",
+                () =>
+                {
+                    Assert.True(betAd.IsShowing);
+                    Assert.Equal("Promoted Slots", Find<UILabel>("PopupsManager/AdPopupBetSection/BetAdView/AdGameName").text);
+                    Assert.False(SlibBridge.Instance.IsNeedToShowBetAd());
+                },
+                "wait 6", "tap AdClose", "wait 2",
+                () => Assert.False(betAd.IsShowing),
+                "tap Spin", "wait 6",
+                () =>
+                {
+                    Assert.Equal(2, Logic.Turn);
+                    Assert.False(betAd.IsShowing);
+                },
+                "quit");
+        }
+
+        [Fact]
+        public void J20_InAdsModeOutOfCoinsAndTheBuyButtonShowTheAdWithItsCoins()
+        {
+            adReady = true;
+            string slib = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            File.WriteAllText(slib, "{ \"GetAdditionalConfig\": { \"mode\": \"ads\" } }");
+            Environment.SetEnvironmentVariable("PROGRAM_SLIB", slib);
+            AdPopup ad = null;
+            Play(OpenGame("MythicMaiden"), "wait 1",
+                () =>
+                {
+                    Assert.Equal(ApplicationManager.Mode.ads, ApplicationManager.Instance.CurrentMode);
+                    ad = PopupsManager.Instance.adPopups.adPopupFullScreen;
+                    Logic.Coins.Add(-Logic.Coins.Value);
+                },
+                "tap Spin", "wait 1", "tap OutOfCoinsFirstTimeBuy", "wait 2", "tap FreeCoins", "wait 2", "tap PurchaseConfirmationClose", "wait 2",
+                () =>
+                {
+                    Assert.Equal(500, Logic.Coins.Value);
+                    Logic.Coins.Add(-Logic.Coins.Value);
+                },
+                "tap Spin", "wait 1",
+                () => Assert.True(PopupsManager.Instance.outOfCoinsPopup.IsShowing),
+                "tap OutOfCoinsBuy", "wait 1",
+                () =>
+                {
+                    Assert.False(PopupsManager.Instance.buyCoinsPopup.IsShowing);
+                    Assert.True(ad.IsShowing);
+                    Assert.Equal(3450, Logic.Coins.Value);
+                },
+                "tap AdClose", "wait 2",
+                () => Assert.False(ad.IsShowing),
+                "tap Buy", "wait 1",
+                () =>
+                {
+                    Assert.True(ad.IsShowing);
+                    Assert.Equal(2 * 3450, Logic.Coins.Value);
+                },
+                "quit");
+        }
+
+        [Fact]
+        public void J20_AdModePopupOkSetsTheAdModeAndAddsItsCoins()
+        {
+            long coins = 0;
+            Play(OpenGame("MythicMaiden"), "wait 1",
+                () =>
+                {
+                    Assert.Equal(MinigamesMode.Coins, Logic.MinigamesMode);
+                    coins = Logic.Coins.Value;
+                },
+                "tap AdModeButton", "wait 1",
+                () => Assert.True(Find<Transform>("UI Root/AdMode/AdModeView").gameObject.activeSelf),
+                "tap AdModeOk", "wait 2",
+                () =>
+                {
+                    Assert.False(Find<Transform>("UI Root/AdMode/AdModeView").gameObject.activeSelf);
+                    Assert.Equal(MinigamesMode.Ad, Logic.MinigamesMode);
+                    Assert.Equal(coins + 10000, Logic.Coins.Value);
+                    Assert.Equal(coins + 10000, Balance);
+                },
+                "quit");
         }
     }
 }
