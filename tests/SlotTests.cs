@@ -17,7 +17,7 @@ namespace Program.Tests
         static readonly string RollerWin = Path.Combine(AppContext.BaseDirectory, "Resources", "config", "roller_win.txt");
 
         /// <summary>The player's input: commands, with the test's own steps run between them.</summary>
-        class Script : TextReader
+        internal class Script : TextReader
         {
             readonly Queue<object> steps;
 
@@ -59,7 +59,7 @@ namespace Program.Tests
         }
 
         /// <summary>Forces the game's next spins, one grid each (rows top first); later spins are random.</summary>
-        static void ForceSpins(params string[][] grids)
+        internal static void ForceSpins(params string[][] grids)
         {
             var lines = grids.Select(rows => "0,0,0,0,0|" + string.Join(",", rows.SelectMany((r, row) => Util.a_intval3(r).Select((sym, col) => col + "," + row + "," + sym))));
             File.WriteAllText(RollerWin, string.Concat(lines.Concat(Enumerable.Repeat("", 50)).Select(l => l + "\r\n")));
@@ -268,7 +268,7 @@ namespace Program.Tests
             return menu;
         }
 
-        static void TestSingletons()
+        internal static void TestSingletons()
         {
             GameContext.GameFlow = ((GameFlowData)new XmlSerializer(typeof(GameFlowData)).Deserialize(new StringReader(Configuration.Instance.gameFlow.text))).ToGlobalGameFlow();
             GameContext.GameFlow.UpdateMultiSlotGames();

@@ -1,0 +1,62 @@
+// The "CardsOfFate" scene: the controller and its view of five cards (each a button on its panel
+// with its front and name), the view's clip, the coins card description with its OK button and the
+// bonus-game card description with the promoted game and the circle clock.
+using UnityEngine;
+
+namespace Player
+{
+    static partial class MinigameScenes
+    {
+        const int CardsCount = 5;
+
+        public static void CardsOfFate()
+        {
+            GameObject game = Root("CardsOfFate");
+            CardsOfFateController controller = game.AddComponent<CardsOfFateController>();
+            GameObject cards = Child(game, "Cards");
+            CardsOfFateView view = cards.AddComponent<CardsOfFateView>();
+            Clips(cards, ("CardsOfFate", 6));
+            Set(controller, "cardsOfFateView", view);
+
+            var names = new UILabel[CardsCount];
+            var fronts = new UISprite[CardsCount];
+            var buttons = new UIButton[CardsCount];
+            var panels = new UIPanel[CardsCount];
+            for (int i = 0; i < CardsCount; i++)
+            {
+                GameObject card = Child(cards, "Card" + (i + 1));
+                buttons[i] = card.AddComponent<UIButton>();
+                panels[i] = card.AddComponent<UIPanel>();
+                fronts[i] = Child<UISprite>(card, "Card" + (i + 1) + "Front");
+                names[i] = Child<UILabel>(card, "Card" + (i + 1) + "Name");
+            }
+            Set(view, "cardsNames", names);
+            Set(view, "cardsFronts", fronts);
+            Set(view, "cardsButtons", buttons);
+            Set(view, "cardsPanels", panels);
+
+            CoinsCardDescriptionView coins = Child<CoinsCardDescriptionView>(cards, "CoinsCard");
+            Set(coins, "descriptionLabel", Child<UILabel>(coins.gameObject, "CoinsCardDescription"));
+            Set(coins, "itemTitleLabel", Child<UILabel>(coins.gameObject, "ItemTitle"));
+            Set(coins, "itemSprite", Child<UISprite>(coins.gameObject, "Item"));
+            Set(coins, "coinsBonusLabel", Child<UILabel>(coins.gameObject, "CoinsBonus"));
+            Set(coins, "okButton", Child<UIButton>(coins.gameObject, "Ok"));
+            coins.gameObject.SetActive(false);
+            Set(view, "coinsCardDescription", coins);
+
+            BonusGameCardDescriptionView bonusGame = Child<BonusGameCardDescriptionView>(cards, "GameCard");
+            Set(bonusGame, "descriptionLabel", Child<UILabel>(bonusGame.gameObject, "GameCardDescription"));
+            Set(bonusGame, "gameIcon", Child<UITexture>(bonusGame.gameObject, "GameIcon"));
+            Set(bonusGame, "gameName", Child<UILabel>(bonusGame.gameObject, "GameName"));
+            Set(bonusGame, "installButton", Child<UIButton>(bonusGame.gameObject, "Install"));
+            CircleClock clock = Child<CircleClock>(bonusGame.gameObject, "Clock");
+            Set(clock, "label", Child<UILabel>(clock.gameObject, "ClockTime"));
+            Set(clock, "sprite", Child<UISprite>(clock.gameObject, "ClockFill"));
+            Set(bonusGame, "clock", clock);
+            bonusGame.gameObject.SetActive(false);
+            Set(view, "bonusGameCardDescription", bonusGame);
+
+            cards.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DoubleGame;
+using GameLogic;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>The double-up and the bonus minigames, reached from a slot game through the player's commands.</summary>
+    public class MinigamesTests : IDisposable
+    {
+        static readonly string RollerWin = Path.Combine(AppContext.BaseDirectory, "Resources", "config", "roller_win.txt");
+
+        /// <summary>A big win: four tens on the middle line.</summary>
+        static readonly string[] BigWin = { "4,5,6,7,8", "10,10,10,10,3", "5,6,7,8,4" };
+
+        readonly StringWriter screen = new StringWriter();
+
+        public MinigamesTests()
+        {
+            File.Delete(RollerWin);
+        }
+
+        public void Dispose()
+        {
+            File.Delete(RollerWin);
+        }
+
+        /// <summary>A coin toss that lands as guessed, or not.</summary>
+        class Toss : System.Random
+        {
+            readonly double value;
+
+            public Toss(bool right)
+            {
+                value = right ? 0 : 1;
+            }
+
+            public override double NextDouble()
+            {
+                return value;
+            }
+        }
+
+        static GameLogicWrapper Logic
+        {
+            get { return GameContext.GameLogic; }
+        }
+
+        static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        static string Text(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<UILabel>().First(label => label.name == name).text;
+        }
+
+        /// <summary>From a fresh profile (with these minigames already played): the singletons, then Mythic Maiden; then the steps.</summary>
+        void Play(string[] playedGames, params object[] steps)
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+            PlayerPrefs.Reload();
+            GameContext.GameLogic = null;
+            PersistenceManager.SetString("PlayedGamesCoins", "[\"" + string.Join("\",\"", playedGames) + "\"]");
+            Action open = () =>
+            {
+                Engine.RegisterScene("MinigamesTestStart", () =>
+                {
+                    SlotTests.TestSingletons();
+                    new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
+                    new GameObject("MinigamesManager").AddComponent<MinigamesManager>();
+                });
+                Engine.RegisterScene("Loading", () => { });
+                Application.LoadLevel("MinigamesTestStart");
+                Engine.Frame();
+                Application.LoadLevel("MythicMaiden");
+                Engine.Frame();
+            };
+            global::Player.Player.Run(new SlotTests.Script(new object[] { open }.Concat(steps)), screen);
+        }
+
+        /// <summary>The next coin toss of the double-up lands as guessed, or not.</summary>
+        static Action Guess(bool right)
+        {
+            return () =>
+            {
+                object doubler = Field(UnityEngine.Object.FindObjectOfType<DoubleGameController>(), "doubler");
+                doubler.GetType().GetField("random", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(doubler, new Toss(right));
+            };
+        }
+
+        [Fact]
+        public void J10_DoubleUpAfterAWinARightGuessDoublesAWrongOneLosesBackToTheSlotWithTheCoins()
+        {
+            SlotTests.ForceSpins(BigWin, BigWin);
+            long win = 0, balance = 0;
+            Action spun = () =>
+            {
+                win = Logic.Coins.CurrentWin;
+                balance = Logic.Coins.Value;
+                Assert.True(win > 0);
+            };
+            Play(new string[0], "wait 1", "tap Spin", "wait 15", spun, "tap Double", "wait 3",
+                () =>
+                {
+                    Assert.Equal("Doubler", Application.loadedLevelName);
+                    Assert.Equal(win.ToString(), Text("Win"));
+                    Assert.Equal("2x", Text("Multiplier"));
+                },
+                Guess(true), "tap Heads", "wait 3",
+                () =>
+                {
+                    Assert.Equal((2 * win).ToString(), Text("Win"));
+                    Assert.Equal("4x", Text("Multiplier"));
+                },
+                "tap GetCoins", "wait 3",
+                () =>
+                {
+                    Assert.Equal("MythicMaiden", Application.loadedLevelName);
+                    Assert.Equal(balance + win, Logic.Coins.Value);
+                    Assert.Equal((2 * win).ToString(), Text("Win"));
+                },
+                "tap Spin", "wait 15", spun, "tap Double", "wait 3", Guess(false), "tap Tails", "wait 8",
+                () =>
+                {
+                    Assert.Equal("MythicMaiden", Application.loadedLevelName);
+                    Assert.Equal(balance - win, Logic.Coins.Value);
+                    Assert.Equal("0", Text("Win"));
+                },
+                "quit");
+            Assert.Contains("== Doubler", screen.ToString());
+        }
+    }
+}
