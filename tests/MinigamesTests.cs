@@ -135,5 +135,56 @@ namespace Program.Tests
                 "quit");
             Assert.Contains("== Doubler", screen.ToString());
         }
+    
+        /// <summary>The advertiser is due: the next spin stops on it and leads to a bonus game with coins.</summary>
+        static void AdvertiserDue()
+        {
+            object manager = typeof(GameLogicWrapper).GetField("manager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Logic);
+            manager.GetType().GetField("advertiser_turn", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, 0);
+        }
+
+        [Fact]
+        public void J11_TheWheelSpinsAndPaysItsPrize()
+        {
+            long balance = 0, maxBet = 0;
+            Play(new[] { "CoinPusher", "FruitNinja", "CardsOfFate" }, "wait 1", AdvertiserDue, "tap Spin", "wait 20",
+                () =>
+                {
+                    Assert.Equal("WheelOfFortune", Application.loadedLevelName);
+                    balance = Logic.Coins.Value;
+                    maxBet = Logic.Bet.MaxBet;
+                    Assert.Equal((maxBet * 8).ToString(), Text("MegaBonus"));
+                },
+                "tap Spin", "wait 40",
+                () =>
+                {
+                    Assert.Equal("MythicMaiden", Application.loadedLevelName);
+                    long prize = Logic.Coins.Value - balance;
+                    Assert.Contains(prize, new[] { maxBet * 3 / 2, maxBet * 2, maxBet * 5 / 2, maxBet * 3, maxBet * 7 / 2, maxBet * 4, maxBet * 8 });
+                },
+                "quit");
+        }
+    
+        [Fact]
+        public void J12_ACardPickedPaysItsCoins()
+        {
+            long balance = 0, maxBet = 0;
+            Play(new[] { "CoinPusher", "FruitNinja", "WheelOfFortune" }, "wait 1", AdvertiserDue, "tap Spin", "wait 20",
+                () =>
+                {
+                    Assert.Equal("CardsOfFate", Application.loadedLevelName);
+                    balance = Logic.Coins.Value;
+                    maxBet = Logic.Bet.MaxBet;
+                },
+                "tap Card3", "wait 3", "tap Ok", "wait 5",
+                () =>
+                {
+                    Assert.Equal("MythicMaiden", Application.loadedLevelName);
+                    long prize = Logic.Coins.Value - balance;
+                    Assert.Contains(prize, new[] { maxBet * 3, maxBet * 7 / 2, maxBet * 4 });
+                    Assert.Contains("label CoinsBonus: Bonus " + prize, screen.ToString());
+                },
+                "quit");
+        }
     }
 }
