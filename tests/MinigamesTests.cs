@@ -60,28 +60,16 @@ namespace Program.Tests
             return UnityEngine.Object.FindObjectsOfType<UILabel>().First(label => label.name == name).text;
         }
 
-        /// <summary>From a fresh profile (with these minigames already played): the singletons, then Mythic Maiden; then the steps.</summary>
+        /// <summary>From a fresh profile (with these minigames already played): the start, the lobby, then Mythic Maiden; then the steps.</summary>
         void Play(string[] playedGames, params object[] steps)
         {
             Environment.SetEnvironmentVariable("PROGRAM_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
             PlayerPrefs.Reload();
             GameContext.GameLogic = null;
+            typeof(NotificationController).GetField("wasShown", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
             PersistenceManager.SetString("PlayedGamesCoins", "[\"" + string.Join("\",\"", playedGames) + "\"]");
-            Action open = () =>
-            {
-                Engine.RegisterScene("MinigamesTestStart", () =>
-                {
-                    SlotTests.TestSingletons();
-                    new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
-                    new GameObject("MinigamesManager").AddComponent<MinigamesManager>();
-                });
-                Engine.RegisterScene("Loading", () => { });
-                Application.LoadLevel("MinigamesTestStart");
-                Engine.Frame();
-                Application.LoadLevel("MythicMaiden");
-                Engine.Frame();
-            };
-            global::Player.Player.Run(new SlotTests.Script(new object[] { open }.Concat(steps)), screen);
+            var start = new object[] { "wait 6", "tap BonusOk", "wait 4", "tap FacebookConnectClose", "tap TryNewSlotClose", "wait 2", "tap MythicMaiden", "wait 4" };
+            global::Player.Player.Run(new SlotTests.Script(start.Concat(steps)), screen);
         }
 
         /// <summary>The next coin toss of the double-up lands as guessed, or not.</summary>

@@ -81,8 +81,7 @@ namespace Program.Tests
             {
                 Engine.RegisterScene("SlotTestStart", TestSingletons);
                 Engine.RegisterScene("SlotTestWait", () => { });
-                Application.LoadLevel("SlotTestStart");
-                Engine.Frame();
+                Engine.Start("SlotTestStart");
                 Application.LoadLevel(scene);
                 Engine.Frame();
             };
@@ -268,7 +267,7 @@ namespace Program.Tests
             return menu;
         }
 
-        internal static void TestSingletons()
+        static void TestSingletons()
         {
             GameContext.GameFlow = ((GameFlowData)new XmlSerializer(typeof(GameFlowData)).Deserialize(new StringReader(Configuration.Instance.gameFlow.text))).ToGlobalGameFlow();
             GameContext.GameFlow.UpdateMultiSlotGames();
@@ -358,7 +357,7 @@ namespace Program.Tests
                 },
                 "tap Spin", "wait 0.5",
                 () => Assert.Equal(before - bet, Logic.Coins.Value),
-                "wait 8",
+                "wait 10",
                 () =>
                 {
                     SpinResult result = Logic.SpinResult;
