@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using DoubleGame;
-using GameLogic;
 using UnityEngine;
 using Xunit;
 
@@ -123,7 +122,7 @@ namespace Program.Tests
                 "quit");
             Assert.Contains("== Doubler", screen.ToString());
         }
-    
+
         /// <summary>The advertiser is due: the next spin stops on it and leads to a bonus game with coins.</summary>
         static void AdvertiserDue()
         {
@@ -152,7 +151,7 @@ namespace Program.Tests
                 },
                 "quit");
         }
-    
+
         [Fact]
         public void J12_ACardPickedPaysItsCoins()
         {
