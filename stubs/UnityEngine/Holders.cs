@@ -286,6 +286,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
+        public Material()
+        {
+        }
+
         public Material(Material source)
         {
             renderQueue = source.renderQueue;
