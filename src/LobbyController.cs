@@ -142,7 +142,7 @@ public class LobbyController : MonoBehaviour
 		}
 		else
 		{
-			maxLevel = gameFlow.Games[gamesCount - 1].Level - 1;
+			maxLevel = gameFlow.Games[gamesCount - 1].Level;
 		}
 
 		return maxLevel;
