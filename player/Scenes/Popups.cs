@@ -61,8 +61,13 @@ namespace Player
             Facebook(manager, "FacebookInvited", manager.facebookPopups.invitesConfirmationPopup);
 
             manager.googlePlusPopup = Child<GooglePlusPopup>(manager, "GooglePlus");
-            for (int step = 1; step <= 3; step++)
-                Set(manager.googlePlusPopup, "step" + step, Animated<AnimatedPopup>(manager.googlePlusPopup, "GooglePlusStep" + step, "Close"));
+            AnimatedPopup googlePlusStep3 = Animated<AnimatedPopup>(manager.googlePlusPopup, "GooglePlusStep3", "Close");
+            GooglePlusButtonPopup googlePlusStep2 = Animated<GooglePlusButtonPopup>(manager.googlePlusPopup, "GooglePlusStep2", "Close");
+            Set(googlePlusStep2, "buttonPosition", Child(View(googlePlusStep2), "GooglePlusStep2Button").transform);
+            Set(googlePlusStep2, "step3Popup", googlePlusStep3);
+            Set(manager.googlePlusPopup, "step1", Animated<AnimatedPopup>(manager.googlePlusPopup, "GooglePlusStep1", "Close"));
+            Set(manager.googlePlusPopup, "step2", googlePlusStep2);
+            Set(manager.googlePlusPopup, "step3", googlePlusStep3);
 
             manager.ratePopup = Rate(manager);
             manager.menuPopup = Menu(manager);
