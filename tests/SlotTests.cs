@@ -741,6 +741,14 @@ namespace Program.Tests
                     Assert.False(rate.IsShowing);
                     Assert.True(PopupsManager.Instance.googlePlusPopup.IsShowing);
                 }),
+                "tap GooglePlusStep1Close", "wait 2", "tap PlusOne", "wait 2",
+                (Action)(() => Assert.True(PopupsManager.Instance.googlePlusPopup.transform.Find("GooglePlusStep3/GooglePlusStep3View").gameObject.activeSelf)),
+                "tap GooglePlusStep3Close", "wait 2",
+                (Action)(() =>
+                {
+                    Assert.False(PopupsManager.Instance.googlePlusPopup.IsShowing);
+                    Assert.True(Game.spinButtonController.IsButtonEnable);
+                }),
                 "quit"
             });
             string log = Log(() => Play(steps.ToArray()));
