@@ -926,5 +926,23 @@ namespace Program.Tests
                 },
                 "quit");
         }
+
+        [Fact]
+        public void J20_FullScreenAdBackInTheLobbyAfterAGame()
+        {
+            PromotedGame();
+            Play(OpenGame("MythicMaiden"), "wait 1",
+                () => Assert.False(PopupsManager.Instance.adPopups.adPopupFullScreen.IsShowing),
+                "key Escape", "wait 4",
+                () =>
+                {
+                    Assert.Equal("Lobby1", Application.loadedLevelName);
+                    Assert.True(PopupsManager.Instance.adPopups.adPopupFullScreen.IsShowing);
+                    Assert.Equal("Promoted Slots", Text("AdFullScreenGameName"));
+                },
+                "tap AdFullScreenClose", "wait 2",
+                () => Assert.False(PopupsManager.Instance.adPopups.adPopupFullScreen.IsShowing),
+                "quit");
+        }
     }
 }
