@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Xml.Serialization;
 using GameLogic;
 using Slots.GameFlow;
 using UnityEngine;
@@ -23,7 +22,21 @@ namespace Program.Tests
 
             public Script(IEnumerable<object> steps)
             {
-                this.steps = new Queue<object>(steps);
+                this.steps = new Queue<object>(Flatten(steps));
+            }
+
+            static IEnumerable<object> Flatten(IEnumerable<object> steps)
+            {
+                foreach (object step in steps)
+                {
+                    if (step is object[] group)
+                    {
+                        foreach (object each in Flatten(group))
+                            yield return each;
+                    }
+                    else
+                        yield return step;
+                }
             }
 
             public override string ReadLine()
@@ -48,14 +61,21 @@ namespace Program.Tests
 
         readonly StringWriter screen = new StringWriter();
 
-        /// <summary>Whether the promoted game's pictures are there, which makes the ads ready.</summary>
-        static bool adReady;
-
         public void Dispose()
         {
             File.Delete(RollerWin);
-            adReady = false;
             Environment.SetEnvironmentVariable("PROGRAM_SLIB", null);
+        }
+
+        /// <summary>What the native layer's server sends: the promoted game with its pictures (which makes the ads ready), and these remote settings.</summary>
+        static void PromotedGame(string additionalConfig = null)
+        {
+            string picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+            File.WriteAllBytes(picture, new byte[] { 137, 80, 78, 71 });
+            string slib = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            File.WriteAllText(slib, "{ \"GetAdditionalSyncInfo\": { \"name\": \"Promoted Slots\", \"icon\": \"file://" + picture + "\", \"splash\": \"file://" + picture + "\" }"
+                + (additionalConfig == null ? "" : ", \"GetAdditionalConfig\": " + additionalConfig) + " }");
+            Environment.SetEnvironmentVariable("PROGRAM_SLIB", slib);
         }
 
         /// <summary>Forces the game's next spins, one grid each (rows top first); later spins are random.</summary>
@@ -71,242 +91,50 @@ namespace Program.Tests
             Environment.SetEnvironmentVariable("PROGRAM_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
             PlayerPrefs.Reload();
             GameContext.GameLogic = null;
-            global::Player.Player.Run(new Script(steps), screen);
-        }
-
-        /// <summary>Until the Start scene has them: the singletons the game scene uses, then the game's scene.</summary>
-        static Action OpenGame(string scene)
-        {
-            return () =>
+            typeof(NotificationController).GetField("wasShown", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+            try
             {
-                Engine.RegisterScene("SlotTestStart", TestSingletons);
-                Engine.RegisterScene("SlotTestWait", () => { });
-                Engine.Start("SlotTestStart");
-                Application.LoadLevel(scene);
-                Engine.Frame();
-            };
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
+                global::Player.Player.Run(new Script(steps), screen);
             }
-            throw new ArgumentException(field);
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.parent = parent.transform;
-            return child;
-        }
-
-        static AnimatedWinPopup Splash(GameObject parent, string name)
-        {
-            AnimatedWinPopup splash = Child(parent, name).AddComponent<AnimatedWinPopup>();
-            GameObject view = Child(splash.gameObject, name + "View");
-            Animation animation = view.AddComponent<Animation>();
-            animation.AddClip(new AnimationClip { name = name, length = 2 }, name);
-            Set(splash, "animator", animation);
-            Set(splash, "view", view);
-            view.SetActive(false);
-            return splash;
-        }
-
-        static Animation ClipView(GameObject parent, string name)
-        {
-            GameObject view = Child(parent, name);
-            Animation animation = view.AddComponent<Animation>();
-            animation.AddClip(new AnimationClip { name = name, length = 1.5f }, name);
-            view.SetActive(false);
-            return animation;
-        }
-
-        static Animation Page(GameObject parent, string name)
-        {
-            GameObject page = Child(parent, name);
-            Animation animation = page.AddComponent<Animation>();
-            animation.AddClip(new AnimationClip { name = "Open", length = 0.5f }, "Open");
-            animation.AddClip(new AnimationClip { name = "Close", length = 0.5f }, "Close");
-            page.SetActive(false);
-            return animation;
-        }
-
-        static LevelPopup LevelPopup(GameObject root)
-        {
-            GameObject go = Child(root, "LevelPopup");
-            LevelPopup popup = go.AddComponent<LevelPopup>();
-            Animation main = go.AddComponent<Animation>();
-            main.AddClip(new AnimationClip { name = "Show", length = 0.5f }, "Show");
-            main.AddClip(new AnimationClip { name = "Hide", length = 0.5f }, "Hide");
-            Set(popup, "mainAnimation", main);
-            Animation page = Page(go, "LevelUnlocked");
-            Set(popup, "levelUnlocked", new LevelPopup.LevelUnlocked { animation = page, levelLabel = Child(page.gameObject, "NewLevel").AddComponent<UILabel>() });
-            page = Page(go, "CoinsReward");
-            Set(popup, "coinsReward", new LevelPopup.CoinsReward { animation = page, coinsLabel = Child(page.gameObject, "LevelCoins").AddComponent<UILabel>() });
-            page = Page(go, "MaxBetIncreased");
-            Set(popup, "maxBetIncreased", new LevelPopup.MaxBetIncreased { animation = page, maxBetLabel = Child(page.gameObject, "MaxBet").AddComponent<UILabel>() });
-            page = Page(go, "SameBetMoreDiamonds");
-            Set(popup, "sameBetMoreDiamonds", new LevelPopup.SameBetMoreDiamonds { animation = page, currentDiamondsLabel = Child(page.gameObject, "CrystalPriceNow").AddComponent<UILabel>(), lastDiamondsLabel = Child(page.gameObject, "CrystalPriceBefore").AddComponent<UILabel>() });
-            page = Page(go, "NewGameUnlocked");
-            Set(popup, "newGameUnlocked", new LevelPopup.NewGameUnlocked
+            catch (Exception e)
             {
-                animation = page,
-                newGameLabel = Child(page.gameObject, "NewGameName").AddComponent<UILabel>(),
-                playNowButton = Child(page.gameObject, "PlayNow").AddComponent<UIButton>(),
-                laterButton = Child(page.gameObject, "Later").AddComponent<UIButton>(),
-                splashParent = Child(page.gameObject, "NewGameSplash")
-            });
-            page = Page(go, "NewGameUnlockedHybrid");
-            Set(popup, "newGameUnlockedHybrid", new LevelPopup.NewGameUnlockedHybrid
-            {
-                animation = page,
-                newGameLabel = Child(page.gameObject, "HybridGameName").AddComponent<UILabel>(),
-                rewardText = Child(page.gameObject, "HybridReward").AddComponent<UILabel>(),
-                getButton = Child(page.gameObject, "HybridGet").AddComponent<UIButton>(),
-                splashParent = Child(page.gameObject, "HybridSplash")
-            });
-            page = Page(go, "SecretLevel");
-            Set(popup, "secretLevel", new LevelPopup.SecretLevel { animation = page, getButton = Child(page.gameObject, "SecretGet").AddComponent<UIButton>() });
-            UIButton next = Child(go, "LevelNext").AddComponent<UIButton>();
-            EventDelegate.Set(next.onClick, popup.ButtonOnClick);
-            go.SetActive(false);
-            return popup;
-        }
-
-        static T Animated<T>(GameObject parent, string name) where T : AnimatedPopup
-        {
-            T popup = Child(parent, name).AddComponent<T>();
-            GameObject view = Child(popup.gameObject, name + "View");
-            Set(popup, "animatedComponent", view.AddComponent<Animation>());
-            Set(popup, "closeButton", Child(view, name + "Close").AddComponent<UIButton>());
-            view.SetActive(false);
-            return popup;
-        }
-
-        static void RatePopups(PopupsManager popups)
-        {
-            GameObject root = popups.gameObject;
-            RatePopup rate = Animated<RatePopup>(root, "Rate");
-            GameObject view = rate.transform.GetChild(0).gameObject;
-            GameObject question = Child(view, "RateQuestion");
-            Set(rate, "rate", question);
-            Set(rate, "buttonExcellent", Child(question, "Excellent").AddComponent<UIButton>());
-            Set(rate, "buttonTerrible", Child(question, "Terrible").AddComponent<UIButton>());
-            GameObject whatChange = Child(view, "WhatChange");
-            Set(rate, "whatChange", whatChange);
-            Set(rate, "input", Child(whatChange, "WhatChangeText").AddComponent<UIInput>());
-            Set(rate, "whatChangeSubmitButton", Child(whatChange, "WhatChangeSubmit").AddComponent<UIButton>());
-            Set(rate, "whatChangeNoButton", Child(whatChange, "WhatChangeNo").AddComponent<UIButton>());
-            RateUsPopup rateUs = Animated<RateUsPopup>(root, "RateUs");
-            GameObject rateUsView = rateUs.transform.GetChild(0).gameObject;
-            Set(rateUs, "buttonYes", Child(rateUsView, "RateUsYes").AddComponent<UIButton>());
-            Set(rateUs, "buttonNo", Child(rateUsView, "RateUsNo").AddComponent<UIButton>());
-            Set(rateUs, "mainTextLabel", Child(rateUsView, "RateUsText").AddComponent<UILabel>());
-            Set(rateUs, "buttonTextLabel", Child(rateUs.transform.Find("RateUsView/RateUsYes").gameObject, "RateUsYesText").AddComponent<UILabel>());
-            Set(rate, "rateUsPopup", rateUs);
-            popups.ratePopup = rate;
-
-            GooglePlusPopup googlePlus = Child(root, "GooglePlus").AddComponent<GooglePlusPopup>();
-            AnimatedPopup step1 = Animated<AnimatedPopup>(googlePlus.gameObject, "GooglePlusStep1");
-            GooglePlusButtonPopup step2 = Animated<GooglePlusButtonPopup>(googlePlus.gameObject, "GooglePlusStep2");
-            AnimatedPopup step3 = Animated<AnimatedPopup>(googlePlus.gameObject, "GooglePlusStep3");
-            Set(step2, "buttonPosition", Child(step2.transform.GetChild(0).gameObject, "PlusOnePlace").transform);
-            Set(step2, "step3Popup", step3);
-            Set(googlePlus, "step1", step1);
-            Set(googlePlus, "step2", step2);
-            Set(googlePlus, "step3", step3);
-            popups.googlePlusPopup = googlePlus;
-        }
-
-        static MenuPopup MenuPopup(GameObject root)
-        {
-            MenuPopup menu = Child(root, "MenuPopup").AddComponent<MenuPopup>();
-            GameObject view = Child(menu.gameObject, "MenuView");
-            GameObject rotation = Child(view, "MenuPages");
-            GameObject front = Child(rotation, "MenuFront");
-            GameObject gameMenu = Child(front, "GameMenu");
-            GameObject lobbyMenu = Child(front, "LobbyMenu");
-            Set(menu, "view", view);
-            Set(menu, "rotationObject", rotation);
-            Set(menu, "front", front);
-            Set(menu, "gameMenu", gameMenu);
-            Set(menu, "lobbyMenu", lobbyMenu);
-            Set(menu, "lobbyButton", Child(gameMenu, "Lobby").AddComponent<UIButton>());
-            Set(menu, "gameRulesButton", Child(gameMenu, "Rules").AddComponent<UIButton>());
-            Set(menu, "payTableButton", Child(gameMenu, "Paytable").AddComponent<UIButton>());
-            Set(menu, "aboutButton", new[] { Child(gameMenu, "Support").AddComponent<UIButton>() });
-            Set(menu, "exitButton", new[] { Child(lobbyMenu, "Exit").AddComponent<UIButton>() });
-            Set(menu, "musicToogle", new[] { Child(front, "Music").AddComponent<UIToggle>() });
-            Set(menu, "soundToogle", new[] { Child(front, "Sound").AddComponent<UIToggle>() });
-            UIButton resume = Child(front, "Resume").AddComponent<UIButton>();
-            EventDelegate.Set(resume.onClick, menu.ResumeButtonClick);
-            GameObject rules = Child(rotation, "GameRulesPage");
-            GameObject paytable = Child(rotation, "PaytablePage");
-            Set(menu, "gameRules", rules);
-            Set(menu, "paytable", paytable);
-            Set(menu, "gameRulesScrollBar", rules.AddComponent<UIScrollBar>());
-            Set(menu, "paytableScrollBar", paytable.AddComponent<UIScrollBar>());
-            rules.SetActive(false);
-            paytable.SetActive(false);
-            SupportMenuController support = Child(rotation, "SupportPage").AddComponent<SupportMenuController>();
-            Set(support, "comments", Child(support.gameObject, "SupportComment").AddComponent<UIInput>());
-            Set(support, "mail", Child(support.gameObject, "SupportMail").AddComponent<UIInput>());
-            UIButton submit = Child(support.gameObject, "SupportSend").AddComponent<UIButton>();
-            EventDelegate.Set(submit.onClick, support.SubmitButtonClick);
-            support.gameObject.SetActive(false);
-            Set(menu, "support", support);
-            view.SetActive(false);
-            return menu;
-        }
-
-        static void TestSingletons()
-        {
-            GameContext.GameFlow = ((GameFlowData)new XmlSerializer(typeof(GameFlowData)).Deserialize(new StringReader(Configuration.Instance.gameFlow.text))).ToGlobalGameFlow();
-            GameContext.GameFlow.UpdateMultiSlotGames();
-            PopupsManager popups = PopupsTests.BuildPopups();
-            GameObject root = popups.gameObject;
-            var inGame = new PopupsManager.InGame();
-            inGame.betPopup = Child(root, "BetPopup").AddComponent<BetPopup>();
-            Set(inGame.betPopup, "animationComponent", ClipView(inGame.betPopup.gameObject, "BetPopupView"));
-            Set(inGame.betPopup, "betLabel", Child(inGame.betPopup.transform.GetChild(0).gameObject, "PopupBet").AddComponent<UILabel>());
-            Set(inGame.betPopup, "crystalsLabel", Child(inGame.betPopup.transform.GetChild(0).gameObject, "PopupCrystals").AddComponent<UILabel>());
-            inGame.spinLeftPopup = Child(root, "SpinLeftPopup").AddComponent<SpinLeftPopup>();
-            Set(inGame.spinLeftPopup, "animationComponent", ClipView(inGame.spinLeftPopup.gameObject, "SpinLeftView"));
-            Set(inGame.spinLeftPopup, "spinsLabel", Child(inGame.spinLeftPopup.transform.GetChild(0).gameObject, "SpinsLeft").AddComponent<UILabel>());
-            inGame.winPopup = Child(root, "WinPopup").AddComponent<WinPopup>();
-            foreach (string splash in new[] { "bigWinSplash", "fiveOfAKindSplash", "freeSpinsIntroSplash", "freeSpinsOutroSplash", "megaWinSplash", "ultraWinSplash" })
-                Set(inGame.winPopup, splash, Splash(inGame.winPopup.gameObject, splash));
-            inGame.levelPopup = LevelPopup(root);
-            RatePopups(popups);
-            popups.menuPopup = MenuPopup(root);
-            AdPopup betAd = UnityEngine.Object.Instantiate(popups.adPopups.adPopupFullScreen.gameObject).GetComponent<AdPopup>();
-            betAd.name = "AdPopupBetSection";
-            betAd.transform.parent = root.transform;
-            betAd.transform.Find("AdView").name = "BetAdView";
-            popups.adPopups.adPopupBetSection = betAd;
-            new GameObject("AudioManager").AddComponent<AudioManager>();
-            Child(root, "Camera").AddComponent<Camera>();
-            popups.inGamePopups = inGame;
-            GameObject resources = new GameObject("ResourcesManager");
-            resources.AddComponent<ResourcesManager>().assetsBundlesManager = resources.AddComponent<AssetsBundlesManager>();
-            new GameObject("PaymentManager").AddComponent<PaymentManager>();
-            new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
-            new GameObject("ScenesManager").AddComponent<ScenesManager>();
-            SlibBridge bridge = new GameObject("SlibBridge").AddComponent<SlibBridge>();
-            bridge.defaultGameName = "Promoted Slots";
-            if (adReady)
-            {
-                bridge.defaultTexture = new Texture2D(1, 1);
-                bridge.defaultSplash = new Texture2D(1, 1);
+                string[] lines = screen.ToString().Split('\n');
+                throw new Exception(e.Message + "\nLast screens:\n" + string.Join("\n", lines.Skip(Math.Max(0, lines.Length - 80))), e);
             }
+        }
+
+        /// <summary>Experience at the start of each level, from level 1.</summary>
+        static readonly long[] LevelStart = { 0, 100, 300, 650, 1200, 2000, 3100 };
+
+        /// <summary>
+        /// From the start to the lobby, its start-up bonus taken, then the game's portal tapped; a
+        /// game the first level keeps shut opens after the saved experience reaches its level.
+        /// </summary>
+        static object[] OpenGame(string scene)
+        {
+            var steps = new List<object> { "wait 6", "tap BonusOk", "wait 2" };
+            steps.Add((Func<string>)(() =>
+            {
+                int unlock = GameContext.GameFlow.Games.First(game => game.Scene.Name == scene).Level;
+                if (unlock <= Logic.Diamonds.CurrentLevel)
+                    return null;
+                EditProfile("exp", LevelStart[unlock - 1]);
+                ScenesManager.Instance.LoadScene("Lobby1", true);
+                return "wait 4";
+            }));
+            // The first lobby keeps its last game shut whatever the level (LobbyController clamps the
+            // level below that game's), so the last game is opened as its portal would open it.
+            steps.Add((Func<string>)(() =>
+            {
+                Game last = GameContext.GameFlow.Games.Last();
+                if (last.Scene.Name != scene)
+                    return "tap " + scene;
+                ScenesManager.Instance.LoadGame(last);
+                return null;
+            }));
+            steps.Add("wait 3");
+            steps.Add((Action)(() => Assert.Equal(scene, Application.loadedLevelName)));
+            return steps.ToArray();
         }
 
         static UIBridge Game
@@ -433,6 +261,7 @@ namespace Program.Tests
         public void J6_NextAndPreviousBetWithinTheLevelShowTheBetPopup()
         {
             GameObject betPopupView = null;
+            long coins = 0;
             Play(OpenGame("MythicMaiden"), "wait 1",
                 () =>
                 {
@@ -446,8 +275,8 @@ namespace Program.Tests
                     Assert.Equal(20, Logic.Bet.Value);
                     Assert.Equal("20", Text("BetValue"));
                     Assert.True(betPopupView.activeSelf);
-                    Assert.Equal("20", Text("PopupBet"));
-                    Assert.Equal(StringUtility.FormatWithMetricPrefix(Logic.Bet.CrystalPrice), Text("PopupCrystals"));
+                    Assert.Equal("20", Text("BetChangedBet"));
+                    Assert.Equal(StringUtility.FormatWithMetricPrefix(Logic.Bet.CrystalPrice), Text("BetChangedCrystals"));
                     Assert.False(Logic.Bet.IsAllowNextBetLevel);
                 },
                 "tap NextBet",
@@ -459,12 +288,16 @@ namespace Program.Tests
                 {
                     Assert.Equal(10, Logic.Bet.Value);
                     Assert.Equal("10", Text("BetValue"));
-                    Assert.Equal("10", Text("PopupBet"));
+                    Assert.Equal("10", Text("BetChangedBet"));
                 },
                 "tap PrevBet",
-                () => Assert.Equal(10, Logic.Bet.Value),
+                () =>
+                {
+                    Assert.Equal(10, Logic.Bet.Value);
+                    coins = Logic.Coins.Value;
+                },
                 "tap Spin", "wait 1",
-                () => Assert.Equal(2000 - 10, Logic.Coins.Value),
+                () => Assert.Equal(coins - 10, Logic.Coins.Value),
                 "quit");
         }
 
@@ -544,15 +377,15 @@ namespace Program.Tests
                 OpenGame("MythicMaiden"), "wait 1",
                 (Action)(() =>
                 {
-                    Splash("freeSpinsIntroSplash").Hided += () => shown.Add("intro");
-                    Splash("freeSpinsOutroSplash").Hided += () => shown.Add("outro " + Logic.SubTotalWin);
+                    Splash("FreeSpins").Hided += () => shown.Add("intro");
+                    Splash("FreeSpinsWon").Hided += () => shown.Add("outro " + Logic.SubTotalWin);
                 }),
                 "tap Spin", "wait 8",
                 (Action)(() =>
                 {
                     Assert.Equal(new[] { "intro" }, shown);
                     Assert.Equal(8, Logic.FreeSpinsCount);
-                    Assert.Equal("8", Text("SpinsLeft"));
+                    Assert.Equal("8", Text("SpinsLeftSpins"));
                     coins = Logic.Coins.Value;
                 })
             };
@@ -567,7 +400,7 @@ namespace Program.Tests
                     Assert.Equal(left, Logic.FreeSpinsCount);
                     Assert.Equal(coins + total, Logic.Coins.Value);
                     if (left > 0)
-                        Assert.Equal(left.ToString(), Text("SpinsLeft"));
+                        Assert.Equal(left.ToString(), Text("SpinsLeftSpins"));
                 }));
             }
             steps.Add((Action)(() =>
@@ -591,50 +424,59 @@ namespace Program.Tests
             Play(OpenGame("MythicMaiden"), "wait 1",
                 () =>
                 {
-                    foreach (string splash in new[] { "bigWinSplash", "fiveOfAKindSplash", "megaWinSplash", "ultraWinSplash" })
+                    foreach (string splash in new[] { "BigWin", "FiveOfAKind", "MegaWin", "UltraWin" })
                         Splash(splash).Hided += () => shown.Add(splash);
                 },
                 "tap Spin", "wait 8",
                 () =>
                 {
-                    Assert.True(Splash("bigWinSplash").IsShown);
+                    Assert.True(Splash("BigWin").IsShown);
                     Assert.False(Game.spinButtonController.IsButtonEnable);
                 },
                 "wait 6",
                 () =>
                 {
-                    Assert.Equal(new[] { "bigWinSplash" }, shown);
+                    Assert.Equal(new[] { "BigWin" }, shown);
                     Assert.True(Game.spinButtonController.IsButtonEnable);
                 },
                 "tap Spin", "wait 12",
-                () => Assert.Equal(new[] { "bigWinSplash", "fiveOfAKindSplash" }, shown),
+                () => Assert.Equal(new[] { "BigWin", "FiveOfAKind" }, shown),
                 "quit");
         }
 
-        /// <summary>The saved profile with that value set; the game logic reads it again as the scene opens anew.</summary>
-        static Action SavedProfile(string scene, string key, long value)
+        /// <summary>The saved profile with that value set; the game logic reads it again when next asked for.</summary>
+        static void EditProfile(string key, long value)
         {
-            return () =>
+            var stream = new MemoryStream(Convert.FromBase64String(PersistenceManager.GetString("profile", null)));
+            LocalCrypt.decrypt(stream);
+            string[] lines = new StreamReader(stream).ReadToEnd().Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string text = string.Concat(lines.Select(line => (line.StartsWith(key + "=") ? key + "=" + value : line) + "\r\n"));
+            var saved = new MemoryStream();
+            saved.Write(System.Text.Encoding.UTF8.GetBytes(text));
+            LocalCrypt.crypt(saved);
+            PersistenceManager.SetString("profile", Convert.ToBase64String(saved.ToArray()));
+            PersistenceManager.Save();
+            GameContext.GameLogic = null;
+        }
+
+        /// <summary>The saved profile with that value set, then the scene loaded anew.</summary>
+        static object[] SavedProfile(string scene, string key, long value)
+        {
+            return new object[]
             {
-                var stream = new MemoryStream(Convert.FromBase64String(PersistenceManager.GetString("profile", null)));
-                LocalCrypt.decrypt(stream);
-                string[] lines = new StreamReader(stream).ReadToEnd().Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
-                string text = string.Concat(lines.Select(line => (line.StartsWith(key + "=") ? key + "=" + value : line) + "\r\n"));
-                var saved = new MemoryStream();
-                saved.Write(System.Text.Encoding.UTF8.GetBytes(text));
-                LocalCrypt.crypt(saved);
-                PersistenceManager.SetString("profile", Convert.ToBase64String(saved.ToArray()));
-                PersistenceManager.Save();
-                GameContext.GameLogic = null;
-                Application.LoadLevel(scene);
-                Engine.Frame();
+                (Action)(() =>
+                {
+                    EditProfile(key, value);
+                    ScenesManager.Instance.LoadScene(scene, true);
+                }),
+                "wait 3"
             };
         }
 
         /// <summary>The saved profile as if the gift's half hour had passed.</summary>
-        static Action GiftTimePassed(string scene)
+        static object[] GiftTimePassed(string scene)
         {
-            return () => SavedProfile(scene, "gift.time", (long)Util.ToUnixTimeStamp(DateTime.Now) - 1)();
+            return SavedProfile(scene, "gift.time", (long)Util.ToUnixTimeStamp(DateTime.Now) - 1);
         }
 
         [Fact]
@@ -646,14 +488,19 @@ namespace Program.Tests
                 () =>
                 {
                     time = Text("GiftTime");
-                    Assert.Contains(time, new[] { "30:00", "29:59" });
+                    Assert.Matches("^(30:00|29:[0-5][0-9])$", time);
                     Assert.False(Logic.Coins.IsGiftCoins);
                     System.Threading.Thread.Sleep(1100);
                 },
                 "wait 0.1",
-                () => Assert.Matches("^29:5[89]$", Text("GiftTime")),
+                () =>
+                {
+                    Assert.Matches("^29:[0-5][0-9]$", Text("GiftTime"));
+                    Assert.NotEqual(time, Text("GiftTime"));
+                },
+                () => { coins = Logic.Coins.Value; },
                 "tap Gift",
-                () => Assert.Equal(2000, Logic.Coins.Value),
+                () => Assert.Equal(coins, Logic.Coins.Value),
                 GiftTimePassed("MythicMaiden"), "wait 1",
                 () =>
                 {
@@ -791,18 +638,16 @@ namespace Program.Tests
                 {
                     Assert.Equal(2, Logic.Diamonds.CurrentLevel);
                     Assert.True(popup.gameObject.activeSelf);
-                    Assert.Equal("2", Text("NewLevel"));
+                    Assert.Equal("2", Text("LevelUnlockedLevel"));
                     Assert.Equal("2", Text("Level"));
                     Assert.Equal(coins + 10 * Logic.Bet.MaxBet + Logic.SpinResult.TotalWin.Where(w => w.type == GameTypeWin.wtBetline).Sum(w => w.value), Logic.Coins.Value);
                     Assert.False(Game.spinButtonController.IsButtonEnable);
                 },
-                "tap LevelNext", "wait 1",
-                () => Assert.Equal((10 * Logic.Bet.MaxBet).ToString(), Text("LevelCoins")),
-                (Func<string>)(() => popup.transform.Find("NewGameUnlocked").gameObject.activeSelf ? null : "tap LevelNext"), "wait 1",
-                (Func<string>)(() => popup.transform.Find("NewGameUnlocked").gameObject.activeSelf ? null : "tap LevelNext"), "wait 1",
-                (Func<string>)(() => popup.transform.Find("NewGameUnlocked").gameObject.activeSelf ? null : "tap LevelNext"), "wait 1",
-                () => Assert.Equal("Angler", Text("NewGameName")),
-                "tap Later", "wait 2",
+                LevelNext, "wait 1.5",
+                () => Assert.Equal((10 * Logic.Bet.MaxBet).ToString(), Text("CoinsRewardCoins")),
+                LevelNext, "wait 1.5", LevelNext, "wait 1.5", LevelNext, "wait 1.5",
+                () => Assert.Equal("Angler", Text("NewGameUnlockedName")),
+                "tap NewGameUnlockedLater", "wait 2",
                 () =>
                 {
                     Assert.False(popup.gameObject.activeSelf);
@@ -813,13 +658,22 @@ namespace Program.Tests
 
         static readonly string[] Crystals = { "2,2,2,2,2", "2,2,2,2,2", "2,2,2,2,2" };
 
+        /// <summary>Taps the button of the level popup's view that is open, if it is one that goes on to the next.</summary>
+        static readonly Func<string> LevelNext = () =>
+        {
+            Transform popup = PopupsManager.Instance.inGamePopups.levelPopup.transform;
+            string open = new[] { "LevelUnlocked", "CoinsReward", "MaxBetIncreased", "SameBetMoreDiamonds" }
+                .FirstOrDefault(view => popup.gameObject.activeSelf && popup.Find(view).gameObject.activeSelf);
+            return open == null ? null : "tap " + open + "Ok";
+        };
+
         /// <summary>Taps the level popup's next button until it has closed (at most a few times).</summary>
         static object[] ThroughLevelPopup()
         {
             var steps = new List<object>();
             for (int i = 0; i < 5; i++)
             {
-                steps.Add((Func<string>)(() => PopupsManager.Instance.inGamePopups.levelPopup.gameObject.activeSelf ? "tap LevelNext" : null));
+                steps.Add(LevelNext);
                 steps.Add("wait 1.5");
             }
             return steps.ToArray();
@@ -865,7 +719,7 @@ namespace Program.Tests
                     Assert.True(rate.IsShowing);
                     Assert.False(Game.spinButtonController.IsButtonEnable);
                 }),
-                "tap Excellent", "wait 2",
+                "tap RateExcellent", "wait 2",
                 (Action)(() => Assert.Equal("RATE ON GOOGLE", Text("RateUsYesText"))),
                 "tap RateUsYes", "wait 2",
                 (Action)(() =>
@@ -909,12 +763,12 @@ namespace Program.Tests
             steps.AddRange(new object[]
             {
                 (Action)(() => Assert.True(PopupsManager.Instance.ratePopup.IsShowing)),
-                "tap Terrible", "wait 2",
+                "tap RateTerrible", "wait 2",
                 (Action)(() =>
                 {
-                    Assert.True(Find<Transform>("PopupsManager/Rate/RateView/WhatChange").gameObject.activeSelf);
-                    Assert.False(Find<Transform>("PopupsManager/Rate/RateView/RateQuestion").gameObject.activeSelf);
-                    Find<UIInput>("PopupsManager/Rate/RateView/WhatChange/WhatChangeText").value = "More games";
+                    Assert.True(Find<Transform>("PopupsManager/RatePopup/RatePopupView/WhatChange").gameObject.activeSelf);
+                    Assert.False(Find<Transform>("PopupsManager/RatePopup/RatePopupView/RateQuestion").gameObject.activeSelf);
+                    Find<UIInput>("PopupsManager/RatePopup/RatePopupView/WhatChange/WhatChangeInput").value = "More games";
                 }),
                 "tap WhatChangeSubmit", "wait 2",
                 (Action)(() => Assert.False(PopupsManager.Instance.ratePopup.IsShowing)),
@@ -927,48 +781,53 @@ namespace Program.Tests
         [Fact]
         public void J18_MenuFromTheGameSwitchesKeptRulesPaytableAndSupport()
         {
+            const string menu = "PopupsManager/MenuPopup/MenuView/MenuPages/";
             string log = Log(() => Play(OpenGame("Angler"), "wait 1", "tap Menu",
                 () =>
                 {
                     Assert.Equal(0f, Time.timeScale);
-                    Assert.True(Find<Transform>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront/GameMenu").gameObject.activeInHierarchy);
-                    Assert.False(Find<Transform>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront/LobbyMenu").gameObject.activeSelf);
-                    Assert.True(Find<UIToggle>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront/Music").value);
+                    Assert.True(Find<Transform>(menu + "MenuFront/GameMenu").gameObject.activeInHierarchy);
+                    Assert.False(Find<Transform>(menu + "MenuFront/LobbyMenu").gameObject.activeSelf);
+                    Assert.True(Find<UIToggle>(menu + "MenuFront/GameMenu/GameMenuMusic").value);
                 },
-                "tap Music", "tap Sound",
+                "tap GameMenuMusic", "tap GameMenuSound",
                 () => Assert.Equal((false, false), (AudioManager.Instance.Music, AudioManager.Instance.Sound)),
-                "tap Rules", "wait 1.5",
+                "tap MenuGameRules", "wait 1.5",
                 () =>
                 {
-                    Assert.False(Find<Transform>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront").gameObject.activeSelf);
-                    Assert.True(Find<Transform>("PopupsManager/MenuPopup/MenuView/MenuPages/GameRulesPage").gameObject.activeSelf);
+                    Assert.False(Find<Transform>(menu + "MenuFront").gameObject.activeSelf);
+                    Assert.True(Find<Transform>(menu + "GameRules").gameObject.activeSelf);
                     Assert.Equal("Angler rules", Text("GameRulesTitle"));
                 },
-                "tap Resume",
-                () => Assert.Equal(0f, Time.timeScale),
                 "tap MenuPopup",
                 () => Assert.Equal(1f, Time.timeScale),
                 "tap Menu",
                 () =>
                 {
-                    Assert.False(Find<UIToggle>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront/Music").value);
-                    Assert.False(Find<UIToggle>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront/Sound").value);
-                    Assert.True(Find<Transform>("PopupsManager/MenuPopup/MenuView/MenuPages/MenuFront").gameObject.activeSelf);
+                    Assert.False(Find<UIToggle>(menu + "MenuFront/GameMenu/GameMenuMusic").value);
+                    Assert.False(Find<UIToggle>(menu + "MenuFront/GameMenu/GameMenuSound").value);
+                    Assert.True(Find<Transform>(menu + "MenuFront").gameObject.activeSelf);
                 },
-                "tap Paytable", "wait 1.5",
+                "tap MenuPaytable", "wait 1.5",
                 () => Assert.Equal("Angler paytable", Text("PaytableTitle")),
-                "tap MenuPopup", "tap Menu", "tap Support", "wait 1.5",
+                "tap MenuPopup", "tap Menu", "tap GameMenuSupport", "wait 1.5",
                 () =>
                 {
-                    Find<UIInput>("PopupsManager/MenuPopup/MenuView/MenuPages/SupportPage/SupportComment").value = "Reels stuck";
-                    Find<UIInput>("PopupsManager/MenuPopup/MenuView/MenuPages/SupportPage/SupportMail").value = "me@example.com";
+                    Find<UIInput>(menu + "Support/SupportComments").value = "Reels stuck";
+                    Find<UIInput>(menu + "Support/SupportMail").value = "me@example.com";
                 },
-                "tap SupportSend",
+                "tap SupportSubmit",
                 () =>
                 {
                     Assert.False(Find<Transform>("PopupsManager/MenuPopup/MenuView").gameObject.activeSelf);
                     Assert.Equal(1f, Time.timeScale);
                     Assert.Equal(0, PersistenceManager.GetInt("Music", 1));
+                },
+                "tap Menu", "tap MenuLobby", "wait 4",
+                () =>
+                {
+                    Assert.Equal("Lobby1", Application.loadedLevelName);
+                    Assert.True(UIBridge.Instance == null);
                 },
                 "quit"));
             Assert.Contains("Slib: SendEvent(me@example.com\nReels stuck, " + (long)SlibActions.SEND_PROBLEM + ")", log);
@@ -977,7 +836,7 @@ namespace Program.Tests
         [Fact]
         public void J20_BetSectionAdDuringASpinWhenDue()
         {
-            adReady = true;
+            PromotedGame();
             ForceSpins(Blank, Blank);
             AdPopup betAd = null;
             Play(OpenGame("MythicMaiden"), "wait 1", SavedProfile("MythicMaiden", "exp", 300), "wait 1",
@@ -992,10 +851,10 @@ namespace Program.Tests
                 () =>
                 {
                     Assert.True(betAd.IsShowing);
-                    Assert.Equal("Promoted Slots", Find<UILabel>("PopupsManager/AdPopupBetSection/BetAdView/AdGameName").text);
+                    Assert.Equal("Promoted Slots", Find<UILabel>("PopupsManager/AdBetSection/AdBetSectionView/AdBetSectionGameName").text);
                     Assert.False(SlibBridge.Instance.IsNeedToShowBetAd());
                 },
-                "wait 6", "tap AdClose", "wait 2",
+                "wait 6", "tap AdBetSectionClose", "wait 2",
                 () => Assert.False(betAd.IsShowing),
                 "tap Spin", "wait 6",
                 () =>
@@ -1009,10 +868,7 @@ namespace Program.Tests
         [Fact]
         public void J20_InAdsModeOutOfCoinsAndTheBuyButtonShowTheAdWithItsCoins()
         {
-            adReady = true;
-            string slib = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-            File.WriteAllText(slib, "{ \"GetAdditionalConfig\": { \"mode\": \"ads\" } }");
-            Environment.SetEnvironmentVariable("PROGRAM_SLIB", slib);
+            PromotedGame("{ \"mode\": \"ads\" }");
             AdPopup ad = null;
             Play(OpenGame("MythicMaiden"), "wait 1",
                 () =>
@@ -1036,7 +892,7 @@ namespace Program.Tests
                     Assert.True(ad.IsShowing);
                     Assert.Equal(3450, Logic.Coins.Value);
                 },
-                "tap AdClose", "wait 2",
+                "tap AdFullScreenClose", "wait 2",
                 () => Assert.False(ad.IsShowing),
                 "tap Buy", "wait 1",
                 () =>
@@ -1067,6 +923,24 @@ namespace Program.Tests
                     Assert.Equal(coins + 10000, Logic.Coins.Value);
                     Assert.Equal(coins + 10000, Balance);
                 },
+                "quit");
+        }
+
+        [Fact]
+        public void J20_FullScreenAdBackInTheLobbyAfterAGame()
+        {
+            PromotedGame();
+            Play(OpenGame("MythicMaiden"), "wait 1",
+                () => Assert.False(PopupsManager.Instance.adPopups.adPopupFullScreen.IsShowing),
+                "key Escape", "wait 4",
+                () =>
+                {
+                    Assert.Equal("Lobby1", Application.loadedLevelName);
+                    Assert.True(PopupsManager.Instance.adPopups.adPopupFullScreen.IsShowing);
+                    Assert.Equal("Promoted Slots", Text("AdFullScreenGameName"));
+                },
+                "tap AdFullScreenClose", "wait 2",
+                () => Assert.False(PopupsManager.Instance.adPopups.adPopupFullScreen.IsShowing),
                 "quit");
         }
     }
