@@ -445,7 +445,7 @@ namespace Program.Tests
         }
 
         /// <summary>The saved profile with that value set; the game logic reads it again when next asked for.</summary>
-        static void EditProfile(string key, long value)
+        internal static void EditProfile(string key, long value)
         {
             var stream = new MemoryStream(Convert.FromBase64String(PersistenceManager.GetString("profile", null)));
             LocalCrypt.decrypt(stream);

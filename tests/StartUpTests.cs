@@ -97,6 +97,19 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheLastGameOpensOnceThePlayerReachesItsLevel()
+        {
+            string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            PlayWith(prefs, "wait 6", "quit");
+            SlotTests.EditProfile("exp", 100000);
+
+            string[] screens = Screens(PlayWith(prefs, "wait 6", "tap JackHammer", "wait 4", "quit"));
+
+            Assert.Contains("label JackHammerPlay: PLAY", screens[1]);
+            Assert.StartsWith("JackHammer", screens[3]);
+        }
+
+        [Fact]
         public void LobbyLabelsShowTheirEnglishTexts()
         {
             string lobby = Screens(Play("wait 6", "quit"))[1];
