@@ -48,7 +48,14 @@ namespace Player
                 case "release":
                     return DeliverTouch(name, output, "OnPress", false);
                 case "swipe":
-                    return Deliver(name, output, target => target.SendMessage("OnFingerMove", FingerGestures.SwipeOver(target), SendMessageOptions.DontRequireReceiver));
+                    return Deliver(name, output, target =>
+                    {
+                        // NGUI's camera sees every touch, a swipe's too.
+                        UICamera uiCamera = UICamera.FindCameraForLayer(target.layer);
+                        if (uiCamera != null)
+                            UICamera.currentCamera = uiCamera.cachedCamera;
+                        target.SendMessage("OnFingerMove", FingerGestures.SwipeOver(target), SendMessageOptions.DontRequireReceiver);
+                    });
                 case "touch":
                     GameObject other = words.Length > 2 ? Find(words[2]) : null;
                     if (other == null)

@@ -82,7 +82,7 @@ namespace Program.Tests
         }
 
         /// <summary>The popups manager as the scene holds it, with the popups these flows open.</summary>
-        static PopupsManager BuildPopups()
+        internal static PopupsManager BuildPopups()
         {
             var root = new GameObject("PopupsManager");
             PopupsManager manager = root.AddComponent<PopupsManager>();

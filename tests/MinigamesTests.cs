@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>The coin pusher and the fruit ninja, played through the player's commands in their scenes.</summary>
+    public class MinigamesTests
+    {
+        /// <summary>The player's input: commands, with the test's own steps (actions) run between them.</summary>
+        class Script : TextReader
+        {
+            readonly Queue<object> steps;
+
+            public Script(IEnumerable<object> steps)
+            {
+                this.steps = new Queue<object>(steps);
+            }
+
+            public override string ReadLine()
+            {
+                while (steps.Count > 0)
+                {
+                    object step = steps.Dequeue();
+                    if (step is Action action)
+                        action();
+                    else
+                        return (string)step;
+                }
+                return null;
+            }
+        }
+
+        readonly StringWriter screen = new StringWriter();
+        long won = -1;
+
+        /// <summary>Plays from a fresh profile: the minigame's scene after the services it uses (until the Start scene has them), then the steps.</summary>
+        void Play(string minigame, params object[] steps)
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+            PlayerPrefs.Reload();
+            GameContext.GameLogic = null;
+            Action open = () =>
+            {
+                Engine.RegisterScene("MinigamesTestStart", () =>
+                {
+                    PopupsTests.BuildPopups();
+                    new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
+                    new GameObject("PaymentManager").AddComponent<PaymentManager>();
+                    new GameObject("FacebookManager").AddComponent<FacebookManager>();
+                    new GameObject("AudioManager").AddComponent<AudioManager>();
+                });
+                Application.LoadLevel("MinigamesTestStart");
+                Engine.Frame();
+                Application.LoadLevel(minigame);
+                Engine.Frame();
+                MinigameController.Instance.Hided += coins => won = coins;
+            };
+            global::Player.Player.Run(new Script(new object[] { open }.Concat(steps.SelectMany(step => step as object[] ?? new[] { step }))), screen);
+        }
+
+        /// <summary>The screen printed after the last command.</summary>
+        string Screen()
+        {
+            string all = screen.ToString();
+            return all.Substring(all.LastIndexOf("== ", StringComparison.Ordinal));
+        }
+
+        static object[] Repeat(string command, int times)
+        {
+            return Enumerable.Repeat<object>(command, times).ToArray();
+        }
+
+        [Fact]
+        public void CoinPusherScoresPushedCoinsBuysUnpaidAndPaysTheScore()
+        {
+            long coin = 0;
+            Play("CoinPusher",
+                "wait 1", (Action)(() => Assert.Contains("button Play", Screen())),
+                "tap Play", "wait 1", "press ActiveZone",
+                (Action)(() =>
+                {
+                    Assert.Equal(29, Singleton<CoinManager>.Instance.Limit);
+                    coin = Mathf.FloorToInt(GameContext.GameLogic.Bet.MaxBet / 4f);
+                    Assert.True(coin > 0);
+                }),
+                "touch Coin(Clone) CollectorOutside", "touch Coin(Clone) CollectorForward", "touch Coin(Clone) CollectorForward",
+                (Action)(() => Assert.Equal(2 * coin, Singleton<ScoreCounter>.Instance.Score)),
+                Repeat("press ActiveZone", 29), "wait 6",
+                (Action)(() => Assert.Contains("button GetCoins", Screen())),
+                "tap GetCoins", "wait 1", "tap Coins1", "wait 2",
+                (Action)(() =>
+                {
+                    Assert.Contains("button Coins1", Screen());
+                    Assert.Equal(0, Singleton<CoinManager>.Instance.Limit);
+                }),
+                "tap MoreCoinsNoThanks", "wait 1", "tap InviteOfferDozerClose", "wait 2",
+                (Action)(() => Assert.Contains("button Collect", Screen())),
+                "tap Collect", "wait 2");
+
+            Assert.Equal(2 * coin, won);
+        }
+    }
+}
