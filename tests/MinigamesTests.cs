@@ -27,6 +27,8 @@ namespace Program.Tests
                     object step = steps.Dequeue();
                     if (step is Action action)
                         action();
+                    else if (step is Func<string> command)
+                        return command();
                     else
                         return (string)step;
                 }
@@ -57,7 +59,9 @@ namespace Program.Tests
                 Engine.Frame();
                 Application.LoadLevel(minigame);
                 Engine.Frame();
+                // What MinigamesManager does once the minigame's scene is loaded.
                 MinigameController.Instance.Hided += coins => won = coins;
+                MinigameController.Instance.StartMiniGameWithoutAds();
             };
             global::Player.Player.Run(new Script(new object[] { open }.Concat(steps.SelectMany(step => step as object[] ?? new[] { step }))), screen);
         }
@@ -67,6 +71,18 @@ namespace Program.Tests
         {
             string all = screen.ToString();
             return all.Substring(all.LastIndexOf("== ", StringComparison.Ordinal));
+        }
+
+        /// <summary>Runs frames until an object of that name is in play (at most a minute), then swipes it.</summary>
+        static Func<string> SwipeWhenThere(string name)
+        {
+            return () =>
+            {
+                for (int frame = 0; frame < 60 * 30 && !Engine.Roots().SelectMany(root => root.GetComponentsInChildren<Transform>()).Any(t => t.name == name && t.gameObject.activeInHierarchy); frame++)
+                    Engine.Frame();
+                Engine.Frame(); // its first frame, in sight
+                return "swipe " + name;
+            };
         }
 
         static object[] Repeat(string command, int times)
@@ -102,6 +118,56 @@ namespace Program.Tests
                 "tap Collect", "wait 2");
 
             Assert.Equal(2 * coin, won);
+        }
+    
+
+        [Fact]
+        public void FruitNinjaSlicesScoreABombCostsTimeUpOffersUnpaidTimeAndPaysTheResult()
+        {
+            Play("FruitNinja",
+                (Action)(() => Preferences.Instance.BombPercentOne = 100), // a bomb in every wave
+                "wait 1.5", SwipeWhenThere("Red(Clone)"), "wait 0.5", SwipeWhenThere("Red(Clone)"), "wait 0.5",
+                (Action)(() => Assert.Equal(2, ScoreManager.Instance.GetSessions().Last().Score)),
+                SwipeWhenThere("Bomb(Clone)"), "wait 0.5",
+                (Action)(() => Assert.Equal(1, ScoreManager.Instance.GetSessions().Last().Score)),
+                "wait 65",
+                (Action)(() => Assert.Contains("label TimeLeft: 0:00", Screen())),
+                "tap GetMoreTime", "wait 1", "tap Time1", "wait 2",
+                (Action)(() =>
+                {
+                    Assert.Contains("button Time1", Screen());
+                    Assert.False(Timer.Instance.enabled);
+                }),
+                "tap BuyMoreTimeNoThanks", "wait 1", "tap InviteOfferClose", "wait 2",
+                (Action)(() => Assert.Contains("label Score: 1 x 1", Screen())),
+                "tap Collect", "wait 2");
+
+            Assert.Equal(1L, won);
+        }
+    
+
+        [Fact]
+        public void InviteOffersOutOfCoinsAndTimeUpPayTheirPrizes()
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_FACEBOOK_FRIENDS", "101,102,103");
+            try
+            {
+                // Out of coins, no thanks: sign-in (20) and three friends (5 each) give 35 coins to drop.
+                Play("CoinPusher", "wait 1", "tap Play", "wait 1", Repeat("press ActiveZone", 30), "wait 6",
+                    "tap NoThanks", "wait 1", "tap InviteOfferDozerAccept", "wait 2",
+                    (Action)(() => Assert.Contains("label InvitedText: 3 FRIENDS INVITED", Screen())),
+                    "tap InvitedClose", "wait 2");
+                Assert.Equal(35, Singleton<CoinManager>.Instance.Limit);
+
+                // Time up, no thanks: sign-in (180 s) and three friends (60 s each) give six more minutes.
+                Play("FruitNinja", "wait 65", "tap NoThanks", "wait 1", "tap InviteOfferAccept", "wait 2", "tap InvitedClose", "wait 2");
+                Assert.True(Timer.Instance.enabled);
+                Assert.Contains("label TimeLeft: 5:5", Screen());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PROGRAM_FACEBOOK_FRIENDS", null);
+            }
         }
     }
 }
