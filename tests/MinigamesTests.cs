@@ -39,31 +39,29 @@ namespace Program.Tests
         readonly StringWriter screen = new StringWriter();
         long won = -1;
 
-        /// <summary>Plays from a fresh profile: the minigame's scene after the services it uses (until the Start scene has them), then the steps.</summary>
+        /// <summary>Plays from a fresh profile: from the lobby, the minigame's scene as the game loads it, then the steps.</summary>
         void Play(string minigame, params object[] steps)
         {
             Environment.SetEnvironmentVariable("PROGRAM_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
             PlayerPrefs.Reload();
             GameContext.GameLogic = null;
+            // The coin pusher is a fresh profile's first bonus game; the others are loaded by their name.
             Action open = () =>
             {
-                Engine.RegisterScene("MinigamesTestStart", () =>
-                {
-                    PopupsTests.BuildPopups();
-                    new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
-                    new GameObject("PaymentManager").AddComponent<PaymentManager>();
-                    new GameObject("FacebookManager").AddComponent<FacebookManager>();
-                    new GameObject("AudioManager").AddComponent<AudioManager>();
-                });
-                Application.LoadLevel("MinigamesTestStart");
-                Engine.Frame();
-                Application.LoadLevel(minigame);
-                Engine.Frame();
-                // What MinigamesManager does once the minigame's scene is loaded.
-                MinigameController.Instance.Hided += coins => won = coins;
-                MinigameController.Instance.StartMiniGameWithoutAds();
+                if (minigame == "CoinPusher")
+                    MinigamesManager.Instance.ShowBonusGameWithPrize();
+                else
+                    ScenesManager.Instance.LoadScene(minigame);
             };
-            global::Player.Player.Run(new Script(new object[] { open }.Concat(steps.SelectMany(step => step as object[] ?? new[] { step }))), screen);
+            Action started = () =>
+            {
+                Assert.Equal(minigame, Application.loadedLevelName);
+                MinigameController.Instance.Hided += coins => won = coins;
+                if (minigame != "CoinPusher")
+                    MinigameController.Instance.StartMiniGameWithoutAds();
+            };
+            var script = new object[] { "wait 6", open, "wait 4", started }.Concat(steps.SelectMany(step => step as object[] ?? new[] { step }));
+            global::Player.Player.Run(new Script(script), screen);
         }
 
         /// <summary>The screen printed after the last command.</summary>
@@ -113,7 +111,7 @@ namespace Program.Tests
                     Assert.Contains("button Coins1", Screen());
                     Assert.Equal(0, Singleton<CoinManager>.Instance.Limit);
                 }),
-                "tap MoreCoinsNoThanks", "wait 1", "tap InviteOfferDozerClose", "wait 2",
+                "tap MoreCoinsNoThanks", "wait 1", "tap FacebookInviteOfferDozerClose", "wait 2",
                 (Action)(() => Assert.Contains("button Collect", Screen())),
                 "tap Collect", "wait 2");
 
@@ -138,7 +136,7 @@ namespace Program.Tests
                     Assert.Contains("button Time1", Screen());
                     Assert.False(Timer.Instance.enabled);
                 }),
-                "tap BuyMoreTimeNoThanks", "wait 1", "tap InviteOfferClose", "wait 2",
+                "tap BuyMoreTimeNoThanks", "wait 1", "tap FacebookInviteOfferClose", "wait 2",
                 (Action)(() => Assert.Contains("label Score: 1 x 1", Screen())),
                 "tap Collect", "wait 2");
 
@@ -154,13 +152,13 @@ namespace Program.Tests
             {
                 // Out of coins, no thanks: sign-in (20) and three friends (5 each) give 35 coins to drop.
                 Play("CoinPusher", "wait 1", "tap Play", "wait 1", Repeat("press ActiveZone", 30), "wait 6",
-                    "tap NoThanks", "wait 1", "tap InviteOfferDozerAccept", "wait 2",
-                    (Action)(() => Assert.Contains("label InvitedText: 3 FRIENDS INVITED", Screen())),
-                    "tap InvitedClose", "wait 2");
+                    "tap NoThanks", "wait 1", "tap FacebookInviteOfferDozerAccept", "wait 2",
+                    (Action)(() => Assert.Contains("label FacebookInvitedText: 3 FRIENDS INVITED", Screen())),
+                    "tap FacebookInvitedClose", "wait 2");
                 Assert.Equal(35, Singleton<CoinManager>.Instance.Limit);
 
                 // Time up, no thanks: sign-in (180 s) and three friends (60 s each) give six more minutes.
-                Play("FruitNinja", "wait 65", "tap NoThanks", "wait 1", "tap InviteOfferAccept", "wait 2", "tap InvitedClose", "wait 2");
+                Play("FruitNinja", "wait 65", "tap NoThanks", "wait 1", "tap FacebookInviteOfferAccept", "wait 2", "tap FacebookInvitedClose", "wait 2");
                 Assert.True(Timer.Instance.enabled);
                 Assert.Contains("label TimeLeft: 5:5", Screen());
             }

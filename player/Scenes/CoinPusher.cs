@@ -1,7 +1,6 @@
 // The "CoinPusher" minigame scene: the board (drop zone, pusher, surfaces, coin zone, collectors),
 // the pools of coins and diamonds with the starting coins, the managers, the how-to-play message, the
 // out-of-coins popups and the game over popup with its score.
-using System.Reflection;
 using PathologicalGames;
 using UnityEngine;
 
@@ -68,11 +67,11 @@ namespace Player
             Animation gameOverAnimation = gameOverView.AddComponent<Animation>();
             gameOverAnimation.AddClip(new AnimationClip { name = "GameOverShow", length = 0.5f }, "GameOverShow");
             gameOverAnimation.AddClip(new AnimationClip { name = "GameOverHide", length = 0.5f }, "GameOverHide");
-            Field(gameOver, "animator", gameOverAnimation);
-            Field(gameOver, "view", gameOverView);
-            Field(gameOver, "showAnimationClipName", "GameOverShow");
-            Field(gameOver, "hideAnimationClipName", "GameOverHide");
-            Field(gameOver, "soundKey", ConstCoinPusher.SOUND_SCORE);
+            Set(gameOver, "animator", gameOverAnimation);
+            Set(gameOver, "view", gameOverView);
+            Set(gameOver, "showAnimationClipName", "GameOverShow");
+            Set(gameOver, "hideAnimationClipName", "GameOverHide");
+            Set(gameOver, "soundKey", ConstCoinPusher.SOUND_SCORE);
             EventDelegate.Set(Part(gameOverView, "Collect").AddComponent<UIButton>().onClick, gameOver.ButtonClick);
             gameOverView.SetActive(false);
 
@@ -82,8 +81,8 @@ namespace Player
             for (int i = 1; i <= 4; i++)
             {
                 UIButton pack = Part(moreCoins.gameObject, "Coins" + i).AddComponent<UIButton>();
-                Field(moreCoins, "buttonCoins" + i, pack);
-                Field(moreCoins, "labelCoins" + i, Part(pack.gameObject, "Price" + i).AddComponent<UILabel>());
+                Set(moreCoins, "buttonCoins" + i, pack);
+                Set(moreCoins, "labelCoins" + i, Part(pack.gameObject, "Price" + i).AddComponent<UILabel>());
             }
             EventDelegate.Set(Part(moreCoins.gameObject, "MoreCoinsNoThanks").AddComponent<UIButton>().onClick, moreCoins.OnClickCancel);
             moreCoins.gameObject.SetActive(false);
@@ -133,21 +132,6 @@ namespace Player
             GameObject part = new GameObject(name);
             part.transform.SetParent(parent.transform, false);
             return part;
-        }
-
-        /// <summary>A serialized field as the scene file sets it, declared on the object's class or a base class.</summary>
-        static void Field(object target, string field, object value)
-        {
-            for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new System.ArgumentException(field);
         }
     }
 }

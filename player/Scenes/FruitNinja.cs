@@ -100,10 +100,10 @@ namespace Player
             global::FruitNinja.YouWinSplash win = Popup<global::FruitNinja.YouWinSplash>(ui, "YouWin", "Collect");
             GameObject winView = win.transform.GetChild(0).gameObject;
             UILabel score = Part(winView, "Score").AddComponent<UILabel>();
-            Field(win, "scoreLabel", score);
-            Field(win, "scoreAnimation", score.gameObject.AddComponent<Animation>());
-            Field(win, "scoreAnimationTime", 1f);
-            Field(win, "odometer", Odometer(winView));
+            Set(win, "scoreLabel", score);
+            Set(win, "scoreAnimation", score.gameObject.AddComponent<Animation>());
+            Set(win, "scoreAnimationTime", 1f);
+            Set(win, "odometer", Odometer(winView));
 
             // Buy more time: three offers from the store.
             BuyMoreTime buyMoreTime = Popup<BuyMoreTime>(ui, "BuyMoreTime", "BuyMoreTimeNoThanks");
@@ -112,19 +112,19 @@ namespace Player
             for (int i = 1; i <= 3; i++)
             {
                 UIButton offer = Part(buyView, "Time" + i).AddComponent<UIButton>();
-                Field(buyMoreTime, "buyTimeButton" + i, offer);
-                Field(buyMoreTime, "priceLabel" + i, Part(offer.gameObject, "TimePrice" + i).AddComponent<UILabel>());
+                Set(buyMoreTime, "buyTimeButton" + i, offer);
+                Set(buyMoreTime, "priceLabel" + i, Part(offer.gameObject, "TimePrice" + i).AddComponent<UILabel>());
             }
 
             // Time is up: get more time, or no thanks.
             NotEnoughTime notEnoughTime = Popup<NotEnoughTime>(ui, "NotEnoughTime", "NoThanks");
-            Field(notEnoughTime, "buyMoreTimePopup", buyMoreTime);
-            Field(notEnoughTime, "GetMoreTimeButton", Part(notEnoughTime.transform.GetChild(0).gameObject, "GetMoreTime").AddComponent<UIButton>());
-            Field(notEnoughTime, "winPopup", win);
+            Set(notEnoughTime, "buyMoreTimePopup", buyMoreTime);
+            Set(notEnoughTime, "GetMoreTimeButton", Part(notEnoughTime.transform.GetChild(0).gameObject, "GetMoreTime").AddComponent<UIButton>());
+            Set(notEnoughTime, "winPopup", win);
 
             GameManagerFruitNinja game = new GameObject("FruitNinja").AddComponent<GameManagerFruitNinja>();
-            Field(game, "notEnoughTimePopup", notEnoughTime);
-            Field(game, "winPopup", win);
+            Set(game, "notEnoughTimePopup", notEnoughTime);
+            Set(game, "winPopup", win);
         }
 
         /// <summary>A popup whose view (the child its Animation sits on) is hidden until shown, with its close button.</summary>
@@ -135,8 +135,8 @@ namespace Player
             Animation animation = view.AddComponent<Animation>();
             animation.AddClip(new AnimationClip { name = "Show", length = 0.5f }, "Show");
             animation.AddClip(new AnimationClip { name = "Hide", length = 0.5f }, "Hide");
-            Field(popup, "animatedComponent", animation);
-            Field(popup, "closeButton", Part(view, close).AddComponent<UIButton>());
+            Set(popup, "animatedComponent", animation);
+            Set(popup, "closeButton", Part(view, close).AddComponent<UIButton>());
             view.SetActive(false);
             return popup;
         }
@@ -145,11 +145,11 @@ namespace Player
         static ResizebleOdometer Odometer(GameObject parent)
         {
             ResizebleOdometer odometer = Part(parent, "Odometer").AddComponent<ResizebleOdometer>();
-            Field(odometer, "grid", Part(odometer.gameObject, "Digits").AddComponent<UIGrid>());
-            Field(odometer, "maskPanel", odometer.gameObject.AddComponent<UIPanel>());
+            Set(odometer, "grid", Part(odometer.gameObject, "Digits").AddComponent<UIGrid>());
+            Set(odometer, "maskPanel", odometer.gameObject.AddComponent<UIPanel>());
             OdometerColumnView column = Engine.CreatePrefab("OdometerColumn").AddComponent<OdometerColumnView>();
-            Field(column, "view", Part(column.gameObject, "Digit"));
-            Field(odometer, "columnPrefab", column);
+            Set(column, "view", Part(column.gameObject, "Digit"));
+            Set(odometer, "columnPrefab", column);
             return odometer;
         }
 
