@@ -145,6 +145,17 @@ namespace Program.Tests
     
 
         [Fact]
+        public void FacebookConnectOfferInTheLobbyPaysItsPrize()
+        {
+            string played = StartUpTests.Play("wait 6", "tap FacebookConnectAccept", "wait 3", "tap FacebookConnectedClose", "wait 6", "quit");
+            string lobby = played.Substring(played.LastIndexOf("== ", StringComparison.Ordinal));
+
+            Assert.Contains("label FacebookConnectPrize: 400", played);
+            Assert.Contains("label FacebookConnectedPrize: 400", played);
+            Assert.Contains("number CoinsOdometer: 2400", lobby);
+        }
+
+        [Fact]
         public void InviteOffersOutOfCoinsAndTimeUpPayTheirPrizes()
         {
             Environment.SetEnvironmentVariable("PROGRAM_FACEBOOK_FRIENDS", "101,102,103");
