@@ -60,7 +60,7 @@ namespace Program.Tests
                 if (minigame != "CoinPusher")
                     MinigameController.Instance.StartMiniGameWithoutAds();
             };
-            var script = new object[] { "wait 6", open, "wait 4", started }.Concat(steps.SelectMany(step => step as object[] ?? new[] { step }));
+            var script = new object[] { "wait 6", "tap BonusOk", "wait 1", open, "wait 4", started }.Concat(steps.SelectMany(step => step as object[] ?? new[] { step }));
             global::Player.Player.Run(new Script(script), screen);
         }
 

@@ -72,6 +72,7 @@ namespace Player
             Set(gameOver, "showAnimationClipName", "GameOverShow");
             Set(gameOver, "hideAnimationClipName", "GameOverHide");
             Set(gameOver, "soundKey", ConstCoinPusher.SOUND_SCORE);
+            Set(gameOver, "odometer", Odometer(gameOverView, "GameOverScore"));
             EventDelegate.Set(Part(gameOverView, "Collect").AddComponent<UIButton>().onClick, gameOver.ButtonClick);
             gameOverView.SetActive(false);
 

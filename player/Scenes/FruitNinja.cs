@@ -103,7 +103,7 @@ namespace Player
             Set(win, "scoreLabel", score);
             Set(win, "scoreAnimation", score.gameObject.AddComponent<Animation>());
             Set(win, "scoreAnimationTime", 1f);
-            Set(win, "odometer", Odometer(winView));
+            Set(win, "odometer", Odometer(winView, "WinScore"));
 
             // Buy more time: three offers from the store.
             BuyMoreTime buyMoreTime = Popup<BuyMoreTime>(ui, "BuyMoreTime", "BuyMoreTimeNoThanks");
@@ -142,9 +142,9 @@ namespace Player
         }
 
         /// <summary>The odometer of a win: a grid that gets a column of digits per place.</summary>
-        static ResizebleOdometer Odometer(GameObject parent)
+        static ResizebleOdometer Odometer(GameObject parent, string name)
         {
-            ResizebleOdometer odometer = Part(parent, "Odometer").AddComponent<ResizebleOdometer>();
+            ResizebleOdometer odometer = Part(parent, name).AddComponent<ResizebleOdometer>();
             Set(odometer, "grid", Part(odometer.gameObject, "Digits").AddComponent<UIGrid>());
             Set(odometer, "maskPanel", odometer.gameObject.AddComponent<UIPanel>());
             OdometerColumnView column = Engine.CreatePrefab("OdometerColumn").AddComponent<OdometerColumnView>();
