@@ -22,7 +22,7 @@ namespace Player
 
             // The pools, pre-warmed by PoolManagerCached: the coin, the big coin and the three diamonds.
             GameObject pools = new GameObject("Pools");
-            SpawnPool environment = Part(pools, ConstCoinPusher.ENVIRONMENT).AddComponent<SpawnPool>();
+            SpawnPool environment = Child(pools, ConstCoinPusher.ENVIRONMENT).AddComponent<SpawnPool>();
             environment._perPrefabPoolOptions.Add(new PrefabPool { prefab = Entity<Coin>(ConstCoinPusher.COIN), preloadAmount = 30 });
             environment._perPrefabPoolOptions.Add(new PrefabPool { prefab = Entity<CoinBig>("CoinBig") });
             foreach (string diamond in Diamond.Names)
@@ -33,37 +33,37 @@ namespace Player
 
             // The board.
             GameObject board = new GameObject("Board");
-            Part(board, "ActiveZone").AddComponent<ActiveZone>();
-            Pusher pusher = Part(board, "Pusher").AddComponent<Pusher>();
+            Child(board, "ActiveZone").AddComponent<ActiveZone>();
+            Pusher pusher = Child(board, "Pusher").AddComponent<Pusher>();
             pusher.anim = pusher.gameObject.AddComponent<Animation>();
             pusher.anim.AddClip(new AnimationClip { name = "Push", length = 2f, wrapMode = WrapMode.Loop }, "Push");
-            Part(board, "PusherTopSurface").AddComponent<PusherTopSurface>();
-            GameObject edge = Part(board, "Edge");
+            Child(board, "PusherTopSurface").AddComponent<PusherTopSurface>();
+            GameObject edge = Child(board, "Edge");
             edge.tag = ConstCoinPusher.TAG_EDGE;
             edge.AddComponent<EdgeSurface>();
-            GameObject coinZone = Part(board, "CoinZone");
+            GameObject coinZone = Child(board, "CoinZone");
             coinZone.tag = ConstCoinPusher.TAG_COIN_ZONE;
             coinZone.AddComponent<CoinZone>();
-            Part(board, "CollectorForward").tag = ConstCoinPusher.TAG_COLLECTOR_FORWARD;
-            Part(board, "CollectorOutside").tag = ConstCoinPusher.TAG_COLLECTOR_OUTSIDE;
-            Part(board, "Prize").AddComponent<PrizeManager>();
-            CoinReplacement startingCoins = Part(board, "StartingCoins").AddComponent<CoinReplacement>();
+            Child(board, "CollectorForward").tag = ConstCoinPusher.TAG_COLLECTOR_FORWARD;
+            Child(board, "CollectorOutside").tag = ConstCoinPusher.TAG_COLLECTOR_OUTSIDE;
+            Child(board, "Prize").AddComponent<PrizeManager>();
+            CoinReplacement startingCoins = Child(board, "StartingCoins").AddComponent<CoinReplacement>();
             startingCoins.Coins = startingCoins.transform;
             for (int i = 0; i < 5; i++)
             {
-                Part(startingCoins.gameObject, "StartingCoin" + (i + 1)).transform.position = new Vector3(i - 2f, 0.5f, 1f);
+                Child(startingCoins.gameObject, "StartingCoin" + (i + 1)).transform.position = new Vector3(i - 2f, 0.5f, 1f);
             }
 
-            Pointer pointer = Part(board, "Pointer").AddComponent<Pointer>();
+            Pointer pointer = Child(board, "Pointer").AddComponent<Pointer>();
             pointer.anim = pointer.gameObject.AddComponent<Animation>();
             pointer.spriteRenderer = pointer.gameObject.AddComponent<SpriteRenderer>();
-            pointer.font = Part(pointer.gameObject, "PointerText").AddComponent<Animation>();
+            pointer.font = Child(pointer.gameObject, "PointerText").AddComponent<Animation>();
             UICoin3D coin3D = new GameObject("UICoin3D").AddComponent<UICoin3D>();
             coin3D.tweenRotation = coin3D.gameObject.AddComponent<TweenRotation>();
 
             // The game over popup: the score, collected.
             PopupWithButton gameOver = new GameObject("GameOver").AddComponent<PopupWithButton>();
-            GameObject gameOverView = Part(gameOver.gameObject, "GameOverView");
+            GameObject gameOverView = Child(gameOver.gameObject, "GameOverView");
             Animation gameOverAnimation = gameOverView.AddComponent<Animation>();
             gameOverAnimation.AddClip(new AnimationClip { name = "GameOverShow", length = 0.5f }, "GameOverShow");
             gameOverAnimation.AddClip(new AnimationClip { name = "GameOverHide", length = 0.5f }, "GameOverHide");
@@ -73,7 +73,7 @@ namespace Player
             Set(gameOver, "hideAnimationClipName", "GameOverHide");
             Set(gameOver, "soundKey", ConstCoinPusher.SOUND_SCORE);
             Set(gameOver, "odometer", Odometer(gameOverView, "GameOverScore"));
-            EventDelegate.Set(Part(gameOverView, "Collect").AddComponent<UIButton>().onClick, gameOver.ButtonClick);
+            EventDelegate.Set(Child(gameOverView, "Collect").AddComponent<UIButton>().onClick, gameOver.ButtonClick);
             gameOverView.SetActive(false);
 
             // More coins: four packs bought from the store, or no thanks.
@@ -81,11 +81,11 @@ namespace Player
             moreCoins.PopupWindow = gameOver;
             for (int i = 1; i <= 4; i++)
             {
-                UIButton pack = Part(moreCoins.gameObject, "Coins" + i).AddComponent<UIButton>();
+                UIButton pack = Child(moreCoins.gameObject, "Coins" + i).AddComponent<UIButton>();
                 Set(moreCoins, "buttonCoins" + i, pack);
-                Set(moreCoins, "labelCoins" + i, Part(pack.gameObject, "Price" + i).AddComponent<UILabel>());
+                Set(moreCoins, "labelCoins" + i, Child(pack.gameObject, "Price" + i).AddComponent<UILabel>());
             }
-            EventDelegate.Set(Part(moreCoins.gameObject, "MoreCoinsNoThanks").AddComponent<UIButton>().onClick, moreCoins.OnClickCancel);
+            EventDelegate.Set(Child(moreCoins.gameObject, "MoreCoinsNoThanks").AddComponent<UIButton>().onClick, moreCoins.OnClickCancel);
             moreCoins.gameObject.SetActive(false);
 
             // Out of coins: get more coins, or no thanks.
@@ -95,8 +95,8 @@ namespace Player
             notEnoughAnimation.AddClip(new AnimationClip { name = ConstCoinPusher.ANIM_NECP_HIDE, length = 0.5f }, ConstCoinPusher.ANIM_NECP_HIDE);
             notEnoughCoins.BuyCoinsPopup = moreCoins.gameObject;
             notEnoughCoins.PopupWindow = gameOver;
-            EventDelegate.Set(Part(notEnoughCoins.gameObject, "GetCoins").AddComponent<UIButton>().onClick, notEnoughCoins.OnClickGetCoins);
-            EventDelegate.Set(Part(notEnoughCoins.gameObject, "NoThanks").AddComponent<UIButton>().onClick, notEnoughCoins.OnClickNoThanks);
+            EventDelegate.Set(Child(notEnoughCoins.gameObject, "GetCoins").AddComponent<UIButton>().onClick, notEnoughCoins.OnClickGetCoins);
+            EventDelegate.Set(Child(notEnoughCoins.gameObject, "NoThanks").AddComponent<UIButton>().onClick, notEnoughCoins.OnClickNoThanks);
             notEnoughCoins.gameObject.SetActive(false);
 
             GameOverWindow gameOverWindow = new GameObject("GameOverWindow").AddComponent<GameOverWindow>();
@@ -105,11 +105,11 @@ namespace Player
 
             // How to play, then the game.
             MessageStartGame message = new GameObject("MessageStartGame").AddComponent<MessageStartGame>();
-            GameObject howToPlay = Part(message.gameObject, "HowToPlay");
+            GameObject howToPlay = Child(message.gameObject, "HowToPlay");
             message.anim = howToPlay.AddComponent<Animation>();
             message.anim.AddClip(new AnimationClip { name = "HowToPlayShow", length = 0.5f }, "HowToPlayShow");
             message.anim.AddClip(new AnimationClip { name = "HowToPlayHide", length = 0.5f }, "HowToPlayHide");
-            EventDelegate.Set(Part(howToPlay, "Play").AddComponent<UIButton>().onClick, message.OkClick);
+            EventDelegate.Set(Child(howToPlay, "Play").AddComponent<UIButton>().onClick, message.OkClick);
             howToPlay.SetActive(false);
 
             CoinPusherController controller = new GameObject("CoinPusher").AddComponent<CoinPusherController>();
@@ -125,14 +125,6 @@ namespace Player
             prefab.AddComponent<Rigidbody>();
             prefab.AddComponent<T>();
             return prefab.transform;
-        }
-
-        /// <summary>A child object of that name.</summary>
-        static GameObject Part(GameObject parent, string name)
-        {
-            GameObject part = new GameObject(name);
-            part.transform.SetParent(parent.transform, false);
-            return part;
         }
     }
 }

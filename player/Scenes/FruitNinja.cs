@@ -14,7 +14,7 @@ namespace Player
             Camera main = new GameObject("Main Camera").AddComponent<Camera>();
             main.gameObject.tag = "MainCamera";
             UIRoot uiRoot = new GameObject("UI Root").AddComponent<UIRoot>();
-            Camera uiCamera = Part(uiRoot.gameObject, "UICamera").AddComponent<Camera>();
+            Camera uiCamera = Child(uiRoot.gameObject, "UICamera").AddComponent<Camera>();
             uiCamera.gameObject.AddComponent<UICamera>();
             GameObject ui = uiRoot.gameObject;
 
@@ -31,7 +31,7 @@ namespace Player
             combo.uiCamera = uiCamera;
             combo.UIRoot = uiRoot;
             BonusManager bonuses = managers.AddComponent<BonusManager>();
-            bonuses.Place = Enumerable.Range(1, 4).Select(i => Part(managers, "BonusPlace" + i).transform).ToArray();
+            bonuses.Place = Enumerable.Range(1, 4).Select(i => Child(managers, "BonusPlace" + i).transform).ToArray();
 
             // The pools.
             GameObject pools = new GameObject("Pools");
@@ -55,16 +55,16 @@ namespace Player
                 .Concat(new[] { Thing<Transform>(Const.WHITE_BACK), bombMessage }).ToArray());
 
             // The timer, blinking in the last seconds.
-            Timer timer = Part(ui, "Timer").AddComponent<Timer>();
-            timer.Label = Part(timer.gameObject, "TimeLeft").AddComponent<UILabel>();
+            Timer timer = Child(ui, "Timer").AddComponent<Timer>();
+            timer.Label = Child(timer.gameObject, "TimeLeft").AddComponent<UILabel>();
             timer.Label.gameObject.AddComponent<TweenColor>().enabled = false;
             timer.Label.gameObject.AddComponent<TimerBlink>();
 
             // The x2 bonus: its signs and the board that doubles what it collects.
             DoublerManager doubler = managers.AddComponent<DoublerManager>();
-            doubler.objects = new[] { Part(ui, "X2Sign").AddComponent<Animation>() };
-            BoardDoubler board = Part(ui, "BoardDoubler").AddComponent<BoardDoubler>();
-            board.doublerScore = Part(board.gameObject, "DoublerScore").AddComponent<UILabel>();
+            doubler.objects = new[] { Child(ui, "X2Sign").AddComponent<Animation>() };
+            BoardDoubler board = Child(ui, "BoardDoubler").AddComponent<BoardDoubler>();
+            board.doublerScore = Child(board.gameObject, "DoublerScore").AddComponent<UILabel>();
             board.doublerScore.gameObject.AddComponent<TweenScale>().enabled = false;
             board.Particle = board.gameObject.AddComponent<ParticleSystem>();
             board.particle = board.Particle;
@@ -76,30 +76,30 @@ namespace Player
 
             // The freeze bonus's frame.
             FreezeManager freeze = managers.AddComponent<FreezeManager>();
-            FreezeBack freezeBack = Part(ui, Const.FREEZE_BACK).AddComponent<FreezeBack>();
-            freezeBack.leftTop = Part(freezeBack.gameObject, "LeftTop").AddComponent<TweenAlpha>();
-            freezeBack.leftBottom = Part(freezeBack.gameObject, "LeftBottom").AddComponent<TweenAlpha>();
-            freezeBack.rightTop = Part(freezeBack.gameObject, "RightTop").AddComponent<TweenAlpha>();
-            freezeBack.rightBottom = Part(freezeBack.gameObject, "RightBottom").AddComponent<TweenAlpha>();
-            freezeBack.background = Part(freezeBack.gameObject, "Background").AddComponent<TweenAlpha>();
+            FreezeBack freezeBack = Child(ui, Const.FREEZE_BACK).AddComponent<FreezeBack>();
+            freezeBack.leftTop = Child(freezeBack.gameObject, "LeftTop").AddComponent<TweenAlpha>();
+            freezeBack.leftBottom = Child(freezeBack.gameObject, "LeftBottom").AddComponent<TweenAlpha>();
+            freezeBack.rightTop = Child(freezeBack.gameObject, "RightTop").AddComponent<TweenAlpha>();
+            freezeBack.rightBottom = Child(freezeBack.gameObject, "RightBottom").AddComponent<TweenAlpha>();
+            freezeBack.background = Child(freezeBack.gameObject, "Background").AddComponent<TweenAlpha>();
             freezeBack.gameObject.SetActive(false);
             freeze.freezeBack = freezeBack.gameObject;
 
             // The bonus sticker.
-            Sticker sticker = Part(ui, "Sticker").AddComponent<Sticker>();
+            Sticker sticker = Child(ui, "Sticker").AddComponent<Sticker>();
             sticker.gameObject.AddComponent<UISprite>();
-            sticker.label = Part(sticker.gameObject, "StickerText").AddComponent<UILabel>();
+            sticker.label = Child(sticker.gameObject, "StickerText").AddComponent<UILabel>();
             sticker.VpYIn = 0.9f;
             sticker.VpYOut = 1.2f;
 
             Trail trail = new GameObject("Trail").AddComponent<Trail>();
-            trail.trail = Part(trail.gameObject, "Marker");
+            trail.trail = Child(trail.gameObject, "Marker");
             trail.TrailRenderer = trail.trail.AddComponent<TrailRenderer>();
 
             // The round's end: you win, with the score of each round.
             global::FruitNinja.YouWinSplash win = Popup<global::FruitNinja.YouWinSplash>(ui, "YouWin", "Collect");
             GameObject winView = win.transform.GetChild(0).gameObject;
-            UILabel score = Part(winView, "Score").AddComponent<UILabel>();
+            UILabel score = Child(winView, "Score").AddComponent<UILabel>();
             Set(win, "scoreLabel", score);
             Set(win, "scoreAnimation", score.gameObject.AddComponent<Animation>());
             Set(win, "scoreAnimationTime", 1f);
@@ -111,15 +111,15 @@ namespace Player
             buyMoreTime.winPopup = win;
             for (int i = 1; i <= 3; i++)
             {
-                UIButton offer = Part(buyView, "Time" + i).AddComponent<UIButton>();
+                UIButton offer = Child(buyView, "Time" + i).AddComponent<UIButton>();
                 Set(buyMoreTime, "buyTimeButton" + i, offer);
-                Set(buyMoreTime, "priceLabel" + i, Part(offer.gameObject, "TimePrice" + i).AddComponent<UILabel>());
+                Set(buyMoreTime, "priceLabel" + i, Child(offer.gameObject, "TimePrice" + i).AddComponent<UILabel>());
             }
 
             // Time is up: get more time, or no thanks.
             NotEnoughTime notEnoughTime = Popup<NotEnoughTime>(ui, "NotEnoughTime", "NoThanks");
             Set(notEnoughTime, "buyMoreTimePopup", buyMoreTime);
-            Set(notEnoughTime, "GetMoreTimeButton", Part(notEnoughTime.transform.GetChild(0).gameObject, "GetMoreTime").AddComponent<UIButton>());
+            Set(notEnoughTime, "GetMoreTimeButton", Child(notEnoughTime.transform.GetChild(0).gameObject, "GetMoreTime").AddComponent<UIButton>());
             Set(notEnoughTime, "winPopup", win);
 
             GameManagerFruitNinja game = new GameObject("FruitNinja").AddComponent<GameManagerFruitNinja>();
@@ -130,13 +130,13 @@ namespace Player
         /// <summary>A popup whose view (the child its Animation sits on) is hidden until shown, with its close button.</summary>
         static T Popup<T>(GameObject parent, string name, string close) where T : AnimatedPopup
         {
-            T popup = Part(parent, name).AddComponent<T>();
-            GameObject view = Part(popup.gameObject, name + "View");
+            T popup = Child(parent, name).AddComponent<T>();
+            GameObject view = Child(popup.gameObject, name + "View");
             Animation animation = view.AddComponent<Animation>();
             animation.AddClip(new AnimationClip { name = "Show", length = 0.5f }, "Show");
             animation.AddClip(new AnimationClip { name = "Hide", length = 0.5f }, "Hide");
             Set(popup, "animatedComponent", animation);
-            Set(popup, "closeButton", Part(view, close).AddComponent<UIButton>());
+            Set(popup, "closeButton", Child(view, close).AddComponent<UIButton>());
             view.SetActive(false);
             return popup;
         }
@@ -144,18 +144,18 @@ namespace Player
         /// <summary>The odometer of a win: a grid that gets a column of digits per place.</summary>
         static ResizebleOdometer Odometer(GameObject parent, string name)
         {
-            ResizebleOdometer odometer = Part(parent, name).AddComponent<ResizebleOdometer>();
-            Set(odometer, "grid", Part(odometer.gameObject, "Digits").AddComponent<UIGrid>());
+            ResizebleOdometer odometer = Child(parent, name).AddComponent<ResizebleOdometer>();
+            Set(odometer, "grid", Child(odometer.gameObject, "Digits").AddComponent<UIGrid>());
             Set(odometer, "maskPanel", odometer.gameObject.AddComponent<UIPanel>());
             OdometerColumnView column = Engine.CreatePrefab("OdometerColumn").AddComponent<OdometerColumnView>();
-            Set(column, "view", Part(column.gameObject, "Digit"));
+            Set(column, "view", Child(column.gameObject, "Digit"));
             Set(odometer, "columnPrefab", column);
             return odometer;
         }
 
         static void Pool(GameObject parent, string name, params Transform[] prefabs)
         {
-            SpawnPool pool = Part(parent, name).AddComponent<SpawnPool>();
+            SpawnPool pool = Child(parent, name).AddComponent<SpawnPool>();
             pool._perPrefabPoolOptions = prefabs.Select(prefab => new PrefabPool { prefab = prefab }).ToList();
         }
 
@@ -185,8 +185,8 @@ namespace Player
             prefab.gameObject.AddComponent<Collider>();
             prefab.gameObject.AddComponent<Renderer>();
             bonus.Trail = prefab.gameObject.AddComponent<ParticleSystem>();
-            bonus.FruitTransform = Part(prefab.gameObject, "Body").transform;
-            bonus.ProjectorTransform = Part(prefab.gameObject, "Shadow").transform;
+            bonus.FruitTransform = Child(prefab.gameObject, "Body").transform;
+            bonus.ProjectorTransform = Child(prefab.gameObject, "Shadow").transform;
             return prefab;
         }
 
@@ -194,7 +194,7 @@ namespace Player
         {
             Transform prefab = Thing<Piece>(name);
             prefab.gameObject.AddComponent<Rigidbody>();
-            prefab.GetComponent<Piece>().Projector = Part(prefab.gameObject, "Shadow").transform;
+            prefab.GetComponent<Piece>().Projector = Child(prefab.gameObject, "Shadow").transform;
             return prefab;
         }
     }
