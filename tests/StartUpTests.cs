@@ -23,8 +23,6 @@ namespace Program.Tests
             PlayerPrefs.Reload();
             GameContext.GameLogic = null;
             typeof(NotificationController).GetField("wasShown", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-            // The slot scenes come from their own builders; until a game's builder is there, an empty scene stands in.
-            Engine.RegisterScene("MythicMaiden", () => { });
             var output = new StringWriter();
             global::Player.Player.Run(new StringReader(string.Join("\n", commands)), output);
             return output.ToString();
