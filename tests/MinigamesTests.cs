@@ -89,9 +89,9 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void CoinPusherScoresPushedCoinsBuysUnpaidAndPaysTheScore()
+        public void CoinPusherScoresPushedCoinsBuysUnpaidAndPaysTheScoreBackInTheSlot()
         {
-            long coin = 0;
+            long coin = 0, balance = 0;
             Play("CoinPusher",
                 "wait 1", (Action)(() => Assert.Contains("button Play", Screen())),
                 "tap Play", "wait 1", "press ActiveZone",
@@ -99,6 +99,7 @@ namespace Program.Tests
                 {
                     Assert.Equal(29, Singleton<CoinManager>.Instance.Limit);
                     coin = Mathf.FloorToInt(GameContext.GameLogic.Bet.MaxBet / 4f);
+                    balance = GameContext.GameLogic.Coins.Value;
                     Assert.True(coin > 0);
                 }),
                 "touch Coin(Clone) CollectorOutside", "touch Coin(Clone) CollectorForward", "touch Coin(Clone) CollectorForward",
@@ -113,9 +114,13 @@ namespace Program.Tests
                 }),
                 "tap MoreCoinsNoThanks", "wait 1", "tap FacebookInviteOfferDozerClose", "wait 2",
                 (Action)(() => Assert.Contains("button Collect", Screen())),
-                "tap Collect", "wait 2");
+                "tap Collect", "wait 8");
 
+            // Back in the slot with the coins won.
             Assert.Equal(2 * coin, won);
+            Assert.Equal(GameContext.GameFlow.Games[0].Scene.Name, Application.loadedLevelName);
+            Assert.Equal(balance + won, GameContext.GameLogic.Coins.Value);
+            Assert.Contains("number Balance: " + (balance + won), Screen());
         }
     
 
