@@ -39,26 +39,20 @@ namespace Program.Tests
         readonly StringWriter screen = new StringWriter();
         long won = -1;
 
-        /// <summary>Plays from a fresh profile: from the lobby, the minigame's scene as the game loads it, then the steps.</summary>
+        /// <summary>Plays from the lobby: the minigame as the bonus game MinigamesManager starts, then the steps.</summary>
         void Play(string minigame, params object[] steps)
         {
             Environment.SetEnvironmentVariable("PROGRAM_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
             PlayerPrefs.Reload();
             GameContext.GameLogic = null;
-            // The coin pusher is a fresh profile's first bonus game; the others are loaded by their name.
-            Action open = () =>
-            {
-                if (minigame == "CoinPusher")
-                    MinigamesManager.Instance.ShowBonusGameWithPrize();
-                else
-                    ScenesManager.Instance.LoadScene(minigame);
-            };
+            // A fresh profile's first bonus game is the coin pusher; one who played the others gets the one left.
+            if (minigame != "CoinPusher")
+                PlayerPrefs.SetString("PlayedGamesCoins", "[" + string.Join(",", new[] { "CoinPusher", "FruitNinja", "WheelOfFortune", "CardsOfFate" }.Where(game => game != minigame).Select(game => "\"" + game + "\"")) + "]");
+            Action open = () => MinigamesManager.Instance.ShowBonusGameWithPrize();
             Action started = () =>
             {
                 Assert.Equal(minigame, Application.loadedLevelName);
                 MinigameController.Instance.Hided += coins => won = coins;
-                if (minigame != "CoinPusher")
-                    MinigameController.Instance.StartMiniGameWithoutAds();
             };
             var script = new object[] { "wait 6", "tap BonusOk", "wait 1", open, "wait 4", started }.Concat(steps.SelectMany(step => step as object[] ?? new[] { step }));
             global::Player.Player.Run(new Script(script), screen);
@@ -127,6 +121,7 @@ namespace Program.Tests
         [Fact]
         public void FruitNinjaSlicesScoreABombCostsTimeUpOffersUnpaidTimeAndPaysTheResult()
         {
+            long balance = 0;
             Play("FruitNinja",
                 (Action)(() => Preferences.Instance.BombPercentOne = 100), // a bomb in every wave
                 "wait 1.5", SwipeWhenThere("Red(Clone)"), "wait 0.5", SwipeWhenThere("Red(Clone)"), "wait 0.5",
@@ -142,10 +137,16 @@ namespace Program.Tests
                     Assert.False(Timer.Instance.enabled);
                 }),
                 "tap BuyMoreTimeNoThanks", "wait 1", "tap FacebookInviteOfferClose", "wait 2",
-                (Action)(() => Assert.Contains("label Score: 1 x 1", Screen())),
-                "tap Collect", "wait 2");
+                (Action)(() =>
+                {
+                    Assert.Contains("label Score: 1 x 1", Screen());
+                    balance = GameContext.GameLogic.Coins.Value;
+                }),
+                "tap Collect", "wait 8");
 
             Assert.Equal(1L, won);
+            Assert.Equal(GameContext.GameFlow.Games[0].Scene.Name, Application.loadedLevelName);
+            Assert.Equal(balance + 1, GameContext.GameLogic.Coins.Value);
         }
     
 
