@@ -1,0 +1,161 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>The coin pusher and the fruit ninja, played through the player's commands in their scenes.</summary>
+    public class MinigamesFromTheLobbyTests
+    {
+        readonly StringWriter screen = new StringWriter();
+        long won = -1;
+
+        /// <summary>Plays from the lobby: the minigame as the bonus game MinigamesManager starts, then the steps.</summary>
+        void Play(string minigame, params object[] steps)
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+            PlayerPrefs.Reload();
+            GameContext.GameLogic = null;
+            // A fresh profile's first bonus game is the coin pusher; one who played the others gets the one left.
+            if (minigame != "CoinPusher")
+                PlayerPrefs.SetString("PlayedGamesCoins", "[" + string.Join(",", new[] { "CoinPusher", "FruitNinja", "WheelOfFortune", "CardsOfFate" }.Where(game => game != minigame).Select(game => "\"" + game + "\"")) + "]");
+            Action open = () => MinigamesManager.Instance.ShowBonusGameWithPrize();
+            Action started = () =>
+            {
+                Assert.Equal(minigame, Application.loadedLevelName);
+                MinigameController.Instance.Hided += coins => won = coins;
+            };
+            var script = new object[] { "wait 6", "tap BonusOk", "wait 1", open, "wait 4", started }.Concat(steps.SelectMany(step => step as object[] ?? new[] { step }));
+            global::Player.Player.Run(new SlotTests.Script(script), screen);
+        }
+
+        /// <summary>The screen printed after the last command.</summary>
+        string Screen()
+        {
+            string all = screen.ToString();
+            return all.Substring(all.LastIndexOf("== ", StringComparison.Ordinal));
+        }
+
+        /// <summary>Runs frames until an object of that name is in play (at most a minute), then swipes it.</summary>
+        static Func<string> SwipeWhenThere(string name)
+        {
+            return () =>
+            {
+                for (int frame = 0; frame < 60 * 30 && !Engine.Roots().SelectMany(root => root.GetComponentsInChildren<Transform>()).Any(t => t.name == name && t.gameObject.activeInHierarchy); frame++)
+                    Engine.Frame();
+                Engine.Frame(); // its first frame, in sight
+                return "swipe " + name;
+            };
+        }
+
+        static object[] Repeat(string command, int times)
+        {
+            return Enumerable.Repeat<object>(command, times).ToArray();
+        }
+
+        [Fact]
+        public void CoinPusherScoresPushedCoinsBuysUnpaidAndPaysTheScoreBackInTheSlot()
+        {
+            long coin = 0, balance = 0;
+            Play("CoinPusher",
+                "wait 1", (Action)(() => Assert.Contains("button Play", Screen())),
+                "tap Play", "wait 1", "press ActiveZone",
+                (Action)(() =>
+                {
+                    Assert.Equal(29, Singleton<CoinManager>.Instance.Limit);
+                    coin = Mathf.FloorToInt(GameContext.GameLogic.Bet.MaxBet / 4f);
+                    balance = GameContext.GameLogic.Coins.Value;
+                    Assert.True(coin > 0);
+                }),
+                "touch Coin(Clone) CollectorOutside", "touch Coin(Clone) CollectorForward", "touch Coin(Clone) CollectorForward",
+                (Action)(() => Assert.Equal(2 * coin, Singleton<ScoreCounter>.Instance.Score)),
+                Repeat("press ActiveZone", 29), "wait 6",
+                (Action)(() => Assert.Contains("button GetCoins", Screen())),
+                "tap GetCoins", "wait 1", "tap Coins1", "wait 2",
+                (Action)(() =>
+                {
+                    Assert.Contains("button Coins1", Screen());
+                    Assert.Equal(0, Singleton<CoinManager>.Instance.Limit);
+                }),
+                "tap MoreCoinsNoThanks", "wait 1", "tap FacebookInviteOfferDozerClose", "wait 2",
+                (Action)(() => Assert.Contains("button Collect", Screen())),
+                "tap Collect", "wait 8");
+
+            // Back in the slot with the coins won.
+            Assert.Equal(2 * coin, won);
+            Assert.Equal(GameContext.GameFlow.Games[0].Scene.Name, Application.loadedLevelName);
+            Assert.Equal(balance + won, GameContext.GameLogic.Coins.Value);
+            Assert.Contains("number Balance: " + (balance + won), Screen());
+        }
+    
+
+        [Fact]
+        public void FruitNinjaSlicesScoreABombCostsTimeUpOffersUnpaidTimeAndPaysTheResult()
+        {
+            long balance = 0;
+            Play("FruitNinja",
+                (Action)(() => Preferences.Instance.BombPercentOne = 100), // a bomb in every wave
+                "wait 1.5", SwipeWhenThere("Red(Clone)"), "wait 0.5", SwipeWhenThere("Red(Clone)"), "wait 0.5",
+                (Action)(() => Assert.Equal(2, ScoreManager.Instance.GetSessions().Last().Score)),
+                SwipeWhenThere("Bomb(Clone)"), "wait 0.5",
+                (Action)(() => Assert.Equal(1, ScoreManager.Instance.GetSessions().Last().Score)),
+                "wait 65",
+                (Action)(() => Assert.Contains("label TimeLeft: 0:00", Screen())),
+                "tap GetMoreTime", "wait 1", "tap Time1", "wait 2",
+                (Action)(() =>
+                {
+                    Assert.Contains("button Time1", Screen());
+                    Assert.False(Timer.Instance.enabled);
+                }),
+                "tap BuyMoreTimeNoThanks", "wait 1", "tap FacebookInviteOfferClose", "wait 2",
+                (Action)(() =>
+                {
+                    Assert.Contains("label Score: 1 x 1", Screen());
+                    balance = GameContext.GameLogic.Coins.Value;
+                }),
+                "tap Collect", "wait 8");
+
+            Assert.Equal(1L, won);
+            Assert.Equal(GameContext.GameFlow.Games[0].Scene.Name, Application.loadedLevelName);
+            Assert.Equal(balance + 1, GameContext.GameLogic.Coins.Value);
+        }
+    
+
+        [Fact]
+        public void FacebookConnectOfferInTheLobbyPaysItsPrize()
+        {
+            string played = StartUpTests.Play("wait 6", "tap FacebookConnectAccept", "wait 3", "tap FacebookConnectedClose", "wait 6", "quit");
+            string lobby = played.Substring(played.LastIndexOf("== ", StringComparison.Ordinal));
+
+            Assert.Contains("label FacebookConnectPrize: 400", played);
+            Assert.Contains("label FacebookConnectedPrize: 400", played);
+            Assert.Contains("number CoinsOdometer: 2400", lobby);
+        }
+
+        [Fact]
+        public void InviteOffersOutOfCoinsAndTimeUpPayTheirPrizes()
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_FACEBOOK_FRIENDS", "101,102,103");
+            try
+            {
+                // Out of coins, no thanks: sign-in (20) and three friends (5 each) give 35 coins to drop.
+                Play("CoinPusher", "wait 1", "tap Play", "wait 1", Repeat("press ActiveZone", 30), "wait 6",
+                    "tap NoThanks", "wait 1", "tap FacebookInviteOfferDozerAccept", "wait 2",
+                    (Action)(() => Assert.Contains("label FacebookInvitedText: 3 FRIENDS INVITED", Screen())),
+                    "tap FacebookInvitedClose", "wait 2");
+                Assert.Equal(35, Singleton<CoinManager>.Instance.Limit);
+
+                // Time up, no thanks: sign-in (180 s) and three friends (60 s each) give six more minutes.
+                Play("FruitNinja", "wait 65", "tap NoThanks", "wait 1", "tap FacebookInviteOfferAccept", "wait 2", "tap FacebookInvitedClose", "wait 2");
+                Assert.True(Timer.Instance.enabled);
+                Assert.Contains("label TimeLeft: 5:5", Screen());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PROGRAM_FACEBOOK_FRIENDS", null);
+            }
+        }
+    }
+}
