@@ -1,28 +1,7 @@
-using System;
-using UnityEngine;
-
 /// <summary>
-/// The first time the player runs out of coins: free coins instead of the shop.
+/// The first time the player runs out of coins: free coins instead of the shop. It is shown and
+/// answered as the out-of-coins popup is; its buy button leads elsewhere.
 /// </summary>
-public class BuyCoinsPopupFirstTime : AnimatedPopup
+public class BuyCoinsPopupFirstTime : OutOfCoinsPopup
 {
-    [SerializeField]
-    protected UIButton buyCoinsButton;
-
-    public event Action BuyCoinsButtonClick;
-
-    protected override void Start()
-    {
-        base.Start();
-
-        EventDelegate.Set(buyCoinsButton.onClick, BuyCoinsButton_Click);
-    }
-
-    private void BuyCoinsButton_Click()
-    {
-        Hide();
-
-        Action handler = BuyCoinsButtonClick;
-        if (handler != null) handler();
-    }
 }

@@ -2,6 +2,7 @@
 // with its front and name), the view's clip, the coins card description with its OK button and the
 // bonus-game card description with the promoted game and the circle clock.
 using UnityEngine;
+using static Player.Scenes;
 
 namespace Player
 {

@@ -2,6 +2,7 @@
 // and the Intro, Win and Lost clips.
 using DoubleGame;
 using UnityEngine;
+using static Player.Scenes;
 
 namespace Player
 {

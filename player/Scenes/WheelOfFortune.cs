@@ -2,6 +2,7 @@
 // their prize sectors and the mega bonus), the spin button and the wheel's clips. The wheel's popups
 // (the coins won, the promoted game) are PopupsManager's, from the Start scene.
 using UnityEngine;
+using static Player.Scenes;
 
 namespace Player
 {
