@@ -72,6 +72,15 @@ namespace Player
                         target.SendMessage("OnTriggerStay", collider, SendMessageOptions.DontRequireReceiver);
                         target.SendMessage("OnCollisionEnter", new Collision(collider), SendMessageOptions.DontRequireReceiver);
                     });
+                case "type":
+                    // A user typing into an input: its text (the rest of the line) replaces what it held.
+                    string text = string.Join(" ", words.Skip(2));
+                    return Deliver(name, output, target =>
+                    {
+                        UIInput input = target.GetComponent<UIInput>();
+                        if (input != null)
+                            input.value = text;
+                    });
                 case "key":
                     KeyCode key;
                     if (!Enum.TryParse(name, out key))
@@ -158,14 +167,27 @@ namespace Player
                     yield return each;
         }
 
-        static GameObject Find(string name)
+        /// <summary>
+        /// The first active object of that name, or of a path of names joined by '/' (the last the
+        /// object's, each other one an ancestor's, outermost first). A touch is a raycast: an object
+        /// whose collider is disabled is not hit.
+        /// </summary>
+        static GameObject Find(string path)
         {
-            return Hierarchy().FirstOrDefault(go => go.name == name);
+            string[] names = path.Split('/');
+            return Hierarchy().FirstOrDefault(go => go.name == names[names.Length - 1]
+                && HasAncestors(go.transform.parent, names, names.Length - 2)
+                && go.GetComponent<Collider>()?.enabled != false);
+        }
+
+        static bool HasAncestors(Transform ancestor, string[] names, int last)
+        {
+            return last < 0 || ancestor != null && HasAncestors(ancestor.parent, names, ancestor.name == names[last] ? last - 1 : last);
         }
 
         /// <summary>
-        /// The scene's name, then the active labels, buttons and odometers (the number they roll to:
-        /// their digit strips are no text) in hierarchy order.
+        /// The scene's name, then the active labels, buttons, odometers (the number they roll to:
+        /// their digit strips are no text) and toggles in hierarchy order.
         /// </summary>
         static void PrintScreen(TextWriter output)
         {
@@ -179,6 +201,11 @@ namespace Player
                         output.WriteLine("button " + go.name + (button.isEnabled ? string.Empty : " (disabled)"));
                     else if (component is Odometer odometer)
                         output.WriteLine("number " + go.name + ": " + odometer.TargetValue);
+                    else if (component is ResizebleOdometer resizeble)
+                        output.WriteLine("number " + go.name + ": " + (resizeble.GetComponentsInChildren<OdometerColumnView>(true)
+                            .FirstOrDefault(column => column.lowerColumn == null)?.TargetValue ?? 0));
+                    else if (component is UIToggle toggle)
+                        output.WriteLine("toggle " + go.name + ": " + (toggle.value ? "on" : "off"));
                 }
         }
     }

@@ -61,7 +61,7 @@ namespace Program.Tests
             {
                 MasterAudio.PlayedSounds.Clear();
                 string[] first = PlayHybrid(prefs, "wait 8", "tap SecretGameClose", "wait 6", "tap GameLockedOk", "wait 2",
-                    "tap Collect", "tap Download", "tap DownloadContinue", "wait 2", "tap Locked", "quit").Split("== ");
+                    "tap Collect", "tap Download", "tap DownloadContinue", "wait 2", "tap Locked", "tap Socket2/Play", "quit").Split("== ");
 
                 Assert.Contains("label GameName: HIDDEN GEMS", first[2]);
                 Assert.Contains("button SecretGameClose", first[2]);
@@ -76,6 +76,7 @@ namespace Program.Tests
                 Assert.DoesNotContain("Collect", first[7]);
                 Assert.Contains("label DownloadFreeCoins: Get 200 Free Coins", first[8]);
                 Assert.Contains("Slib: LaunchPckg(com.example.gold)", log.ToString());
+                Assert.Contains("Slib: LaunchPckg(com.example.farm)", log.ToString());
                 Assert.DoesNotContain("DownloadFreeCoins", first[10]);
                 Assert.Contains("PortalLocked", MasterAudio.PlayedSounds);
                 HybridLobby.Portal angler = UnityEngine.Object.FindObjectsOfType<HybridLobby.Portal>().Single(p => p.Item != null && p.Item.Name == "Angler");

@@ -80,7 +80,11 @@ namespace Program.Tests
                     Assert.Equal(0, Singleton<CoinManager>.Instance.Limit);
                 }),
                 "tap MoreCoinsNoThanks", "wait 1", "tap FacebookInviteOfferDozerClose", "wait 2",
-                (Action)(() => Assert.Contains("button Collect", Screen())),
+                (Action)(() =>
+                {
+                    Assert.Contains("button Collect", Screen());
+                    Assert.Contains("number GameOverScore: " + 2 * coin, Screen());
+                }),
                 "tap Collect", "wait 8");
 
             // Back in the slot with the coins won.
@@ -99,7 +103,7 @@ namespace Program.Tests
                 (Action)(() => Preferences.Instance.BombPercentOne = 100), // a bomb in every wave
                 "wait 1.5", SwipeWhenThere("Red(Clone)"), "wait 0.5", SwipeWhenThere("Red(Clone)"), "wait 0.5",
                 (Action)(() => Assert.Equal(2, ScoreManager.Instance.GetSessions().Last().Score)),
-                SwipeWhenThere("Bomb(Clone)"), "wait 0.5",
+                SwipeWhenThere("Bomb(Clone)"), "swipe Bomb(Clone)", "wait 0.5",
                 (Action)(() => Assert.Equal(1, ScoreManager.Instance.GetSessions().Last().Score)),
                 "wait 65",
                 (Action)(() => Assert.Contains("label TimeLeft: 0:00", Screen())),
@@ -113,6 +117,7 @@ namespace Program.Tests
                 (Action)(() =>
                 {
                     Assert.Contains("label Score: 1 x 1", Screen());
+                    Assert.Contains("number WinScore: 1", Screen());
                     balance = GameContext.GameLogic.Coins.Value;
                 }),
                 "tap Collect", "wait 8");
@@ -126,12 +131,18 @@ namespace Program.Tests
         [Fact]
         public void FacebookConnectOfferInTheLobbyPaysItsPrize()
         {
-            string played = StartUpTests.Play("wait 6", "tap FacebookConnectAccept", "wait 3", "tap FacebookConnectedClose", "wait 6", "quit");
+            string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            string played = StartUpTests.PlayWith(prefs, "wait 6", "tap FacebookConnectAccept", "wait 3", "tap FacebookConnectedClose", "wait 6", "quit");
             string lobby = played.Substring(played.LastIndexOf("== ", StringComparison.Ordinal));
 
             Assert.Contains("label FacebookConnectPrize: 400", played);
             Assert.Contains("label FacebookConnectedPrize: 400", played);
             Assert.Contains("number CoinsOdometer: 2400", lobby);
+
+            // Signed in still after a restart: the prize is not paid again.
+            string again = StartUpTests.PlayWith(prefs, "wait 6", "wait 6", "quit");
+            Assert.DoesNotContain("FacebookConnectedPrize", again);
+            Assert.Contains("number CoinsOdometer: 2400", again.Substring(again.LastIndexOf("== ", StringComparison.Ordinal)));
         }
 
         [Fact]

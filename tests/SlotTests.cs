@@ -393,7 +393,7 @@ namespace Program.Tests
             {
                 int left = 8 - spin;
                 steps.Add("tap Spin");
-                steps.Add("wait 8");
+                steps.AddRange(new[] { "wait 4", "wait 4" });
                 steps.Add((Action)(() =>
                 {
                     total += Logic.SpinResult.TotalWin.Where(w => w.type == GameTypeWin.wtBetline).Sum(w => w.value);
@@ -407,6 +407,7 @@ namespace Program.Tests
             {
                 Assert.True(total > 0);
                 Assert.Equal(new[] { "intro", "outro " + total }, shown);
+                Assert.Contains("number FreeSpinsWonCoins: " + total, screen.ToString());
                 Assert.Equal(GameState.gsBasic, Logic.NextGameMode);
             }));
             steps.Add("tap Spin");
@@ -431,6 +432,7 @@ namespace Program.Tests
                 () =>
                 {
                     Assert.True(Splash("BigWin").IsShown);
+                    Assert.Contains("number BigWinCoins: " + Logic.SpinResult.TotalWin.Sum(w => w.value), screen.ToString());
                     Assert.False(Game.spinButtonController.IsButtonEnable);
                 },
                 "wait 6",
@@ -768,9 +770,8 @@ namespace Program.Tests
                 {
                     Assert.True(Find<Transform>("PopupsManager/RatePopup/RatePopupView/WhatChange").gameObject.activeSelf);
                     Assert.False(Find<Transform>("PopupsManager/RatePopup/RatePopupView/RateQuestion").gameObject.activeSelf);
-                    Find<UIInput>("PopupsManager/RatePopup/RatePopupView/WhatChange/WhatChangeInput").value = "More games";
                 }),
-                "tap WhatChangeSubmit", "wait 2",
+                "type WhatChangeInput More games", "tap WhatChangeSubmit", "wait 2",
                 (Action)(() => Assert.False(PopupsManager.Instance.ratePopup.IsShowing)),
                 "quit"
             });
@@ -804,18 +805,15 @@ namespace Program.Tests
                 "tap Menu",
                 () =>
                 {
-                    Assert.False(Find<UIToggle>(menu + "MenuFront/GameMenu/GameMenuMusic").value);
+                    string shown = screen.ToString();
+                    Assert.Contains("toggle GameMenuMusic: off\n", shown.Substring(shown.LastIndexOf("== ")));
                     Assert.False(Find<UIToggle>(menu + "MenuFront/GameMenu/GameMenuSound").value);
                     Assert.True(Find<Transform>(menu + "MenuFront").gameObject.activeSelf);
                 },
                 "tap MenuPaytable", "wait 1.5",
                 () => Assert.Equal("Angler paytable", Text("PaytableTitle")),
                 "tap MenuPopup", "tap Menu", "tap GameMenuSupport", "wait 1.5",
-                () =>
-                {
-                    Find<UIInput>(menu + "Support/SupportComments").value = "Reels stuck";
-                    Find<UIInput>(menu + "Support/SupportMail").value = "me@example.com";
-                },
+                "type SupportComments Reels stuck", "type SupportMail me@example.com",
                 "tap SupportSubmit",
                 () =>
                 {

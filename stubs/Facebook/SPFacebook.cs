@@ -1,9 +1,11 @@
 // Stand-in for the Facebook plug-ins (Stan's SPFacebook over the Facebook SDK's FB, FBSettings and
 // results): a plain sign-in stand-in, answering on the next frame. It initializes, signs in a local
-// user, and sends an app request to the recipients that the environment setting
+// user (kept across starts, as the SDK keeps its access token, in a file beside the PlayerPrefs
+// file), and sends an app request to the recipients that the environment setting
 // PROGRAM_FACEBOOK_FRIENDS lists (comma-separated ids; none when unset).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -35,7 +37,16 @@ public class SPFacebook : MonoBehaviour
 
     public event Action<FBAppRequestResult> OnAppRequestCompleteAction;
 
-    public bool IsLoggedIn { get; private set; }
+    /// <summary>The signed-in user's file: beside the PlayerPrefs file, named after it.</summary>
+    private static string TokenPath
+    {
+        get { return Path.ChangeExtension(Path.GetFullPath(PlayerPrefs.FilePath), ".facebook"); }
+    }
+
+    public bool IsLoggedIn
+    {
+        get { return File.Exists(TokenPath); }
+    }
 
     public void Init()
     {
@@ -51,7 +62,7 @@ public class SPFacebook : MonoBehaviour
     {
         answers.Add(() =>
         {
-            IsLoggedIn = true;
+            File.WriteAllText(TokenPath, "local");
             if (OnAuthCompleteAction != null)
                 OnAuthCompleteAction(new FBResult(null));
         });
@@ -59,7 +70,7 @@ public class SPFacebook : MonoBehaviour
 
     public void Logout()
     {
-        IsLoggedIn = false;
+        File.Delete(TokenPath);
     }
 
     /// <summary>Sends the request to the friends of PROGRAM_FACEBOOK_FRIENDS; the other arguments choose nothing here.</summary>

@@ -1,8 +1,8 @@
 // Stand-in for the Android native layer that SlibBridge calls through AndroidJavaClass
 // (com.symphonyapps.slib.Bridge: the ad, cross-promotion and analytics library). The readiness
-// questions answer yes (1) unless the data file says otherwise; what the library would get from its
-// server comes from the JSON file that the environment variable PROGRAM_SLIB names, one key per
-// method, and is empty when it is unset; PushGHCNF keeps its text in a file beside the PlayerPrefs
+// questions answer yes (1) unless the data file says otherwise (the hybrid configuration's only once
+// the file holds one); what the library would get from its server comes from the JSON file that the
+// environment variable PROGRAM_SLIB names, one key per method, and is empty when it is unset; PushGHCNF keeps its text in a file beside the PlayerPrefs
 // file; CacheAsset caches file:// addresses and answers SlibBridge.OnAssetLoaded; the rest is logged.
 using System;
 using System.Collections.Generic;
@@ -84,9 +84,10 @@ namespace com.symphonyapps.slib
             return Ready("IsGTMReady");
         }
 
+        /// <summary>Ready with the hybrid configuration only once it holds one (GetHCNF).</summary>
         public static int IsHCNF_Ready()
         {
-            return Ready("IsHCNF_Ready");
+            return Answer("GetHCNF").Length == 0 ? 0 : Ready("IsHCNF_Ready");
         }
 
         public static int IsSyncReady()

@@ -485,7 +485,19 @@ namespace UnityEngine
             while (coroutine.stack.Count > 0)
             {
                 IEnumerator top = coroutine.stack.Peek();
-                if (!top.MoveNext())
+                bool moved;
+                try
+                {
+                    moved = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    // As in Unity, a script's exception is logged and ends only its coroutine.
+                    Debug.LogError(e);
+                    coroutine.stack.Clear();
+                    break;
+                }
+                if (!moved)
                 {
                     coroutine.stack.Pop();
                     continue;
