@@ -1,7 +1,9 @@
 // Stand-in for Unity's rendering, animation, audio, physics and platform types (the engine cannot
 // run here): plain holders of their values. Animation.Play marks a clip playing for its length (1 s
-// for a clip the scene gave no length) and applies the clip's curves that switch objects on and off
-// (the only curves modelled); particles record play and stop; nothing is drawn or simulated.
+// for a clip the scene gave no length) at its state's speed, applies the clip's curves that switch
+// objects on and off (the only curves modelled) and sends its events' messages as their times pass;
+// an animation the scene marks playAutomatically plays its clip when enabled; particles record play
+// and stop; nothing is drawn or simulated.
 // AndroidJavaClass reaches the C# stand-in named like the Java class (stubs/Slib).
 using System;
 using System.Collections;
@@ -73,6 +75,8 @@ namespace UnityEngine
 
         public WrapMode wrapMode { get; set; }
 
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+
         /// <summary>Only a GameObject's "m_IsActive" is animated here: the object at that path below the animated one.</summary>
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
         {
@@ -89,6 +93,13 @@ namespace UnityEngine
                     animated.gameObject.SetActive(curve.Evaluate(Mathf.Min(time, length)) > 0.5f);
             }
         }
+    }
+
+    public sealed class AnimationEvent
+    {
+        public float time { get; set; }
+
+        public string functionName { get; set; }
     }
 
     public struct Keyframe
@@ -122,7 +133,13 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        internal float startTime = float.NegativeInfinity;
+        internal bool enabled;
+        float timeSet;
+        float timeSetAt;
+        float stateSpeed = 1;
+
+        /// <summary>The time up to which the clip's events were sent.</summary>
+        internal float eventsSent;
 
         public AnimationClip clip { get; internal set; }
 
@@ -137,11 +154,31 @@ namespace UnityEngine
 
         public float normalizedTime { get; set; }
 
-        public float speed { get; set; } = 1;
+        /// <summary>The time in the clip: it goes on from where it was set at the speed.</summary>
+        internal float time
+        {
+            get { return timeSet + (Time.time - timeSetAt) * stateSpeed; }
+            set
+            {
+                timeSet = value;
+                timeSetAt = Time.time;
+            }
+        }
+
+        public float speed
+        {
+            get { return stateSpeed; }
+            set
+            {
+                timeSet = time;
+                timeSetAt = Time.time;
+                stateSpeed = value;
+            }
+        }
 
         internal bool playing
         {
-            get { return wrapMode == WrapMode.Loop || Time.time - startTime < length; }
+            get { return enabled && (wrapMode == WrapMode.Loop || time < length); }
         }
     }
 
@@ -154,6 +191,14 @@ namespace UnityEngine
         public AnimationClip clip { get; set; }
 
         public WrapMode wrapMode { get; set; }
+
+        public bool playAutomatically { get; set; }
+
+        void OnEnable()
+        {
+            if (playAutomatically)
+                Play();
+        }
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -202,7 +247,9 @@ namespace UnityEngine
         {
             Stop();
             current = this[animation];
-            current.startTime = Time.time;
+            current.enabled = true;
+            current.time = 0;
+            current.eventsSent = float.NegativeInfinity;
             current.normalizedTime = 0;
             applying = current;
             return true;
@@ -211,12 +258,12 @@ namespace UnityEngine
         public void Stop()
         {
             foreach (AnimationState state in states)
-                state.startTime = float.NegativeInfinity;
+                state.enabled = false;
             current = null;
             applying = null;
         }
 
-        /// <summary>Applies the playing clip's curves, up to its end.</summary>
+        /// <summary>Sends the messages of the clip's events passed since the last frame and applies its curves, up to its end.</summary>
         void LateUpdate()
         {
             if (applying == null)
@@ -224,12 +271,17 @@ namespace UnityEngine
             AnimationState state = applying;
             if (!state.playing || state.wrapMode == WrapMode.Loop)
                 applying = null;
-            state.clip.Apply(gameObject, Time.time - state.startTime);
+            float time = Mathf.Min(state.time, state.length);
+            float sent = state.eventsSent;
+            state.eventsSent = time;
+            foreach (AnimationEvent animationEvent in state.clip.events.Where(e => e.time > sent && e.time <= time).OrderBy(e => e.time))
+                gameObject.SendMessage(animationEvent.functionName);
+            state.clip.Apply(gameObject, time);
         }
 
         public void Stop(string name)
         {
-            this[name].startTime = float.NegativeInfinity;
+            this[name].enabled = false;
         }
 
         public bool IsPlaying(string name)
