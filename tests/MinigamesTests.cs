@@ -160,6 +160,7 @@ namespace Program.Tests
                 () =>
                 {
                     Assert.Equal("CardsOfFate", Application.loadedLevelName);
+                    Assert.DoesNotContain("button Ok", screen.ToString());
                     balance = Logic.Coins.Value;
                     maxBet = Logic.Bet.MaxBet;
                 },

@@ -1,6 +1,8 @@
 // The "CardsOfFate" scene: the controller and its view of five cards (each a button on its panel
-// with its front and name), the view's clip, the coins card description with its OK button and the
-// bonus-game card description with the promoted game and the circle clock.
+// with its front and name), the view's clip (played when the view is shown: its events change the
+// music, sound the frame, hold for the choice and tell that the chosen card is shown, after which it
+// switches the description on), the coins card description with its OK button and the bonus-game
+// card description with the promoted game and the circle clock.
 using UnityEngine;
 using static Player.Scenes;
 
@@ -16,7 +18,16 @@ namespace Player
             CardsOfFateController controller = game.AddComponent<CardsOfFateController>();
             GameObject cards = Child(game, "Cards");
             CardsOfFateView view = cards.AddComponent<CardsOfFateView>();
-            Clips(cards, ("CardsOfFate", 6));
+            Animation animation = Clips(cards, ("CardsOfFate", 6));
+            animation.playAutomatically = true;
+            animation.clip.events = new[]
+            {
+                new AnimationEvent { time = 0, functionName = "OnChangeMusicAnimationEvent" },
+                new AnimationEvent { time = 0.5f, functionName = "OnPlayFrameSoundAnimationEvent" },
+                new AnimationEvent { time = 1.5f, functionName = "OnChooseCardAnimationEvent" },
+                new AnimationEvent { time = 3, functionName = "OnCardShownAnimationEvent" }
+            };
+            animation.clip.SetCurve("Description", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0, 0), new Keyframe(3.5f, 1)));
             Set(controller, "cardsOfFateView", view);
 
             var names = new UILabel[CardsCount];
@@ -36,7 +47,9 @@ namespace Player
             Set(view, "cardsButtons", buttons);
             Set(view, "cardsPanels", panels);
 
-            CoinsCardDescriptionView coins = Child<CoinsCardDescriptionView>(cards, "CoinsCard");
+            GameObject description = Child(cards, "Description");
+            description.SetActive(false);
+            CoinsCardDescriptionView coins = Child<CoinsCardDescriptionView>(description, "CoinsCard");
             Set(coins, "descriptionLabel", Child<UILabel>(coins.gameObject, "CoinsCardDescription"));
             Set(coins, "itemTitleLabel", Child<UILabel>(coins.gameObject, "ItemTitle"));
             Set(coins, "itemSprite", Child<UISprite>(coins.gameObject, "Item"));
@@ -45,7 +58,7 @@ namespace Player
             coins.gameObject.SetActive(false);
             Set(view, "coinsCardDescription", coins);
 
-            BonusGameCardDescriptionView bonusGame = Child<BonusGameCardDescriptionView>(cards, "GameCard");
+            BonusGameCardDescriptionView bonusGame = Child<BonusGameCardDescriptionView>(description, "GameCard");
             Set(bonusGame, "descriptionLabel", Child<UILabel>(bonusGame.gameObject, "GameCardDescription"));
             Set(bonusGame, "gameIcon", Child<UITexture>(bonusGame.gameObject, "GameIcon"));
             Set(bonusGame, "gameName", Child<UILabel>(bonusGame.gameObject, "GameName"));
