@@ -2,11 +2,8 @@
 // a kept script whose store answers on the next frame, as the real one answers from Java. Loading
 // the store connects (a successful BillingResult on "on_billing_setup_finished"), retrieving the
 // product details lists the app's products ("on_retrieve_produc_finished"), and every purchase
-// comes back unpaid: a failed BillingResult on "on_product_purchased". Consuming answers
-// "on_product_consumed", successfully only for a purchase the store holds. Nothing here turns a
-// purchase into a paid one; the store's own answers are the messages OnBillingSetupFinished,
-// OnProductsRetrieved, OnPurchaseFinished and OnConsumeFinished (a BillingResult each), so a test
-// can send OnPurchaseFinished with a successful result itself.
+// comes back unpaid: a failed BillingResult on "on_product_purchased". The store holds no purchase,
+// so consuming answers "on_product_consumed" with the item not owned.
 using System;
 using System.Collections.Generic;
 using UnionAssets.FLE;
@@ -69,10 +66,7 @@ public class AndroidInAppPurchaseManager : EventDispatcher
 
     public void consume(string sku)
     {
-        GooglePurchaseTemplate purchase = storeInventory.GetPurchase(sku);
-        Answer(() => OnConsumeFinished(purchase != null
-            ? new BillingResult(ResponseOk, "Successful consume.", purchase)
-            : new BillingResult(ResponseItemNotOwned, "Item " + sku + " is not owned.")));
+        Answer(() => OnConsumeFinished(new BillingResult(ResponseItemNotOwned, "Item " + sku + " is not owned.")));
     }
 
     private void Answer(Action answer)
@@ -103,15 +97,11 @@ public class AndroidInAppPurchaseManager : EventDispatcher
 
     private void OnPurchaseFinished(BillingResult result)
     {
-        if (result.isSuccess && result.purchase != null)
-            storeInventory.AddPurchase(result.purchase);
         dispatch("on_product_purchased", result);
     }
 
     private void OnConsumeFinished(BillingResult result)
     {
-        if (result.isSuccess && result.purchase != null)
-            storeInventory.RemovePurchase(result.purchase.SKU);
         dispatch("on_product_consumed", result);
     }
 }
@@ -119,11 +109,10 @@ public class AndroidInAppPurchaseManager : EventDispatcher
 /// <summary>The store's answer: its response code (0 is success), message and the purchase concerned.</summary>
 public class BillingResult
 {
-    public BillingResult(int response, string message, GooglePurchaseTemplate purchase = null)
+    public BillingResult(int response, string message)
     {
         this.response = response;
         this.message = message;
-        this.purchase = purchase;
     }
 
     public int response { get; private set; }
@@ -138,11 +127,10 @@ public class BillingResult
     }
 }
 
-/// <summary>The products the store listed and the purchases it holds, not yet consumed.</summary>
+/// <summary>The products the store listed.</summary>
 public class AndroidInventory
 {
     private readonly Dictionary<string, GoogleProductTemplate> products = new Dictionary<string, GoogleProductTemplate>();
-    private readonly Dictionary<string, GooglePurchaseTemplate> purchases = new Dictionary<string, GooglePurchaseTemplate>();
 
     /// <summary>The listed product of that SKU, or null.</summary>
     public GoogleProductTemplate GetProductDetails(string sku)
@@ -154,22 +142,6 @@ public class AndroidInventory
     internal void AddProduct(GoogleProductTemplate product)
     {
         products[product.SKU] = product;
-    }
-
-    internal GooglePurchaseTemplate GetPurchase(string sku)
-    {
-        GooglePurchaseTemplate purchase;
-        return purchases.TryGetValue(sku, out purchase) ? purchase : null;
-    }
-
-    internal void AddPurchase(GooglePurchaseTemplate purchase)
-    {
-        purchases[purchase.SKU] = purchase;
-    }
-
-    internal void RemovePurchase(string sku)
-    {
-        purchases.Remove(sku);
     }
 }
 
@@ -188,10 +160,5 @@ public class GoogleProductTemplate
 
 public class GooglePurchaseTemplate
 {
-    public GooglePurchaseTemplate(string sku)
-    {
-        SKU = sku;
-    }
-
     public string SKU { get; private set; }
 }

@@ -2,9 +2,7 @@
 // kept script whose store answers on the next frame. Loading the store lists the product ids the
 // app added (the stand-in knows no App Store prices, so their price is empty) and raises
 // "store_kit_initialized"; every purchase comes back unpaid: "transaction_complete" with an
-// IOSStoreKitResponse holding an error. Nothing here turns a purchase into a paid one; the store's
-// own answers are the messages OnStoreKitInitialized and OnTransactionComplete (an
-// IOSStoreKitResponse), so a test can send OnTransactionComplete without an error itself.
+// IOSStoreKitResponse holding an error.
 using System;
 using System.Collections.Generic;
 using UnionAssets.FLE;
