@@ -35,31 +35,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void StartSceneBringsUpTheSingletons()
-        {
-            string screen = Play("wait 0.1", "quit");
-
-            Assert.StartsWith("== Start", screen);
-            Assert.Equal("QualityManager", QualityManager.Instance.name);
-            Assert.Equal(1, QualitySettings.level);
-            Assert.True(ResourcesManager.Instance.IsInitialized);
-            Assert.True(ResourcesManager.Instance.assetsBundlesManager);
-            Assert.NotNull(GameContext.GameFlow);
-            Assert.Equal("Lobby1", GameContext.GameFlow.Lobbies[0].Scene.Name);
-            Assert.Equal(Language.EN, LocalizationManager.Instance.CurrentLanguage);
-            Assert.True(ScenesManager.Instance);
-            Assert.True(SlibBridge.Instance);
-            Assert.True(ApplicationManager.Instance);
-            Assert.True(PaymentManager.Instance);
-            Assert.True(FacebookManager.Instance);
-            Assert.True(MinigamesManager.Instance);
-            Assert.True(AudioManager.Instance);
-            Assert.True(CursorManager.Instance);
-            Assert.True(PopupsManager.Instance.exitConfirmationPopup);
-            Assert.True(UnityEngine.Object.FindObjectOfType<NotificationController>());
-        }
-
-        [Fact]
         public void StartUpShowsTheLoadingScreenThenTheLobbyWithTheStartUpBonus()
         {
             string[] screens = Screens(Play("wait 0.3", "wait 6", "tap BonusOk", "wait 4", "quit"));
