@@ -122,16 +122,7 @@ namespace Program.Tests
                 ScenesManager.Instance.LoadScene("Lobby1", true);
                 return "wait 4";
             }));
-            // The first lobby keeps its last game shut whatever the level (LobbyController clamps the
-            // level below that game's), so the last game is opened as its portal would open it.
-            steps.Add((Func<string>)(() =>
-            {
-                Game last = GameContext.GameFlow.Games.Last();
-                if (last.Scene.Name != scene)
-                    return "tap " + scene;
-                ScenesManager.Instance.LoadGame(last);
-                return null;
-            }));
+            steps.Add("tap " + scene);
             steps.Add("wait 3");
             steps.Add((Action)(() => Assert.Equal(scene, Application.loadedLevelName)));
             return steps.ToArray();
