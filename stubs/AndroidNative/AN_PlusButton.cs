@@ -1,32 +1,22 @@
 // Stand-in for Android Native's AN_PlusButton (Google's native +1 button over the game's screen): while
-// shown it is an object of the scene named "PlusOne", at the position given, that the player can
-// tap; a tap raises ButtonClicked.
+// shown it is an object of the scene named "PlusOne" that the player can tap; a tap raises
+// ButtonClicked.
 using System;
 using UnityEngine;
 
 public class AN_PlusButton
 {
-    private readonly string url;
-    private readonly AN_PlusBtnSize size;
-    private readonly AN_PlusBtnAnnotation annotation;
-    private int x;
-    private int y;
     private GameObject view;
 
     public AN_PlusButton(string url, AN_PlusBtnSize size, AN_PlusBtnAnnotation annotation)
     {
-        this.url = url;
-        this.size = size;
-        this.annotation = annotation;
     }
 
     public event Action ButtonClicked;
 
-    /// <summary>Places the button on the screen, in pixels from the top left corner.</summary>
+    /// <summary>Places the button on the screen; there is no screen here.</summary>
     public void SetPosition(int x, int y)
     {
-        this.x = x;
-        this.y = y;
     }
 
     public void Show()

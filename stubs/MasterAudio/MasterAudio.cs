@@ -1,6 +1,5 @@
 // Stand-in for Dark Tonic's Master Audio (the plug-in is not available): nothing is heard; it
-// records the sounds asked for, in order, and the playlist playing, so the game and tests can see
-// them. Sounds have no length here, so the calls that stop or fade them have nothing to do.
+// records the sounds asked for, in order, so the game and tests can see them. Sounds have no length here, so the calls that stop or fade them have nothing to do.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,9 +9,6 @@ namespace DarkTonic.MasterAudio
     {
         /// <summary>Every sound group asked to play, in order.</summary>
         public static readonly List<string> PlayedSounds = new List<string>();
-
-        /// <summary>The playlist playing, null when none is.</summary>
-        public static string PlaylistName { get; private set; }
 
         public static void PlaySound(string soundGroupName, float volume, float pitch, float delay)
         {
@@ -43,12 +39,10 @@ namespace DarkTonic.MasterAudio
 
         public static void ChangePlaylistByName(string playlistName)
         {
-            PlaylistName = playlistName;
         }
 
         public static void StopAllPlaylists()
         {
-            PlaylistName = null;
         }
     }
 }

@@ -60,11 +60,7 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Default = 0,
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
+        Loop = 2
     }
 
     public class AnimationClip : Object
@@ -279,11 +275,6 @@ namespace UnityEngine
             state.clip.Apply(gameObject, time);
         }
 
-        public void Stop(string name)
-        {
-            this[name].enabled = false;
-        }
-
         public bool IsPlaying(string name)
         {
             AnimationState state = states.FirstOrDefault(s => s.name == name);
@@ -457,11 +448,6 @@ namespace UnityEngine
         public GameObject gameObject
         {
             get { return collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
         }
     }
 

@@ -118,11 +118,6 @@ namespace UnityEngine
             get { return new Vector3(1, 0, 0); }
         }
 
-        public static Vector3 forward
-        {
-            get { return new Vector3(0, 0, 1); }
-        }
-
         public float magnitude
         {
             get { return Mathf.Sqrt(x * x + y * y + z * z); }
@@ -370,10 +365,6 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b) : this(r, g, b, 1)
-        {
-        }
-
         public static Color Lerp(Color a, Color b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -397,11 +388,6 @@ namespace UnityEngine
             return (float)Math.Sin(f);
         }
 
-        public static float Atan(float f)
-        {
-            return (float)Math.Atan(f);
-        }
-
         public static float Atan2(float y, float x)
         {
             return (float)Math.Atan2(y, x);
@@ -410,11 +396,6 @@ namespace UnityEngine
         public static float Abs(float f)
         {
             return Math.Abs(f);
-        }
-
-        public static int Abs(int value)
-        {
-            return Math.Abs(value);
         }
 
         public static float Max(float a, float b)
@@ -428,11 +409,6 @@ namespace UnityEngine
         }
 
         public static float Min(float a, float b)
-        {
-            return Math.Min(a, b);
-        }
-
-        public static int Min(int a, int b)
         {
             return Math.Min(a, b);
         }

@@ -62,11 +62,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Instantiate(original);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Instantiate(original);
@@ -128,12 +123,6 @@ namespace UnityEngine
             transformComponent = new Transform();
             Attach(transformComponent);
             Engine.AddRoot(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components)
-                AddComponent(type);
         }
 
         public Transform transform
@@ -278,16 +267,6 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>();
@@ -329,11 +308,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.StopCoroutines(this, routine);
         }
 
         public void StopCoroutine(IEnumerator routine)

@@ -34,7 +34,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
@@ -127,13 +126,7 @@ namespace UnityEngine
     {
         None = 0,
         Escape = 27,
-        Mouse0 = 323,
-        Mouse1,
-        Mouse2,
-        Mouse3,
-        Mouse4,
-        Mouse5,
-        Mouse6
+        Mouse0 = 323
     }
 
     public static class Input
