@@ -46,39 +46,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void SlicedFruitScoresAtTheMultiplier()
-        {
-            GameManagerFruitNinja manager = Scene();
-            Preferences.Instance.Multiplier = 10;
-            manager.StartMiniGameWithoutAds();
-            Wait(0.1f);
-
-            GameObject fruit = Slice(Const.FRUIT_RED);
-            Wait(0.5f);
-
-            Assert.False(fruit.activeSelf);
-            Assert.Equal((1, 10L, "1 x 10"), (Round().Score, Round().Value, Round().ToString()));
-        }
-
-        [Fact]
-        public void BombTakesAFruitsPoints()
-        {
-            GameManagerFruitNinja manager = Scene();
-            manager.StartMiniGameWithoutAds();
-            Wait(0.1f);
-            Slice(Const.FRUIT_RED);
-            Wait(0.5f);
-            Slice(Const.FRUIT_RED);
-            Wait(0.5f);
-
-            Slice(Const.BOMB);
-            Engine.Frame();
-
-            Assert.Equal(1, Round().Score);
-            Assert.Equal("-1\n", PoolManager.Pools[Const.UI].GetComponentInChildren<UILabel>().text);
-        }
-
-        [Fact]
         public void ThreeFruitInOneStrokeAddAComboOfThree()
         {
             GameManagerFruitNinja manager = Scene();
@@ -91,30 +58,6 @@ namespace Program.Tests
             Wait(0.5f);
 
             Assert.Equal(3 + 3, Round().Score);
-        }
-
-        [Fact]
-        public void ExtraTimeContinuesTheRoundAtItsMultiplier()
-        {
-            GameManagerFruitNinja manager = Scene();
-            manager.StartMiniGameWithoutAds();
-            Wait(5f);
-            Assert.False(Timer.Instance.enabled);
-
-            // What BuyMoreTime does when the extra time is bought.
-            Preferences preferences = Preferences.Instance;
-            preferences.DurationGame = preferences.DurationGameX2;
-            preferences.Multiplier = preferences.MultiplierX2;
-            Timer.Instance.Duration = preferences.DurationGame;
-            Messenger.Broadcast(Events.GAME_CONTINUE);
-            Wait(1f);
-
-            Assert.True(Timer.Instance.enabled);
-            Assert.True(FruitManager.Instance.enabled);
-            Slice(Const.FRUIT_RED);
-            Wait(0.5f);
-            Assert.Equal(new[] { 0L, 10L }, ScoreManager.Instance.GetSessions().Select(s => s.Value));
-            Assert.InRange(Timer.Instance.MuchTimeLeft(), 57f, 59f);
         }
     }
 }

@@ -68,7 +68,7 @@ namespace Program.Tests
         }
 
         /// <summary>What the native layer's server sends: the promoted game with its pictures (which makes the ads ready), and these remote settings.</summary>
-        static void PromotedGame(string additionalConfig = null)
+        internal static void PromotedGame(string additionalConfig = null)
         {
             string picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
             File.WriteAllBytes(picture, new byte[] { 137, 80, 78, 71 });

@@ -69,6 +69,21 @@ namespace Program.Tests
             Assert.Contains("button ExitYes", quitting[3]);
             Assert.Equal(5, quitting.Length);
             Assert.True(Engine.QuitRequested);
+
+            // With a promoted game ready, the back key shows its ad first; closing it asks to quit.
+            SlotTests.PromotedGame();
+            try
+            {
+                string[] ad = Screens(Play("wait 6", "tap BonusOk", "key Escape", "tap AdFullScreenClose", "wait 2", "quit"));
+
+                Assert.Contains("label AdFullScreenGameName: Promoted Slots", ad[3]);
+                Assert.DoesNotContain("ExitQuestion", ad[3]);
+                Assert.Contains("label ExitQuestion: Do you really want to quit?", ad[5]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PROGRAM_SLIB", null);
+            }
         }
 
         [Fact]
