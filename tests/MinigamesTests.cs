@@ -124,7 +124,7 @@ namespace Program.Tests
         }
 
         /// <summary>The advertiser is due: the next spin stops on it and leads to a bonus game with coins.</summary>
-        static void AdvertiserDue()
+        internal static void AdvertiserDue()
         {
             object manager = typeof(GameLogicWrapper).GetField("manager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Logic);
             manager.GetType().GetField("advertiser_turn", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, 0);

@@ -757,8 +757,8 @@ namespace Program.Tests
         [Fact]
         public void J19_TerribleLeadsToTheFeedbackForm()
         {
-            ForceSpins(Crystals, Blank);
-            var steps = new List<object> { OpenGame("MythicMaiden"), "wait 1", SavedProfile("MythicMaiden", "exp", 1199), "wait 1", "tap Spin", "wait 8" };
+            // The level is reached on the advertiser's spin: its popups come before the bonus minigame.
+            var steps = new List<object> { OpenGame("MythicMaiden"), "wait 1", SavedProfile("MythicMaiden", "exp", 1199), "wait 1", (Action)MinigamesTests.AdvertiserDue, "tap Spin", "wait 8" };
             steps.AddRange(ThroughLevelPopup());
             steps.AddRange(new object[]
             {
@@ -772,6 +772,8 @@ namespace Program.Tests
                 }),
                 "tap WhatChangeSubmit", "wait 2",
                 (Action)(() => Assert.False(PopupsManager.Instance.ratePopup.IsShowing)),
+                "wait 3",
+                (Action)(() => Assert.Equal("CoinPusher", Application.loadedLevelName)),
                 "quit"
             });
             string log = Log(() => Play(steps.ToArray()));
