@@ -92,15 +92,18 @@ namespace Program.Tests
     
 
         [Fact]
-        public void FruitNinjaSlicesScoreABombCostsTimeUpOffersUnpaidTimeAndPaysTheResult()
+        public void FruitNinjaSlicesScoreX2DoublesABombCostsTimeUpOffersUnpaidTimeAndPaysTheResult()
         {
             long balance = 0;
             Play("FruitNinja",
                 (Action)(() => Preferences.Instance.BombPercentOne = 100), // a bomb in every wave
                 "wait 1.5", SwipeWhenThere("Red(Clone)"), "wait 0.5", SwipeWhenThere("Red(Clone)"), "wait 0.5",
                 (Action)(() => Assert.Equal(2, ScoreManager.Instance.GetSessions().Last().Score)),
+                (Action)(() => Singleton<DoublerManager>.Instance.ActivateMode()), // as a sliced x2 does
+                SwipeWhenThere("Red(Clone)"), "wait 9",
+                (Action)(() => Assert.Equal(4, ScoreManager.Instance.GetSessions().Last().Score)),
                 SwipeWhenThere("Bomb(Clone)"), "wait 0.5",
-                (Action)(() => Assert.Equal(1, ScoreManager.Instance.GetSessions().Last().Score)),
+                (Action)(() => Assert.Equal(3, ScoreManager.Instance.GetSessions().Last().Score)),
                 "wait 65",
                 (Action)(() => Assert.Contains("label TimeLeft: 0:00", Screen())),
                 "tap GetMoreTime", "wait 1", "tap Time1", "wait 2",
@@ -112,14 +115,14 @@ namespace Program.Tests
                 "tap BuyMoreTimeNoThanks", "wait 1", "tap FacebookInviteOfferClose", "wait 2",
                 (Action)(() =>
                 {
-                    Assert.Contains("label Score: 1 x 1", Screen());
+                    Assert.Contains("label Score: 3 x 1", Screen());
                     balance = GameContext.GameLogic.Coins.Value;
                 }),
                 "tap Collect", "wait 8");
 
-            Assert.Equal(1L, won);
+            Assert.Equal(3L, won);
             Assert.Equal(GameContext.GameFlow.Games[0].Scene.Name, Application.loadedLevelName);
-            Assert.Equal(balance + 1, GameContext.GameLogic.Coins.Value);
+            Assert.Equal(balance + 3, GameContext.GameLogic.Coins.Value);
         }
     
 

@@ -65,7 +65,9 @@ namespace Player
             doubler.objects = new[] { Child(ui, "X2Sign").AddComponent<Animation>() };
             BoardDoubler board = Child(ui, "BoardDoubler").AddComponent<BoardDoubler>();
             board.doublerScore = Child(board.gameObject, "DoublerScore").AddComponent<UILabel>();
-            board.doublerScore.gameObject.AddComponent<TweenScale>().enabled = false;
+            TweenScale labelScale = board.doublerScore.gameObject.AddComponent<TweenScale>();
+            labelScale.enabled = false;
+            EventDelegate.Set(labelScale.onFinished, board.Complete_LabelScale);
             board.Particle = board.gameObject.AddComponent<ParticleSystem>();
             board.particle = board.Particle;
             board.vpIn = new Vector3(0.5f, 0.85f, 0f);
