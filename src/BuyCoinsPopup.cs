@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The coins shop: the coin packs PaymentManager sells, each with its price and a button that buys it.
+/// The coins shop: the coin packs PaymentManager sells, each with its price and a button that buys
+/// it, and the invite of friends for coins.
 /// </summary>
 public class BuyCoinsPopup : AnimatedPopup
 {
@@ -9,6 +10,8 @@ public class BuyCoinsPopup : AnimatedPopup
     protected UIButton[] buyButtons;
     [SerializeField]
     protected UILabel[] priceLabels;
+    [SerializeField]
+    protected UIButton inviteButton;
 
     private PurchaseSource source;
 
@@ -21,6 +24,7 @@ public class BuyCoinsPopup : AnimatedPopup
             int product = i;
             EventDelegate.Set(buyButtons[i].onClick, () => Buy(product));
         }
+        EventDelegate.Set(inviteButton.onClick, () => OutOfCoinsPopup.Invite(this, Location.buy_coins));
     }
 
     public void Show(PurchaseSource purchaseSource)

@@ -121,6 +121,7 @@ namespace Program.Tests
             }
             Set(manager.buyCoinsPopup, "buyButtons", buttons);
             Set(manager.buyCoinsPopup, "priceLabels", prices);
+            Set(manager.buyCoinsPopup, "inviteButton", Button(View(manager.buyCoinsPopup), "BuyCoinsInvite"));
 
             manager.facebookPopups = new PopupsManager.FacebookPopups
             {

@@ -65,6 +65,7 @@ namespace Program.Tests
         {
             File.Delete(RollerWin);
             Environment.SetEnvironmentVariable("PROGRAM_SLIB", null);
+            Environment.SetEnvironmentVariable("PROGRAM_FACEBOOK_FRIENDS", null);
         }
 
         /// <summary>What the native layer's server sends: the promoted game with its pictures (which makes the ads ready), and these remote settings.</summary>
@@ -602,6 +603,18 @@ namespace Program.Tests
                     Assert.Equal(0, Logic.Coins.Value);
                 },
                 "quit");
+        }
+
+        [Fact]
+        public void J17_TheShopAndTheOutOfCoinsPopupOfferTheInviteForCoins()
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_FACEBOOK_FRIENDS", "101,102,103");
+            long coins = 0;
+            // Sign-in (20 maximum bets) and three friends (5 each).
+            object[] invite = { "wait 1", "tap FacebookInviteOfferAccept", "wait 2", "tap FacebookInvitedClose", "wait 2",
+                (Action)(() => Assert.Equal(coins + 35 * Logic.Bet.MaxBet, Logic.Coins.Value)), "quit" };
+            Play(OpenGame("MythicMaiden"), "wait 1", () => { coins = Logic.Coins.Value; }, "tap Buy", "wait 1", "tap CoinsShopInvite", invite);
+            Play(OpenGame("MythicMaiden"), "wait 1", () => { Logic.Coins.Add(-Logic.Coins.Value); coins = 0; }, "tap Spin", "wait 1", "tap OutOfCoinsFirstTimeInvite", invite);
         }
 
         [Fact]

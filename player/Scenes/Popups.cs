@@ -26,9 +26,11 @@ namespace Player
             manager.outOfCoinsPopupFirstTime = Animated<OutOfCoinsPopup>(manager, "OutOfCoinsFirstTime", "Close");
             Localized(View(manager.outOfCoinsPopupFirstTime), "OutOfCoinsFirstTimeText", "OutOfCoins");
             Set(manager.outOfCoinsPopupFirstTime, "buyCoinsButton", TextButton(View(manager.outOfCoinsPopupFirstTime), "OutOfCoinsFirstTimeBuy", "BuyCoins"));
+            Set(manager.outOfCoinsPopupFirstTime, "inviteButton", TextButton(View(manager.outOfCoinsPopupFirstTime), "OutOfCoinsFirstTimeInvite", "Invite"));
             manager.outOfCoinsPopup = Animated<OutOfCoinsPopup>(manager, "OutOfCoins", "Close");
             Localized(View(manager.outOfCoinsPopup), "OutOfCoinsText", "OutOfCoins");
             Set(manager.outOfCoinsPopup, "buyCoinsButton", TextButton(View(manager.outOfCoinsPopup), "OutOfCoinsBuy", "BuyCoins"));
+            Set(manager.outOfCoinsPopup, "inviteButton", TextButton(View(manager.outOfCoinsPopup), "OutOfCoinsInvite", "Invite"));
             manager.buyCoinsPopupFirstTime = Animated<BuyCoinsPopupFirstTime>(manager, "BuyCoinsFirstTime", "Close");
             Set(manager.buyCoinsPopupFirstTime, "buyCoinsButton", TextButton(View(manager.buyCoinsPopupFirstTime), "FreeCoins", "FreeCoins"));
             manager.purchaseConfirmationPopup = Animated<PurchaseConfirmationPopup>(manager, "PurchaseConfirmation", "Ok");
@@ -45,6 +47,7 @@ namespace Player
             }
             Set(manager.buyCoinsPopup, "buyButtons", buyButtons);
             Set(manager.buyCoinsPopup, "priceLabels", priceLabels);
+            Set(manager.buyCoinsPopup, "inviteButton", TextButton(View(manager.buyCoinsPopup), "CoinsShopInvite", "Invite"));
 
             manager.facebookPopups = new PopupsManager.FacebookPopups
             {
