@@ -20,6 +20,8 @@ public class PurchaseConfirmationPopup : AnimatedPopup
 
     public void Show(long coins, string text)
     {
+        // Shown first, so that the view's labels have their localized text when it is read.
+        Show();
         if (defaultText == null)
         {
             defaultText = textLabel.text;
@@ -27,6 +29,5 @@ public class PurchaseConfirmationPopup : AnimatedPopup
 
         coinsLabel.text = coins.ToString(CultureInfo.InvariantCulture);
         textLabel.text = text ?? defaultText;
-        Show();
     }
 }

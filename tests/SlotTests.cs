@@ -585,6 +585,7 @@ namespace Program.Tests
                     Assert.Equal(500, Balance);
                     Assert.True(popups.purchaseConfirmationPopup.IsShowing);
                     Assert.Equal("500", Text("PurchasedCoins"));
+                    Assert.Equal("The coins are yours!", Text("PurchaseText"));
                 },
                 "tap PurchaseConfirmationClose", "wait 2",
                 () => Logic.Coins.Add(-Logic.Coins.Value),
@@ -752,9 +753,14 @@ namespace Program.Tests
                     Assert.Equal(7, Logic.Diamonds.CurrentLevel);
                     Assert.False(rate.IsShowing);
                     Assert.True(PopupsManager.Instance.googlePlusPopup.IsShowing);
+                    Assert.Equal("Do you like the game? Recommend it on Google+!", Text("GooglePlusStep1Text"));
                 }),
                 "tap GooglePlusStep1Close", "wait 2", "tap PlusOne", "wait 2",
-                (Action)(() => Assert.True(PopupsManager.Instance.googlePlusPopup.transform.Find("GooglePlusStep3/GooglePlusStep3View").gameObject.activeSelf)),
+                (Action)(() =>
+                {
+                    Assert.True(PopupsManager.Instance.googlePlusPopup.transform.Find("GooglePlusStep3/GooglePlusStep3View").gameObject.activeSelf);
+                    Assert.Equal("Thank you for your +1!", Text("GooglePlusStep3Text"));
+                }),
                 "tap GooglePlusStep3Close", "wait 2",
                 (Action)(() =>
                 {
@@ -929,7 +935,11 @@ namespace Program.Tests
                     coins = Logic.Coins.Value;
                 },
                 "tap AdModeButton", "wait 1",
-                () => Assert.True(Find<Transform>("UI Root/AdMode/AdModeView").gameObject.activeSelf),
+                () =>
+                {
+                    Assert.True(Find<Transform>("UI Root/AdMode/AdModeView").gameObject.activeSelf);
+                    Assert.Equal("Play the bonus games with ads and get 10000 coins now?", Text("AdModeText"));
+                },
                 "tap AdModeOk", "wait 2",
                 () =>
                 {

@@ -35,7 +35,7 @@ namespace Player
             Set(manager.buyCoinsPopupFirstTime, "buyCoinsButton", TextButton(View(manager.buyCoinsPopupFirstTime), "FreeCoins", "FreeCoins"));
             manager.purchaseConfirmationPopup = Animated<PurchaseConfirmationPopup>(manager, "PurchaseConfirmation", "Ok");
             Set(manager.purchaseConfirmationPopup, "coinsLabel", Label(View(manager.purchaseConfirmationPopup), "PurchasedCoins"));
-            Set(manager.purchaseConfirmationPopup, "textLabel", Label(View(manager.purchaseConfirmationPopup), "PurchaseText"));
+            Set(manager.purchaseConfirmationPopup, "textLabel", Localized(View(manager.purchaseConfirmationPopup), "PurchaseText", "PurchaseConfirmation"));
 
             manager.buyCoinsPopup = Animated<BuyCoinsPopup>(manager, "CoinsShop", "Close");
             var buyButtons = new UIButton[6];
@@ -68,9 +68,12 @@ namespace Player
             GooglePlusButtonPopup googlePlusStep2 = Animated<GooglePlusButtonPopup>(manager.googlePlusPopup, "GooglePlusStep2", "Close");
             Set(googlePlusStep2, "buttonPosition", Child(View(googlePlusStep2), "GooglePlusStep2Button").transform);
             Set(googlePlusStep2, "step3Popup", googlePlusStep3);
-            Set(manager.googlePlusPopup, "step1", Animated<AnimatedPopup>(manager.googlePlusPopup, "GooglePlusStep1", "Close"));
+            AnimatedPopup googlePlusStep1 = Animated<AnimatedPopup>(manager.googlePlusPopup, "GooglePlusStep1", "Close");
+            Set(manager.googlePlusPopup, "step1", googlePlusStep1);
             Set(manager.googlePlusPopup, "step2", googlePlusStep2);
             Set(manager.googlePlusPopup, "step3", googlePlusStep3);
+            foreach (AnimatedPopup step in new[] { googlePlusStep1, googlePlusStep2, googlePlusStep3 })
+                Localized(View(step), step.name + "Text", step.name);
 
             manager.ratePopup = Rate(manager);
             manager.menuPopup = Menu(manager);
