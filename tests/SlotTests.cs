@@ -65,6 +65,7 @@ namespace Program.Tests
         {
             File.Delete(RollerWin);
             Environment.SetEnvironmentVariable("PROGRAM_SLIB", null);
+            Environment.SetEnvironmentVariable("PROGRAM_FACEBOOK_FRIENDS", null);
         }
 
         /// <summary>What the native layer's server sends: the promoted game with its pictures (which makes the ads ready), and these remote settings.</summary>
@@ -577,6 +578,7 @@ namespace Program.Tests
                     Assert.Equal(500, Balance);
                     Assert.True(popups.purchaseConfirmationPopup.IsShowing);
                     Assert.Equal("500", Text("PurchasedCoins"));
+                    Assert.Equal("The coins are yours!", Text("PurchaseText"));
                 },
                 "tap PurchaseConfirmationClose", "wait 2",
                 () => Logic.Coins.Add(-Logic.Coins.Value),
@@ -595,6 +597,18 @@ namespace Program.Tests
                     Assert.Equal(0, Logic.Coins.Value);
                 },
                 "quit");
+        }
+
+        [Fact]
+        public void J17_TheShopAndTheOutOfCoinsPopupOfferTheInviteForCoins()
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_FACEBOOK_FRIENDS", "101,102,103");
+            long coins = 0;
+            // Sign-in (20 maximum bets) and three friends (5 each).
+            object[] invite = { "wait 1", "tap FacebookInviteOfferAccept", "wait 2", "tap FacebookInvitedClose", "wait 2",
+                (Action)(() => Assert.Equal(coins + 35 * Logic.Bet.MaxBet, Logic.Coins.Value)), "quit" };
+            Play(OpenGame("MythicMaiden"), "wait 1", () => { coins = Logic.Coins.Value; }, "tap Buy", "wait 1", "tap CoinsShopInvite", invite);
+            Play(OpenGame("MythicMaiden"), "wait 1", () => { Logic.Coins.Add(-Logic.Coins.Value); coins = 0; }, "tap Spin", "wait 1", "tap OutOfCoinsFirstTimeInvite", invite);
         }
 
         [Fact]
@@ -732,9 +746,14 @@ namespace Program.Tests
                     Assert.Equal(7, Logic.Diamonds.CurrentLevel);
                     Assert.False(rate.IsShowing);
                     Assert.True(PopupsManager.Instance.googlePlusPopup.IsShowing);
+                    Assert.Equal("Do you like the game? Recommend it on Google+!", Text("GooglePlusStep1Text"));
                 }),
                 "tap GooglePlusStep1Close", "wait 2", "tap PlusOne", "wait 2",
-                (Action)(() => Assert.True(PopupsManager.Instance.googlePlusPopup.transform.Find("GooglePlusStep3/GooglePlusStep3View").gameObject.activeSelf)),
+                (Action)(() =>
+                {
+                    Assert.True(PopupsManager.Instance.googlePlusPopup.transform.Find("GooglePlusStep3/GooglePlusStep3View").gameObject.activeSelf);
+                    Assert.Equal("Thank you for your +1!", Text("GooglePlusStep3Text"));
+                }),
                 "tap GooglePlusStep3Close", "wait 2",
                 (Action)(() =>
                 {
@@ -750,8 +769,8 @@ namespace Program.Tests
         [Fact]
         public void J19_TerribleLeadsToTheFeedbackForm()
         {
-            ForceSpins(Crystals, Blank);
-            var steps = new List<object> { OpenGame("MythicMaiden"), "wait 1", SavedProfile("MythicMaiden", "exp", 1199), "wait 1", "tap Spin", "wait 8" };
+            // The level is reached on the advertiser's spin: its popups come before the bonus minigame.
+            var steps = new List<object> { OpenGame("MythicMaiden"), "wait 1", SavedProfile("MythicMaiden", "exp", 1199), "wait 1", (Action)MinigamesTests.AdvertiserDue, "tap Spin", "wait 8" };
             steps.AddRange(ThroughLevelPopup());
             steps.AddRange(new object[]
             {
@@ -764,6 +783,8 @@ namespace Program.Tests
                 }),
                 "type WhatChangeInput More games", "tap WhatChangeSubmit", "wait 2",
                 (Action)(() => Assert.False(PopupsManager.Instance.ratePopup.IsShowing)),
+                "wait 3",
+                (Action)(() => Assert.Equal("CoinPusher", Application.loadedLevelName)),
                 "quit"
             });
             string log = Log(() => Play(steps.ToArray()));
@@ -903,7 +924,11 @@ namespace Program.Tests
                     coins = Logic.Coins.Value;
                 },
                 "tap AdModeButton", "wait 1",
-                () => Assert.True(Find<Transform>("UI Root/AdMode/AdModeView").gameObject.activeSelf),
+                () =>
+                {
+                    Assert.True(Find<Transform>("UI Root/AdMode/AdModeView").gameObject.activeSelf);
+                    Assert.Equal("Play the bonus games with ads and get 10000 coins now?", Text("AdModeText"));
+                },
                 "tap AdModeOk", "wait 2",
                 () =>
                 {

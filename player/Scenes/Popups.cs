@@ -26,14 +26,16 @@ namespace Player
             manager.outOfCoinsPopupFirstTime = Animated<OutOfCoinsPopup>(manager, "OutOfCoinsFirstTime", "Close");
             Localized(View(manager.outOfCoinsPopupFirstTime), "OutOfCoinsFirstTimeText", "OutOfCoins");
             Set(manager.outOfCoinsPopupFirstTime, "buyCoinsButton", TextButton(View(manager.outOfCoinsPopupFirstTime), "OutOfCoinsFirstTimeBuy", "BuyCoins"));
+            Set(manager.outOfCoinsPopupFirstTime, "inviteButton", TextButton(View(manager.outOfCoinsPopupFirstTime), "OutOfCoinsFirstTimeInvite", "Invite"));
             manager.outOfCoinsPopup = Animated<OutOfCoinsPopup>(manager, "OutOfCoins", "Close");
             Localized(View(manager.outOfCoinsPopup), "OutOfCoinsText", "OutOfCoins");
             Set(manager.outOfCoinsPopup, "buyCoinsButton", TextButton(View(manager.outOfCoinsPopup), "OutOfCoinsBuy", "BuyCoins"));
+            Set(manager.outOfCoinsPopup, "inviteButton", TextButton(View(manager.outOfCoinsPopup), "OutOfCoinsInvite", "Invite"));
             manager.buyCoinsPopupFirstTime = Animated<BuyCoinsPopupFirstTime>(manager, "BuyCoinsFirstTime", "Close");
             Set(manager.buyCoinsPopupFirstTime, "buyCoinsButton", TextButton(View(manager.buyCoinsPopupFirstTime), "FreeCoins", "FreeCoins"));
             manager.purchaseConfirmationPopup = Animated<PurchaseConfirmationPopup>(manager, "PurchaseConfirmation", "Ok");
             Set(manager.purchaseConfirmationPopup, "coinsLabel", Label(View(manager.purchaseConfirmationPopup), "PurchasedCoins"));
-            Set(manager.purchaseConfirmationPopup, "textLabel", Label(View(manager.purchaseConfirmationPopup), "PurchaseText"));
+            Set(manager.purchaseConfirmationPopup, "textLabel", Localized(View(manager.purchaseConfirmationPopup), "PurchaseText", "PurchaseConfirmation"));
 
             manager.buyCoinsPopup = Animated<BuyCoinsPopup>(manager, "CoinsShop", "Close");
             var buyButtons = new UIButton[6];
@@ -45,6 +47,7 @@ namespace Player
             }
             Set(manager.buyCoinsPopup, "buyButtons", buyButtons);
             Set(manager.buyCoinsPopup, "priceLabels", priceLabels);
+            Set(manager.buyCoinsPopup, "inviteButton", TextButton(View(manager.buyCoinsPopup), "CoinsShopInvite", "Invite"));
 
             manager.facebookPopups = new PopupsManager.FacebookPopups
             {
@@ -65,9 +68,12 @@ namespace Player
             GooglePlusButtonPopup googlePlusStep2 = Animated<GooglePlusButtonPopup>(manager.googlePlusPopup, "GooglePlusStep2", "Close");
             Set(googlePlusStep2, "buttonPosition", Child(View(googlePlusStep2), "GooglePlusStep2Button").transform);
             Set(googlePlusStep2, "step3Popup", googlePlusStep3);
-            Set(manager.googlePlusPopup, "step1", Animated<AnimatedPopup>(manager.googlePlusPopup, "GooglePlusStep1", "Close"));
+            AnimatedPopup googlePlusStep1 = Animated<AnimatedPopup>(manager.googlePlusPopup, "GooglePlusStep1", "Close");
+            Set(manager.googlePlusPopup, "step1", googlePlusStep1);
             Set(manager.googlePlusPopup, "step2", googlePlusStep2);
             Set(manager.googlePlusPopup, "step3", googlePlusStep3);
+            foreach (AnimatedPopup step in new[] { googlePlusStep1, googlePlusStep2, googlePlusStep3 })
+                Localized(View(step), step.name + "Text", step.name);
 
             manager.ratePopup = Rate(manager);
             manager.menuPopup = Menu(manager);
