@@ -1,5 +1,6 @@
 // Stand-in for Dark Tonic's Master Audio (the plug-in is not available): nothing is heard; it
-// records the sounds asked for, in order, so the game and tests can see them. Sounds have no length here, so the calls that stop or fade them have nothing to do.
+// records the sounds asked for, in order, so the game and tests can see them. Sounds have no length
+// here, so the calls that stop or fade them have nothing to do.
 using System.Collections.Generic;
 using UnityEngine;
 

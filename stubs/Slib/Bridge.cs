@@ -2,8 +2,9 @@
 // (com.symphonyapps.slib.Bridge: the ad, cross-promotion and analytics library). The readiness
 // questions answer yes (1) unless the data file says otherwise (the hybrid configuration's only once
 // the file holds one); what the library would get from its server comes from the JSON file that the
-// environment variable PROGRAM_SLIB names, one key per method, and is empty when it is unset; PushGHCNF keeps its text in a file beside the PlayerPrefs
-// file; CacheAsset caches file:// addresses and answers SlibBridge.OnAssetLoaded; the rest is logged.
+// environment variable PROGRAM_SLIB names, one key per method, and is empty when it is unset;
+// PushGHCNF keeps its text in a file beside the PlayerPrefs file; CacheAsset caches file://
+// addresses and answers SlibBridge.OnAssetLoaded; the rest is logged.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -166,9 +166,9 @@ namespace UnityEngine
             get { return stateSpeed; }
             set
             {
-                timeSet = time;
-                timeSetAt = Time.time;
+                float now = time;
                 stateSpeed = value;
+                time = now;
             }
         }
 
