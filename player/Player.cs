@@ -41,6 +41,8 @@ namespace Player
         static bool Execute(string[] words, TextWriter output)
         {
             string name = words.Length > 1 ? words[1] : null;
+            // As in a frame of the engine, the scripts have started before input reaches them.
+            Engine.StartPending();
             switch (words[0])
             {
                 case "tap":

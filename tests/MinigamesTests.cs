@@ -174,5 +174,53 @@ namespace Program.Tests
                 },
                 "quit");
         }
+
+        /// <summary>The ad-mode popup accepted; the advertiser's next bonus game is this one (the other played).</summary>
+        static object[] AdModeWith(string minigame)
+        {
+            Action played = () => typeof(MinigamesManager).GetField("playedGamesAd", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(MinigamesManager.Instance, new[] { "WheelOfFortune", "CardsOfFate" }.Where(game => game != minigame).ToList());
+            return new object[] { "wait 1", "tap AdModeButton", "wait 1", "tap AdModeOk", "wait 2", played, AdvertiserDue, "tap Spin", "wait 20" };
+        }
+
+        [Fact]
+        public void J20_InAdModeTheCardShowsThePromotedGameUntilItsClockEndsWithNothingPaid()
+        {
+            SlotTests.PromotedGame();
+            long balance = 0;
+            Play(new string[0], AdModeWith("CardsOfFate"),
+                () =>
+                {
+                    Assert.Equal("CardsOfFate", Application.loadedLevelName);
+                    balance = Logic.Coins.Value;
+                },
+                "tap Card3", "wait 3",
+                () =>
+                {
+                    Assert.Equal("Promoted Slots", Text("GameName"));
+                    Assert.Equal("3:00", Text("ClockTime"));
+                },
+                "wait 100",
+                () => Assert.Equal("1:20", Text("ClockTime")),
+                "wait 85",
+                () =>
+                {
+                    Assert.Equal("MythicMaiden", Application.loadedLevelName);
+                    Assert.Equal(balance, Logic.Coins.Value);
+                },
+                "quit");
+        }
+
+        [Fact]
+        public void J20_InAdModeTheWheelsPromotedGameInstallsOnATapRightAfterItComesUp()
+        {
+            SlotTests.PromotedGame();
+            Func<bool> popupUp = () => UnityEngine.Object.FindObjectsOfType<UIButton>().Any(button => button.name == "WheelTryNewSlotInstall");
+            Play(new string[0], AdModeWith("WheelOfFortune"), "tap Spin",
+                Enumerable.Repeat<object>(new Func<string>(() => popupUp() ? null : "wait 0.01"), 1000).ToArray(),
+                "tap WheelTryNewSlotInstall", "wait 5",
+                () => Assert.Equal("MythicMaiden", Application.loadedLevelName),
+                "quit");
+        }
     }
 }

@@ -1,7 +1,7 @@
 // The "CardsOfFate" scene: the controller and its view of five cards (each a button on its panel
 // with its front and name), the view's clip (played when the view is shown: its events change the
-// music, sound the frame, hold for the choice and tell that the chosen card is shown, after which it
-// switches the description on), the coins card description with its OK button and the bonus-game
+// music, sound the frame, hold for the choice and, once the clip has switched the description on,
+// tell that the chosen card is shown), the coins card description with its OK button and the bonus-game
 // card description with the promoted game and the circle clock.
 using UnityEngine;
 using static Player.Scenes;
@@ -25,7 +25,7 @@ namespace Player
                 new AnimationEvent { time = 0, functionName = "OnChangeMusicAnimationEvent" },
                 new AnimationEvent { time = 0.5f, functionName = "OnPlayFrameSoundAnimationEvent" },
                 new AnimationEvent { time = 1.5f, functionName = "OnChooseCardAnimationEvent" },
-                new AnimationEvent { time = 3, functionName = "OnCardShownAnimationEvent" }
+                new AnimationEvent { time = 4, functionName = "OnCardShownAnimationEvent" }
             };
             animation.clip.SetCurve("Description", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0, 0), new Keyframe(3.5f, 1)));
             Set(controller, "cardsOfFateView", view);

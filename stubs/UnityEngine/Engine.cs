@@ -68,14 +68,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance(FrameTime);
-            foreach (Behaviour behaviour in Live().Where(b => !b.started).ToArray())
-            {
-                if (behaviour.isActiveAndEnabled && !behaviour.started)
-                {
-                    behaviour.started = true;
-                    Send(behaviour, "Start", null);
-                }
-            }
+            StartPending();
             CallAll("FixedUpdate");
             CallAll("Update");
             StepCoroutines(false);
@@ -87,6 +80,19 @@ namespace UnityEngine
             destroyQueue.Clear();
             if (pendingScene != null && (pendingOperation == null || pendingOperation.Loaded))
                 LoadPendingScene();
+        }
+
+        /// <summary>Sends Start to the active behaviours that have not had it (at a frame's start, and before input reaches the scripts).</summary>
+        public static void StartPending()
+        {
+            foreach (Behaviour behaviour in Live().Where(b => !b.started).ToArray())
+            {
+                if (behaviour.isActiveAndEnabled && !behaviour.started)
+                {
+                    behaviour.started = true;
+                    Send(behaviour, "Start", null);
+                }
+            }
         }
 
         public static void Quit()
