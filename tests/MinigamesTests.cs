@@ -26,6 +26,7 @@ namespace Program.Tests
         public void Dispose()
         {
             File.Delete(RollerWin);
+            Environment.SetEnvironmentVariable("PROGRAM_SLIB", null);
         }
 
         /// <summary>A coin toss that lands as guessed, or not.</summary>
