@@ -176,11 +176,19 @@ namespace Program.Tests
                 "quit");
         }
 
-        /// <summary>The ad-mode popup accepted; the advertiser's next bonus game is this one (the other played).</summary>
+        /// <summary>
+        /// The ad-mode popup accepted; the advertiser's next bonus game is this one (the other played), with the ad
+        /// (in ad mode 8 advertisers in 10 show one).
+        /// </summary>
         static object[] AdModeWith(string minigame)
         {
-            Action played = () => typeof(MinigamesManager).GetField("playedGamesAd", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(MinigamesManager.Instance, new[] { "WheelOfFortune", "CardsOfFate" }.Where(game => game != minigame).ToList());
+            Action played = () =>
+            {
+                typeof(MinigamesManager).GetField("playedGamesAd", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(MinigamesManager.Instance, new[] { "WheelOfFortune", "CardsOfFate" }.Where(game => game != minigame).ToList());
+                object manager = Field(Logic, "manager");
+                manager.GetType().GetField("advertiser_distrib", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, 1.0);
+            };
             return new object[] { "wait 1", "tap AdModeButton", "wait 1", "tap AdModeOk", "wait 2", played, AdvertiserDue, "tap Spin", "wait 20" };
         }
 
