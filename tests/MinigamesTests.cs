@@ -186,8 +186,7 @@ namespace Program.Tests
             {
                 typeof(MinigamesManager).GetField("playedGamesAd", BindingFlags.Instance | BindingFlags.NonPublic)
                     .SetValue(MinigamesManager.Instance, new[] { "WheelOfFortune", "CardsOfFate" }.Where(game => game != minigame).ToList());
-                object manager = Field(Logic, "manager");
-                manager.GetType().GetField("advertiser_distrib", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, 1.0);
+                ((GameLogic.GameManager)Field(Logic, "manager")).setUserDistribAdvertiseOrCoins(1);
             };
             return new object[] { "wait 1", "tap AdModeButton", "wait 1", "tap AdModeOk", "wait 2", played, AdvertiserDue, "tap Spin", "wait 20" };
         }
