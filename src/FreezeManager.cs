@@ -3,6 +3,7 @@ using UnityEngine;
 public class FreezeManager : Singleton<FreezeManager>
 {
     private GameObject gameObjectCached;
+    private int freezeTurnOffId;
     public GameObject freezeBack;
 
     private void Start()
@@ -29,7 +30,8 @@ public class FreezeManager : Singleton<FreezeManager>
         AudioManager.PlaySound(Const.SOUND_FREEZE_IN);
         CreateBackground();
         Time.timeScale = 0.7f;
-        LeanTween.delayedCall(gameObjectCached, Singleton<Preferences>.Instance.FreezeDuration, FreezeTurnOff);
+        LeanTween.cancel(gameObjectCached, freezeTurnOffId);
+        freezeTurnOffId = LeanTween.delayedCall(gameObjectCached, Singleton<Preferences>.Instance.FreezeDuration, FreezeTurnOff).id;
         Messenger<Fruit.FruitType, string>.Broadcast(Events.MODE_BONUS_ENTER, Fruit.FruitType.FREEZE, Const.FREEZE);
     }
 

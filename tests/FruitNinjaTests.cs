@@ -59,5 +59,22 @@ namespace Program.Tests
 
             Assert.Equal(3 + 3, Round().Score);
         }
+
+        [Fact]
+        public void AFreezeSlicedDuringAFreezeLastsItsFullTime()
+        {
+            GameManagerFruitNinja manager = Scene();
+            manager.StartMiniGameWithoutAds();
+            Wait(0.1f);
+
+            Slice(Const.FREEZE);
+            Wait(4f);
+            Slice(Const.FREEZE);
+            Wait(4f); // the first freeze's time is over, the second's is not
+            Assert.Equal(0.7f, Time.timeScale);
+
+            Wait(4f);
+            Assert.Equal(1f, Time.timeScale);
+        }
     }
 }

@@ -42,6 +42,12 @@ public class LeanTween : MonoBehaviour
         tweens.RemoveAll(tween => tween.gameObject == gameObject);
     }
 
+    /// <summary>Stops the object's tween or delayed call of that id; its callback does not run.</summary>
+    public static void cancel(GameObject gameObject, int uniqueId)
+    {
+        tweens.RemoveAll(tween => tween.gameObject == gameObject && tween.id == uniqueId);
+    }
+
     private static LTDescr Add(LTDescr tween)
     {
         init();
@@ -81,6 +87,10 @@ public class LTDescr
         Y
     }
 
+    private static int lastId;
+
+    /// <summary>The tween's id, for cancelling it alone.</summary>
+    public readonly int id = ++lastId;
     internal readonly GameObject gameObject;
     internal Action onComplete;
     private readonly float time;
