@@ -48,6 +48,7 @@ public class Shake : MonoBehaviour
 	
 	public void ShakeIt(float time, float amount, Action actionOnComplete)
 	{
+		OnComplete = actionOnComplete;
 		shakeTime = time;
 		shakeAmount = amount;
 		initialShakeTime = shakeTime;
@@ -89,7 +90,8 @@ public class Shake : MonoBehaviour
 				transformCach.localPosition = originalPos;
 				shakeTime = 0;
 				// The parameter callback runs only when a param was given; otherwise OnComplete
-				// runs. Both stay assigned for later shakes.
+				// runs. The parameter callback stays assigned for later shakes; OnComplete is the
+				// one the last shake was given.
 				if (param != null && OnCompleteParam != null)
 				{
 					OnCompleteParam( param );

@@ -76,5 +76,18 @@ namespace Program.Tests
             Wait(4f);
             Assert.Equal(1f, Time.timeScale);
         }
+
+        [Fact]
+        public void AShakeCallsTheCallbackItWasGivenWhenItEnds()
+        {
+            Scene();
+            Shake shake = PoolManager.Pools[Const.UI].Spawn(Const.BOMB_MESSAGE).GetComponent<Shake>();
+            bool ended = false;
+
+            shake.ShakeIt(0.5f, 25f, () => ended = true);
+            Wait(1f);
+
+            Assert.True(ended);
+        }
     }
 }
