@@ -1,7 +1,8 @@
 /*
  * Fades a sprite's alpha toward a target after a delay and despawns it into the Environment pool
  * once it is nearly transparent. In and Out set the direction and speed and re-enable the
- * component, and Start begins with Out at the inspector speed. OnDespawned restores the original
+ * component, and Start begins with Out at the inspector speed (with PlayOnAwake off it sets Out up
+ * but waits, disabled, for In or Out). OnDespawned restores the original
  * colour and timer so a reused instance starts fresh.
  */
 using UnityEngine;
@@ -32,12 +33,12 @@ public class AlphaModifier : MonoBehaviour
 		// The colour at Start is the full-opacity reference that In, Out and OnDespawned all
 		// return to or fade from.
 		initialColor = sprite.color;
+		Out (fadeSpeed);
+
 		if (!PlayOnAwake)
 		{
 			enabled = false;
 		}
-
-		Out (fadeSpeed);
 	}
 
 	public void In(float speed)

@@ -89,5 +89,18 @@ namespace Program.Tests
 
             Assert.True(ended);
         }
+
+        [Fact]
+        public void AFadeNotPlayedOnAwakeWaitsForItsCall()
+        {
+            Scene();
+            AlphaModifier fade = new GameObject("Fade").AddComponent<AlphaModifier>();
+            fade.sprite = fade.gameObject.AddComponent<SpriteRenderer>();
+            fade.PlayOnAwake = false;
+
+            Wait(1f);
+
+            Assert.Equal(1f, fade.sprite.color.a);
+        }
     }
 }
