@@ -9,7 +9,7 @@ public class CoinReplacement : MonoBehaviour {
   #region Methods
   private void Start() {
     for (int i = 0; i < this.Coins.childCount; i++) {
-      Transform child = transform.GetChild(i);
+      Transform child = this.Coins.GetChild(i);
       PoolManager.Pools[ConstCoinPusher.ENVIRONMENT].Spawn(ConstCoinPusher.COIN,
                                                            child.transform.position,
                                                            child.transform.localRotation);

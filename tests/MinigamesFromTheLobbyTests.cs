@@ -93,6 +93,28 @@ namespace Program.Tests
             Assert.Equal(balance + won, GameContext.GameLogic.Coins.Value);
             Assert.Contains("number Balance: " + (balance + won), Screen());
         }
+
+
+        [Fact]
+        public void CoinReplacementPutsAPooledCoinInPlaceOfEachCoinOfItsGroup()
+        {
+            Transform coins = null;
+            Play("CoinPusher",
+                (Action)(() =>
+                {
+                    coins = new GameObject("Coins").transform;
+                    Transform coin = new GameObject("Coin").transform;
+                    coin.parent = coins;
+                    coin.position = new Vector3(3f, 0.5f, 1f);
+                    new GameObject("CoinReplacement").AddComponent<CoinReplacement>().Coins = coins;
+                }),
+                "wait 0.1",
+                (Action)(() =>
+                {
+                    Assert.True(coins == null);
+                    Assert.Contains(UnityEngine.Object.FindObjectsOfType<Coin>(), coin => coin.transform.position == new Vector3(3f, 0.5f, 1f));
+                }));
+        }
     
 
         [Fact]
