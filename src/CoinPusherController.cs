@@ -11,7 +11,7 @@ public class CoinPusherController : MinigameController
         StartGame();
     }
 
-    private void Destroy() {
+    private void OnDestroy() {
         popup.Hided -= PopupHided;
     }
 

@@ -48,7 +48,7 @@ public class EdgeSurface : MonoBehaviour
         }
     }
     
-    void OnCollisitionStay(Collision other)
+    void OnCollisionStay(Collision other)
     {
         if (other.gameObject.layer == ConstCoinPusher.LAYER_COIN)
         {

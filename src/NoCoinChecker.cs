@@ -64,6 +64,10 @@ public class NoCoinChecker : MonoBehaviour
                 return;
             }
         }
+        else
+        {
+            timer = 0f;
+        }
     }
 
     /// <summary>

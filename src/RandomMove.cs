@@ -20,6 +20,6 @@ public class RandomMove : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		transformCached.Translate ((Vector3)transformCached.right * Speed * Time.deltaTime);
+		transformCached.Translate (Vector3.right * Speed * Time.deltaTime);
 	}
 }

@@ -29,6 +29,6 @@ public class RandomPosition : MonoBehaviour {
         Vector3 move = new Vector3(Time.deltaTime * Mathf.Sin(Time.time + rangeX) * x,
             Time.deltaTime * Mathf.Sin(Time.time + rangeY) * y,
             Time.deltaTime * Mathf.Sin(Time.time + rangeZ) * z);
-	    transform.position += move*Time.deltaTime;
+	    transform.position += move;
 	}
 }

@@ -7,6 +7,7 @@ public class TimerBlink : MonoBehaviour
     private TweenColor tweenColor;
 
     private Color initialColor;
+    private float initialDuration;
 
     private void Start()
     {
@@ -15,6 +16,7 @@ public class TimerBlink : MonoBehaviour
         initialColor = label.color;
 
         tweenColor = GetComponent<TweenColor>();
+        initialDuration = tweenColor.duration;
 
         InitAction();
 
@@ -38,6 +40,7 @@ public class TimerBlink : MonoBehaviour
     {
         tweenColor.enabled = false;
         label.color = initialColor;
+        tweenColor.duration = initialDuration;
     }
 
     private void GameStart()
