@@ -94,7 +94,6 @@ namespace Program.Tests
             Assert.Contains("number Balance: " + (balance + won), Screen());
         }
 
-
         [Fact]
         public void CoinReplacementPutsAPooledCoinInPlaceOfEachCoinOfItsGroup()
         {
