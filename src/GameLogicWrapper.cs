@@ -234,7 +234,7 @@ public class GameLogicWrapper
       string s = utcNow.ToString((IFormatProvider) CultureInfo.InvariantCulture);
       PersistenceManager.SetString("LaunchDay", s);
     }
-    else if (!DateTime.TryParse(str, out result))
+    else if (!DateTime.TryParse(str, (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
       result = utcNow;
     this.LaunchDay = result;
   }

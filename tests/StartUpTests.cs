@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -125,6 +126,29 @@ namespace Program.Tests
 
             Assert.Contains("number CoinsOdometer: 2040", lobby);
             Assert.Contains("label LevelNumber: 1", lobby);
+        }
+
+        [Fact]
+        public void TheLaunchDaySavedOnTheFirstStartCountsTheDaysUnderADayFirstCulture()
+        {
+            string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            PlayWith(prefs, "wait 6", "quit");
+            DateTime launchDay = new DateTime(2020, 1, 25, 12, 0, 0);
+            PersistenceManager.SetString("LaunchDay", launchDay.ToString(CultureInfo.InvariantCulture));
+            PersistenceManager.Save();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+            try
+            {
+                PlayWith(prefs, "wait 6", "quit");
+
+                Assert.Equal(launchDay, GameContext.GameLogic.LaunchDay);
+                Assert.Equal((DateTime.UtcNow - launchDay).Days + 1, GameContext.GameLogic.Day);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }
