@@ -51,8 +51,12 @@ public class PopupWithButton : AnimatedWinPopup
         {
             AudioManager.PlaySound(soundKeyForHiding);
         }
-        float hideTime = animator[hideAnimationClipName].length;
-        animator.Play(hideAnimationClipName);
+        float hideTime = 0f;
+        if (animator != null)
+        {
+            hideTime = animator[hideAnimationClipName].length;
+            animator.Play(hideAnimationClipName);
+        }
         MasterAudio.FadeOutAllOfSound(soundKey, hideTime);
         yield return new WaitForSeconds(hideTime);
         view.SetActive(false);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -92,6 +93,20 @@ namespace Program.Tests
             Assert.Equal(GameContext.GameFlow.Games[0].Scene.Name, Application.loadedLevelName);
             Assert.Equal(balance + won, GameContext.GameLogic.Coins.Value);
             Assert.Contains("number Balance: " + (balance + won), Screen());
+        }
+
+        [Fact]
+        public void CoinPusherGameOverWithoutAnAnimationCollectsBackToTheSlot()
+        {
+            Play("CoinPusher",
+                (Action)(() => typeof(AnimatedWinPopup).GetField("animator", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(UnityEngine.Object.FindObjectOfType<PopupWithButton>(), null)),
+                "wait 1", "tap Play", "wait 1", Repeat("press ActiveZone", 30), "wait 6",
+                "tap NoThanks", "wait 1", "tap FacebookInviteOfferDozerClose", "wait 2",
+                (Action)(() => Assert.Contains("button Collect", Screen())),
+                "tap Collect", "wait 8");
+
+            Assert.Equal(0L, won);
+            Assert.Equal(GameContext.GameFlow.Games[0].Scene.Name, Application.loadedLevelName);
         }
     
 
