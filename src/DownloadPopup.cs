@@ -43,7 +43,7 @@ public class DownloadPopup: AnimatedPopup
     {
         SlibBridge.SendEventFormat("hybrid_portal_continue_button_click_{0}",index);
         SlibBridge.Instance.LaunchPckg(packageId);
-        Hide();
+        base.Hide();
     }
 
     private void InitializeImage(GameObject portalPrefab)

@@ -42,7 +42,7 @@ namespace HybridLobby
 
 		public IEnumerator Unlock()
 		{
-			SlibBridge.SendEvent("hybrid_level_unlocked_{0}", this.gameIndex);
+			SlibBridge.SendEventFormat("hybrid_level_unlocked_{0}", this.gameIndex);
 
 			this.lockAnimation.Play("level-activate");
 			AudioManager.PlaySound("UnlockPortal");

@@ -20,7 +20,7 @@ namespace HybridLobby
 		public IEnumerator Open()
 		{
 			opened = true;
-			SlibBridge.SendEvent("hybrid_level_unlocked_{0}", this.gameIndex);
+			SlibBridge.SendEventFormat("hybrid_level_unlocked_{0}", this.gameIndex);
 			if (isImageLoaded)
 			{
 				ActiveImageGameObject(true);
