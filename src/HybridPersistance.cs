@@ -114,15 +114,20 @@ public class HybridPersistance : IPersistance
 	{
 		unchecked
 		{
-			var hashCode = this.floatValues != null ? this.floatValues.GetHashCode() : 0;
-			hashCode = (hashCode * 397) ^ (this.intValues != null ? this.intValues.GetHashCode() : 0);
-			hashCode = (hashCode * 397) ^ (this.stringValues != null ? this.stringValues.GetHashCode() : 0);
+			var hashCode = this.floatValues != null ? this.floatValues.Count : 0;
+			hashCode = (hashCode * 397) ^ (this.intValues != null ? this.intValues.Count : 0);
+			hashCode = (hashCode * 397) ^ (this.stringValues != null ? this.stringValues.Count : 0);
 			return hashCode;
 		}
 	}
 
 	protected bool Equals(HybridPersistance other)
 	{
+		if (other.floatValues.Count != this.floatValues.Count || other.intValues.Count != this.intValues.Count || other.stringValues.Count != this.stringValues.Count)
+		{
+			return false;
+		}
+
 		foreach (var floatValue in this.floatValues)
 		{
 			float otherFloat;
