@@ -29,6 +29,11 @@ namespace HybridLobby
             items.Add(this);
         }
 
+        protected void OnDestroy()
+        {
+            items.Remove(this);
+        }
+
         protected void Start()
         {
             zStartPosition = Transform.position.z;

@@ -32,6 +32,7 @@ namespace HybridLobby
 			{
 				var bundlesManager = BaseGenericSingleton<ResourcesManager>.Instance.assetsBundlesManager;
 				bundlesManager.UnloadBundle(Item.ImageAsetBundle);
+				bundlesManager.AssetBundleLoaded -= AssetsBundlesManagerOnAssetBundleLoaded;
 			}
 		}
 
@@ -127,6 +128,7 @@ namespace HybridLobby
 					}
 				}
 			}
+			bundlesManager.AssetBundleLoaded -= AssetsBundlesManagerOnAssetBundleLoaded;
 		}
 
 		protected abstract void ShowImageAnimation();
