@@ -21,6 +21,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
     public Texture2D defaultSplash;
     public Texture2D defaultTexture;
     private SyncGameInfo currentSyncInfo;
+    private IEnumerator loadSyncInfoCoroutine;
 
     private bool needToPreloadAfterUnpause;
     private bool preloadStarted;
@@ -408,7 +409,12 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
             CallNativePreloadFunction();
 
-            StartCoroutine(LoadSyncInfo());
+            if (loadSyncInfoCoroutine != null)
+            {
+                StopCoroutine(loadSyncInfoCoroutine);
+            }
+            loadSyncInfoCoroutine = LoadSyncInfo();
+            StartCoroutine(loadSyncInfoCoroutine);
         }
     }
 

@@ -12,6 +12,7 @@ public class SyncGameInfo : System.IDisposable
     public Texture2D texture;
     WWW iconWWW;
     IEnumerator loadCoroutine;
+    IEnumerator innerLoadCoroutine;
     WWW splashWWW;
     MonoBehaviour contextBehaviour;
 
@@ -20,6 +21,11 @@ public class SyncGameInfo : System.IDisposable
         if (loadCoroutine != null)
         {
             contextBehaviour.StopCoroutine(loadCoroutine);
+        }
+
+        if (innerLoadCoroutine != null)
+        {
+            contextBehaviour.StopCoroutine(innerLoadCoroutine);
         }
 
         if (iconWWW != null)
@@ -99,8 +105,10 @@ public class SyncGameInfo : System.IDisposable
 
     private IEnumerator LoadIconAndSplash(Texture2D defaultTexture, Texture2D defaultSplash)
     {
-        yield return contextBehaviour.StartCoroutine(LoadIcon(defaultTexture));
-        yield return contextBehaviour.StartCoroutine(LoadSplash(defaultSplash));
+        innerLoadCoroutine = LoadIcon(defaultTexture);
+        yield return contextBehaviour.StartCoroutine(innerLoadCoroutine);
+        innerLoadCoroutine = LoadSplash(defaultSplash);
+        yield return contextBehaviour.StartCoroutine(innerLoadCoroutine);
         Logger.Log("Preload finished", "ADVERTIZER");
     }
 }
