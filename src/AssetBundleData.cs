@@ -83,6 +83,6 @@ public class AssetBundleData : IComparable
 
     public override string ToString()
     {
-        return string.Format("{0} (path: {1}, version: {3}) Assets: {2}", Name, GetBundlePath(), string.Join(", ", IncludeAssets ?? new string[0]), Version);
+        return string.Format("{0} (path: {1}, version: {3}) Assets: {2}", Name, Path, string.Join(", ", IncludeAssets ?? new string[0]), Version);
     }
 }

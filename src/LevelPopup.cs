@@ -312,7 +312,7 @@ public class LevelPopup : MonoBehaviour
     {
         gameLabel.text = game.Name;
         Splash splashData = game.Splash;
-        AssetBundleRequest bundleRequest = assetsBundlesManager.LoadAssetFromAssetBundleAsync(splashData.PrefabName,
+        AssetBundleRequest bundleRequest = splashData == null ? null : assetsBundlesManager.LoadAssetFromAssetBundleAsync(splashData.PrefabName,
             splashData.AssetBundle, typeof (GameObject));
 
         GameObject splash;

@@ -31,6 +31,7 @@ public class RunningLine : MonoBehaviour
     {
         SetToStartPosition();
         label.enabled = false;
+        IsShowing = false;
         if (tween != null)
             tween.enabled = false;
     }
