@@ -108,13 +108,13 @@ namespace Program.Tests
                 .OrderBy(x => x[0]).SelectMany(x => x).ToArray();
         }
 
-        static MemoryIO ExpIO()
+        static MemoryIO ExpIO(params string[] more)
         {
-            return new MemoryIO().Put("exp", string.Join("\n",
+            return new MemoryIO().Put("exp", string.Join("\n", new[] {
                 "wheel_of_fortune=1,2,3", "win.dist.crystal=100", "nowin.dist.crystal=200",
                 "win.dist.bonusgame=10,20", "nowin.dist.bonusgame=30,40", "betlevel=1,2,5,10,20,50",
                 "level.exp=100,200,300,400", "crystal.exp=10,20", "spin.exp=4,8", "uplevel=2",
-                "num.betlevels.start=2", "max_num_betlevels=3", "S.min=0.5", "S.max=1"));
+                "num.betlevels.start=2", "max_num_betlevels=3", "S.min=0.5", "S.max=1" }.Concat(more)));
         }
 
         [Fact]
@@ -145,6 +145,21 @@ namespace Program.Tests
             Assert.Equal(new[] { 100 }, exp.getDistributeBonusCrystal(true));
             Assert.Equal(40, exp.getDistributeGameBonus(1, false));
             Assert.Equal(0, exp.getDistributeGameBonus(2, false));
+            Assert.Equal((20L, 8L), (exp.getPrevPriceExpOfCrystal(2), exp.getPrevPriceExpOfSpin(2)));
+
+            exp.setExp(700);
+            Assert.Equal(3, exp.getCurrentLevel());
+            Assert.Equal(0.25, exp.getCurrentPartLevel());
+        }
+
+        [Fact]
+        public void GameExpPricesTheOnlyBetOfALevelAtTheTopOfTheScale()
+        {
+            var exp = new GameExp();
+            exp.readConfig(new Configmanager_ini(ExpIO("max_num_betlevels=1"), "exp"));
+
+            Assert.Equal(new long[] { 2 }, exp.getAllowBetlevels());
+            Assert.Equal((10L, 4L), (exp.getPriceExpOfCrystal(2), exp.getPriceExpOfSpin(2)));
         }
 
         [Fact]

@@ -97,7 +97,7 @@ namespace GameLogic
 		}
 		void findCurrentLevel (int level)
 		{
-			for (int il = level; il < edge_expOfLevels.Length - 1; il++) {
+			for (int il = level; il < edge_expOfLevels.Length; il++) {
 				if (exp >= edge_expOfLevels [il]) {
 					if (il != currentlevel) {
 						currentlevel = il;
@@ -239,14 +239,14 @@ namespace GameLogic
 
 		long getPriceExpWithSmallerBetlevel(long exp,long betlevel)
 		{
-			double k_s = (k_s_max - k_s_min) * (betlevel - get_MinBetlevelOfLevel ()) / (get_MaxBetlevelOfLevel () - get_MinBetlevelOfLevel ()) + k_s_min;
+			double k_s = get_MaxBetlevelOfLevel () == get_MinBetlevelOfLevel () ? k_s_max : (k_s_max - k_s_min) * (betlevel - get_MinBetlevelOfLevel ()) / (get_MaxBetlevelOfLevel () - get_MinBetlevelOfLevel ()) + k_s_min;
 			
 			return (int) Math.Ceiling(k_s * exp);
 			
 		}
 		long getPrevPriceExpWithSmallerBetlevel(long exp,long betlevel)
 		{
-			double k_s = (k_s_max - k_s_min) * (betlevel - get_MinBetlevelOfPrevLevel ()) / (get_MaxBetlevelOfPrevLevel () - get_MinBetlevelOfPrevLevel ()) + k_s_min;
+			double k_s = get_MaxBetlevelOfPrevLevel () == get_MinBetlevelOfPrevLevel () ? k_s_max : (k_s_max - k_s_min) * (betlevel - get_MinBetlevelOfPrevLevel ()) / (get_MaxBetlevelOfPrevLevel () - get_MinBetlevelOfPrevLevel ()) + k_s_min;
 			
 			return (long) Math.Ceiling(k_s * exp);
 			
@@ -271,7 +271,7 @@ namespace GameLogic
 			} else {
 				level = getCurrentLevel ();
 			}// end if
-			return getPriceExpWithSmallerBetlevel(getExpDataOfLevel(spin_exp,level),betlevel);
+			return getPrevPriceExpWithSmallerBetlevel(getExpDataOfLevel(spin_exp,level),betlevel);
 		}
 		public int[] getDistributeBonusCrystal (bool is_win)
 		{
