@@ -55,6 +55,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SpinsGoOnAtRandomAfterTheForcedOnesRunOut()
+        {
+            var manager = New(new ShippedIO().Spins(Blank), GameLogicList.glJackHammer);
+            for (int i = 0; i < 40; i++)
+                manager.turn();
+            Assert.Equal(40, manager.getCurrentTurn());
+        }
+
+        [Fact]
         public void ScattersStartFreeSpinsThatCostNothingAndEnd()
         {
             var io = new ShippedIO().Spins(new[] { Scatters }.Concat(Enumerable.Repeat(Blank, 9)).ToArray());

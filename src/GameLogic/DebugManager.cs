@@ -32,8 +32,11 @@ namespace GameLogic
                     using (StreamReader sr = new StreamReader(s))
                     {
                         res = sr.ReadLine();
-                        pos += res.Length + 2;
-                        offset[action] = pos;
+                        if (res != null)
+                        {
+                            pos += res.Length + 2;
+                            offset[action] = pos;
+                        }
                     }
                 }
                 return res;
