@@ -50,6 +50,7 @@ public class Card : MonoBehaviour, IPoolable {
 
 	public void Free() {
 		StopAnimation();
+		animated = false;
 		gameObject.SetActive(false);
 		FreeToUse = true;
 	}

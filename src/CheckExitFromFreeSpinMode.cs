@@ -43,6 +43,6 @@ public class CheckExitFromFreeSpinMode : GameStateFsmAction
             popup.FreeSpinsOutro(coins);
         }
 
-        private void Popup_Hided(object sender, WinPopup.HideWinPopupArgs hideWinPopupArgs) { InvokeNextActions(); }
+        private void Popup_Hided(object sender, WinPopup.HideWinPopupArgs hideWinPopupArgs) { popup.HideWinPopup -= Popup_Hided; InvokeNextActions(); }
     }
 }

@@ -13,6 +13,8 @@ public class CheckNextLevel : GameStateFsmAction
     public override void OnEnter()
     {
         base.OnEnter();
+        launchRatePopup = false;
+        launchGooglePlusPopup = false;
         diamondsController.UpdateView();
         if (diamondsController.CheckNewLevel())
         {

@@ -28,7 +28,7 @@ public class IfNeedToBlockButton : ConditionState
 
     private static bool HasFreezeLine(GameLogicWrapper gameLogic)
     {
-        return gameLogic.SpinResult.FreespinLine != null;
+        return gameLogic.SpinResult.FreezeLine != null;
     }
 
     private static bool HasWin(SpinResult spinResult)

@@ -214,6 +214,19 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void J4_CardsThatAWinAnimatedAnimateAgainWhenTheReelsReuseThem()
+        {
+            ForceSpins(Enumerable.Repeat(new[] { "3,3,3,2,5", "3,3,3,2,7", "4,5,2,7,8" }, 8).ToArray());
+            var steps = new List<object> { OpenGame("MythicMaiden"), "wait 1" };
+            for (int i = 0; i < 8; i++)
+                steps.AddRange(new object[] { "tap Spin", "wait 3", (Action)(() => Assert.All(
+                    Engine.Roots().SelectMany(root => root.GetComponentsInChildren<Card>()).Where(card => card.Animated),
+                    card => Assert.True(card.GetComponent<TweenScale>().enabled))) });
+            steps.Add("quit");
+            Play(steps.ToArray());
+        }
+
+        [Fact]
         public void J4_TooFewCoinsOpensTheOutOfCoinsOffer()
         {
             Play(OpenGame("MythicMaiden"), "wait 1",
@@ -297,7 +310,9 @@ namespace Program.Tests
         public void J5_AnglerWildsStayFrozenOnTheirCell()
         {
             ForceSpins(new[] { "4,5,6,7,8", "3,4,1,6,7", "5,6,7,8,4" }, Blank, Blank, Blank);
-            Play(OpenGame("Angler"), "wait 1", "tap Spin", "wait 6",
+            Play(OpenGame("Angler"), "wait 1", "tap Spin", "wait 3",
+                () => Assert.False(Game.spinButtonController.IsButtonEnable),
+                "wait 3",
                 () =>
                 {
                     Assert.Contains(Logic.SpinResult.FreezeLine.cells, cell => cell.col == 2 && cell.row == 1);
@@ -401,6 +416,7 @@ namespace Program.Tests
                 Assert.Equal(new[] { "intro", "outro " + total }, shown);
                 Assert.Contains("number FreeSpinsWonCoins: " + total, screen.ToString());
                 Assert.Equal(GameState.gsBasic, Logic.NextGameMode);
+                Assert.Null(typeof(WinPopup).GetField("HideWinPopup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PopupsManager.Instance.inGamePopups.winPopup));
             }));
             steps.Add("tap Spin");
             steps.Add("wait 1");
@@ -705,7 +721,7 @@ namespace Program.Tests
         [Fact]
         public void J19_RatePopupAfterLevelFiveExcellentLeadsToRateUsThenGooglePlusAfterSeven()
         {
-            ForceSpins(Crystals, Crystals, Blank);
+            ForceSpins(Enumerable.Repeat(Crystals, 20).ToArray());
             RatePopup rate = null;
             var steps = new List<object>
             {
@@ -733,7 +749,20 @@ namespace Program.Tests
                 {
                     Assert.False(rate.IsShowing);
                     Assert.True(Game.spinButtonController.IsButtonEnable);
-                }),
+                })
+            });
+            // The next level up in the same game waits for its popup again.
+            for (int i = 0; i < 12; i++)
+                steps.AddRange(new object[] { (Func<string>)(() => Logic.Diamonds.CurrentLevel == 5 ? "tap Spin" : null), "wait 8" });
+            steps.Add((Action)(() =>
+            {
+                Assert.Equal(6, Logic.Diamonds.CurrentLevel);
+                Assert.True(PopupsManager.Instance.inGamePopups.levelPopup.gameObject.activeSelf);
+                Assert.False(Game.spinButtonController.IsButtonEnable);
+            }));
+            steps.AddRange(ThroughLevelPopup());
+            steps.AddRange(new object[]
+            {
                 SavedProfile("MythicMaiden", "exp", 3099), "wait 1",
                 (Action)(() => Assert.Equal(6, Logic.Diamonds.CurrentLevel)),
                 "tap Spin", "wait 8"
