@@ -51,6 +51,8 @@ public class BetController : MonoBehaviour
 
     public void StopHidingAnimation()
     {
+        if (hideAnimation == null)
+            return;
         hideAnimation.Stop();
         hideAnimation.gameObject.SampleAnimation(hideAnimation.clip, hideAnimation.clip.length);
     }

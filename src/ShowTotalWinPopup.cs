@@ -117,7 +117,7 @@ public class ShowTotalWinPopup : GameStateFsmAction {
 
 	private bool HasBigWin(SpinResult spinResult) {
 		foreach(var win in spinResult.TotalWin) {
-			if(win.classWin == GameClassWin.cwBig) {
+			if(win.classWin == GameClassWin.cwBig || win.classWin == GameClassWin.cwExtraBig || win.classWin == GameClassWin.cwUltraBig) {
 				return true;
 			}
 		}

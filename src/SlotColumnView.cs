@@ -138,7 +138,7 @@ public class SlotColumnView : MonoBehaviour {
     }
 
     protected void QuickRotation() {
-        currentState = RotationState.Rotation;
+        currentState = RotationState.QuickRotation;
         var position = GetRotationTargetPosition();
         var distance = CachedTransform.localPosition.y - position;
         var movement = Mathf.Abs(distance)/cellHight;

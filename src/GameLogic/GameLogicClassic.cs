@@ -398,6 +398,7 @@ namespace GameLogic
 				} // end for
 
 				if (cells_bonusgame.Count >= num_cell_bonusgame) {
+					num = cells_bonusgame.Count;
 					betline.addSomeSym (bonusgame_sym + nBonusGame,GameTypeWin.wtBonusGame,GameClassWin.cwBonus,nBonusGame,cells_bonusgame.ToArray());
 					betline.bet2total_bet();
 					roller_win = roller.getRoller();
@@ -580,7 +581,7 @@ namespace GameLogic
 
 		public void logScenPosition() {
 			
-			Logger.LogFormat("{0}|{1}|{2}|{3}|{4}",
+			Logger.LogFormat("{0}|{1}|{2}|{3}|{4}|{5}",
 			                 tagLogScenPosition,
 			                 System.DateTime.Now.ToLongTimeString(),
 			                 roller.ToListString(),

@@ -344,7 +344,7 @@ namespace GameLogic {
          */
         public static void parseConfigWithBetLevel(string v, out bool is_betlevel, out int value)
         {
-            if (v == null)
+            if (string.IsNullOrEmpty(v))
             {
                 is_betlevel = false;
                 value = 0;
@@ -361,7 +361,7 @@ namespace GameLogic {
 
         public static void parseConfigWithBetLevel(string v, out bool is_betlevel, out double value)
         {
-            if (v == null)
+            if (string.IsNullOrEmpty(v))
             {
                 is_betlevel = false;
                 value = 0;
