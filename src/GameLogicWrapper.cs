@@ -12,7 +12,7 @@ public class GameLogicWrapper
 
   public GameLogicWrapper(GameLogicList gameLogic)
   {
-    this.manager = new GameManager((IIOService) new GameLogicWrapper.UnityConfigProfider());
+    this.manager = new GameManager(new GameLogicWrapper.UnityConfigProfider());
     this.CheckRij();
     this.manager.setGameLogic(gameLogic);
     this.Fee = new GameFeeAsync(this.manager);
@@ -21,7 +21,7 @@ public class GameLogicWrapper
     this.Diamonds = new Diamonds(this.manager, this.Fee);
     this.CurrentGameLogic = gameLogic;
     this.InitializeLaunchDay();
-    SlibBridge.SendAfEvent(string.Format("launch_day_{0}", (object) this.Day), string.Empty);
+    SlibBridge.SendAfEvent(string.Format("launch_day_{0}", this.Day), string.Empty);
     this.MinigamesMode = (MinigamesMode) PersistenceManager.GetInt("CurrentMinigamesMode", 0);
   }
 
@@ -111,15 +111,15 @@ public class GameLogicWrapper
     int[][] roller = this.manager.getRoller();
     int col = this.manager.getCol();
     int row = this.manager.getRow();
-    SlotColumn[] roller1 = new SlotColumn[col];
+    SlotColumn[] columns = new SlotColumn[col];
     for (int index = 0; index < col; ++index)
-      roller1[index] = new SlotColumn(row);
-    for (int index1 = 0; index1 < row; ++index1)
+      columns[index] = new SlotColumn(row);
+    for (int rowIndex = 0; rowIndex < row; ++rowIndex)
     {
-      for (int index2 = 0; index2 < col; ++index2)
-        roller1[index2].Rows[index1] = roller[index1][index2];
+      for (int columnIndex = 0; columnIndex < col; ++columnIndex)
+        columns[columnIndex].Rows[rowIndex] = roller[rowIndex][columnIndex];
     }
-    return roller1;
+    return columns;
   }
 
   public bool IsFreeze(int col, int row) => this.manager.is_freeze(col, row);
@@ -193,28 +193,28 @@ public class GameLogicWrapper
     List<GameTotalWinRecord> wins = new List<GameTotalWinRecord>();
     if (this.manager.getTotalWin().Count > 0)
     {
-      bool flag1 = false;
-      bool flag2 = false;
-      bool flag3 = false;
+      bool fiveOfKindAdded = false;
+      bool freeSpinAdded = false;
+      bool advertiseAdded = false;
       foreach (GameWinRecord gameWinRecord in this.manager.getListWin())
       {
-        if (!flag1 && gameWinRecord.classWin == GameClassWin.cw5OfKind)
+        if (!fiveOfKindAdded && gameWinRecord.classWin == GameClassWin.cw5OfKind)
         {
           GameTotalWinRecord winRecord = this.ConvertToWinRecord(gameWinRecord);
           wins.Add(winRecord);
-          flag1 = true;
+          fiveOfKindAdded = true;
         }
-        if (!flag2 && gameWinRecord.classWin == GameClassWin.cwFreeSpin)
+        if (!freeSpinAdded && gameWinRecord.classWin == GameClassWin.cwFreeSpin)
         {
           GameTotalWinRecord winRecord = this.ConvertToWinRecord(gameWinRecord);
           wins.Add(winRecord);
-          flag2 = true;
+          freeSpinAdded = true;
         }
-        if (!flag3 && gameWinRecord.classWin == GameClassWin.cwAdvertise)
+        if (!advertiseAdded && gameWinRecord.classWin == GameClassWin.cwAdvertise)
         {
           GameTotalWinRecord winRecord = this.ConvertToWinRecord(gameWinRecord);
           wins.Add(winRecord);
-          flag3 = true;
+          advertiseAdded = true;
         }
       }
       foreach (GameTotalWinRecord total in this.manager.getTotalWin())
@@ -227,14 +227,14 @@ public class GameLogicWrapper
   {
     DateTime utcNow = DateTime.UtcNow;
     DateTime result;
-    string str = PersistenceManager.GetString("LaunchDay", string.Empty);
-    if (str == string.Empty)
+    string savedLaunchDay = PersistenceManager.GetString("LaunchDay", string.Empty);
+    if (savedLaunchDay == string.Empty)
     {
       result = utcNow;
-      string s = utcNow.ToString((IFormatProvider) CultureInfo.InvariantCulture);
+      string s = utcNow.ToString(CultureInfo.InvariantCulture);
       PersistenceManager.SetString("LaunchDay", s);
     }
-    else if (!DateTime.TryParse(str, (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+    else if (!DateTime.TryParse(savedLaunchDay, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
       result = utcNow;
     this.LaunchDay = result;
   }
@@ -313,8 +313,8 @@ public class GameLogicWrapper
 
     public MemoryStream GetProfile(string sessionName)
     {
-      string @string = PersistenceManager.GetString(sessionName, null);
-      return !string.IsNullOrEmpty(@string) ? new MemoryStream(Convert.FromBase64String(@string)) : (MemoryStream) null;
+      string profile = PersistenceManager.GetString(sessionName, null);
+      return !string.IsNullOrEmpty(profile) ? new MemoryStream(Convert.FromBase64String(profile)) : null;
     }
 
     public void SaveProfile(MemoryStream fs, string sessionName)
@@ -327,7 +327,7 @@ public class GameLogicWrapper
     private MemoryStream GetConfig(string path)
     {
       TextAsset textAsset = Resources.Load<TextAsset>(path);
-      return !((UnityEngine.Object) textAsset != (UnityEngine.Object) null) ? (MemoryStream) null : new MemoryStream(textAsset.bytes);
+      return !(textAsset != null) ? null : new MemoryStream(textAsset.bytes);
     }
   }
 }
