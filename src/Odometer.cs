@@ -64,8 +64,7 @@ public class Odometer : MonoBehaviour
 
 	protected void Start()
 	{
-		OdometerColumnView[] array = columns;
-		foreach (OdometerColumnView odometerColumnView in array)
+		foreach (OdometerColumnView odometerColumnView in columns)
 		{
 			odometerColumnView.ActiveStateChanged += Column_ActiveStateChanged;
 		}
@@ -111,8 +110,8 @@ public class Odometer : MonoBehaviour
         {
             return;
         }
-        float num = (float)newValue - lowestDigitColumn.CurrentValue;
-        float speed = num / animationTime;
+        float difference = (float)newValue - lowestDigitColumn.CurrentValue;
+        float speed = difference / animationTime;
         SetSpeedToColumns(speed);
         lowestDigitColumn.SetValue(newValue);
     }
@@ -124,8 +123,7 @@ public class Odometer : MonoBehaviour
 
     private void ResetColumns()
 	{
-		OdometerColumnView[] array = columns;
-		foreach (OdometerColumnView odometerColumnView in array)
+		foreach (OdometerColumnView odometerColumnView in columns)
 		{
 			odometerColumnView.ResetValue();
 		}
@@ -133,8 +131,7 @@ public class Odometer : MonoBehaviour
 
 	private void SetSpeedToColumns(float speed)
 	{
-		OdometerColumnView[] array = columns;
-		foreach (OdometerColumnView odometerColumnView in array)
+		foreach (OdometerColumnView odometerColumnView in columns)
 		{
 			odometerColumnView.Speed = speed;
 		}

@@ -85,16 +85,16 @@ public class ResizebleOdometer : MonoBehaviour
         }
         for (int i = 0; i < columnsCount; i++)
         {
-            GameObject gameObject = NGUITools.AddChild(grid.gameObject, columnPrefab.gameObject);
-            NGUITools.SetLayer(gameObject, grid.gameObject.layer);
+            GameObject columnObject = NGUITools.AddChild(grid.gameObject, columnPrefab.gameObject);
+            NGUITools.SetLayer(columnObject, grid.gameObject.layer);
             var name = columnName.ToString("##");
             columnName--;
 
-            gameObject.gameObject.name = name;
-            OdometerColumnView component = gameObject.GetComponent<OdometerColumnView>();
-            component.lowerColumn = lowerColumn;
-            lowerColumn = component;
-            columns.Add(component);
+            columnObject.name = name;
+            OdometerColumnView column = columnObject.GetComponent<OdometerColumnView>();
+            column.lowerColumn = lowerColumn;
+            lowerColumn = column;
+            columns.Add(column);
         }
         grid.animateSmoothly = false;
         grid.Reposition();

@@ -121,12 +121,12 @@ public class SpinResult
 
   protected void ClearLines()
   {
-    this.BonusGameLine = (GameWinRecord) null;
-    this.DiamondsLine = (GameWinRecord) null;
-    this.ExperienceForSpinLine = (GameWinRecord) null;
-    this.FreespinLine = (GameWinRecord) null;
-    this.AdvertiseLine = (GameWinRecord) null;
-    this.FreezeLine = (GameWinRecord) null;
+    this.BonusGameLine = null;
+    this.DiamondsLine = null;
+    this.ExperienceForSpinLine = null;
+    this.FreespinLine = null;
+    this.AdvertiseLine = null;
+    this.FreezeLine = null;
     this.AllSimpleLines.Clear();
   }
 

@@ -10,16 +10,16 @@ public class TweenLineProgress : UITweener
 
     public static TweenLineProgress Begin(Line line, float duration, float progress)
     {
-        TweenLineProgress component = Begin<TweenLineProgress>(line.gameObject, duration);
-        component.line = line;
-        component.from = line.Progress;
-        component.to = progress;
+        TweenLineProgress tween = Begin<TweenLineProgress>(line.gameObject, duration);
+        tween.line = line;
+        tween.from = line.Progress;
+        tween.to = progress;
 
         if (duration <= 0f)
         {
-            component.Sample(1f, true);
-            component.enabled = false;
+            tween.Sample(1f, true);
+            tween.enabled = false;
         }
-        return component;
+        return tween;
     }
 }
