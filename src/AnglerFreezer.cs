@@ -43,9 +43,9 @@ public class AnglerFreezer : Freezer
         return 0;
     }
 
-    public void ShowIdle(GameLogic.GameWinCellRecord[] gwcr)
+    public void ShowIdle(GameLogic.GameWinCellRecord[] indexes)
     {
-        foreach (GameLogic.GameWinCellRecord slotIndex in gwcr)
+        foreach (GameLogic.GameWinCellRecord slotIndex in indexes)
         {
             Card card = controller.GetCard(slotIndex);
             if (!ContainsKey(slotIndex))
@@ -57,9 +57,9 @@ public class AnglerFreezer : Freezer
         }
     }    
     
-    private bool ContainsKey(GameLogic.GameWinCellRecord gwcr)
+    private bool ContainsKey(GameLogic.GameWinCellRecord slotIndex)
     {
-        Effect effect = GetEffectBy(gwcr);
+        Effect effect = GetEffectBy(slotIndex);
         return effect != null;
     }
 
@@ -74,18 +74,18 @@ public class AnglerFreezer : Freezer
         return effect;
     }
 
-    private Effect GetEffectBy(GameLogic.GameWinCellRecord gwcr)
+    private Effect GetEffectBy(GameLogic.GameWinCellRecord slotIndex)
     {
         foreach (var keyValuePair in freezed)
-            if (keyValuePair.Key.row == gwcr.row && keyValuePair.Key.col == gwcr.col)
+            if (keyValuePair.Key.row == slotIndex.row && keyValuePair.Key.col == slotIndex.col)
                 return keyValuePair.Value;
         return null;
     }
     
-    private GameLogic.GameWinCellRecord? GetKey(GameLogic.GameWinCellRecord gwcr)
+    private GameLogic.GameWinCellRecord? GetKey(GameLogic.GameWinCellRecord slotIndex)
     {
         foreach (var keyValuePair in freezed)
-            if (keyValuePair.Key.row == gwcr.row && keyValuePair.Key.col == gwcr.col)
+            if (keyValuePair.Key.row == slotIndex.row && keyValuePair.Key.col == slotIndex.col)
                 return keyValuePair.Key;
         return null;
     }
@@ -112,8 +112,8 @@ public class AnglerFreezer : Freezer
             }
         }
 
-        foreach (var currentGWCR in removed)
-            freezed.Remove(currentGWCR.GetValueOrDefault());
+        foreach (var removedKey in removed)
+            freezed.Remove(removedKey.GetValueOrDefault());
         removed.Clear();
     }
 

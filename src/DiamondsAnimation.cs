@@ -7,8 +7,8 @@ public class DiamondsAnimation : MonoBehaviour
 
     public void Show(float size)
     {
-        var ii = (int)(maxEmissionRate * size + 0.5f);
-        GetComponent<ParticleSystem>().emissionRate = ii + 1;
+        var emissionRate = (int)(maxEmissionRate * size + 0.5f);
+        GetComponent<ParticleSystem>().emissionRate = emissionRate + 1;
         GetComponent<ParticleSystem>().Play(true);
     }
 }

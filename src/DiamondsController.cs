@@ -46,8 +46,8 @@ public class DiamondsController : MonoBehaviour
 
 	private bool IsPopupWasShown(int level)
 	{
-		int @int = PersistenceManager.GetInt("LevepPopupWasShown", 1);
-		if (@int != level)
+		int shownLevel = PersistenceManager.GetInt("LevepPopupWasShown", 1);
+		if (shownLevel != level)
 		{
 			return false;
 		}

@@ -39,8 +39,8 @@ public class EffectsManager : MonoBehaviour
 
     public Effect ShowEffect(string key)
     {
-        var key_effect = effectsDictionary[key];
-        var effect = this.effectsPool.GetObject(key_effect.gameObject, null);
+        var prefab = effectsDictionary[key];
+        var effect = this.effectsPool.GetObject(prefab.gameObject, null);
         return effect;
     }
 
@@ -48,9 +48,9 @@ public class EffectsManager : MonoBehaviour
     {
         this.effectsDictionary = new Dictionary<string, Effect>(effectsPrefabs.Length);
 
-        foreach (var p in effectsPrefabs)
+        foreach (var prefabInformation in effectsPrefabs)
         {
-            effectsDictionary.Add(p.key, p.effect);
+            effectsDictionary.Add(prefabInformation.key, prefabInformation.effect);
         }
     }
 }
