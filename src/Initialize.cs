@@ -14,12 +14,12 @@ public class Initialize : GameStateFsmAction
     /// </summary>
     protected void InitializeData()
     {
-        UIBridge gameManager = UIBridge.Instance;
-        game = gameManager;
-        coinsController = gameManager.coinsController;
-        betController = gameManager.betController;
-        diamondsController = gameManager.diamondsController;
-        spinButtonController = gameManager.spinButtonController;
+        UIBridge uiBridge = UIBridge.Instance;
+        game = uiBridge;
+        coinsController = uiBridge.coinsController;
+        betController = uiBridge.betController;
+        diamondsController = uiBridge.diamondsController;
+        spinButtonController = uiBridge.spinButtonController;
 
         PopupsManager popupsManager = PopupsManager.Instance;
         PopupsManager.InGame inGamePopups = popupsManager.inGamePopups;
@@ -96,11 +96,11 @@ public class Initialize : GameStateFsmAction
 
     private TComponent GetComponentFromFSM<TComponent>(FsmGameObject fsmGameObject) where TComponent: Component
     {
-        TComponent obj = null;
+        TComponent component = null;
         if (fsmGameObject.Value != null)
         {
-            obj = fsmGameObject.Value.GetComponent<TComponent>();
+            component = fsmGameObject.Value.GetComponent<TComponent>();
         }
-        return obj;
+        return component;
     }
 }

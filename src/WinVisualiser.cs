@@ -161,11 +161,11 @@ public class WinVisualiser : MonoBehaviour
     private List<GameLogic.GameWinRecord> GetPayLinesWithoutFreeSpins(IEnumerable<GameLogic.GameWinRecord> allPayLines)
     {
         List<GameLogic.GameWinRecord> withoutFreeSpins = new List<GameLogic.GameWinRecord>();
-        foreach (GameLogic.GameWinRecord allPayLine in allPayLines)
+        foreach (GameLogic.GameWinRecord payLine in allPayLines)
         {
-            if (NeedToShowLine(allPayLine))
+            if (NeedToShowLine(payLine))
             {
-                withoutFreeSpins.Add(allPayLine);
+                withoutFreeSpins.Add(payLine);
             }
         }
         return withoutFreeSpins;

@@ -52,7 +52,7 @@ namespace DoubleGame
         protected UILabel winLabel;
 
         private long currentBet;
-        private int currentMultiplayer;
+        private int currentMultiplier;
         private GameDoubler doubler;
         private GameFeeAsync feeDoubler;
 
@@ -102,7 +102,7 @@ namespace DoubleGame
             {
                 EnableButtons(true);
 
-                this.currentMultiplayer = this.currentMultiplayer * 2;
+                this.currentMultiplier = this.currentMultiplier * 2;
                 this.UpdateMultipleLabel();
             }
             this.UpdateWinLabel();
@@ -144,7 +144,7 @@ namespace DoubleGame
             feeDoubler = new GameFeeAsync(doubler);
             doubler.setCoins(coins);
 			feeDoubler.stop(feeDoubler.startCoins(coins));
-            currentMultiplayer = 2;
+            currentMultiplier = 2;
             currentBet = coins;
         }
 
@@ -266,7 +266,7 @@ namespace DoubleGame
 
         private void UpdateMultipleLabel()
         {
-            labelMultiplier.text = string.Format("{0}x", currentMultiplayer);
+            labelMultiplier.text = string.Format("{0}x", currentMultiplier);
         }
 
         private void UpdateWinLabel()
