@@ -22,8 +22,8 @@ public class BetController : MonoBehaviour
 
     protected void Start()
     {
-        nextButton.SetEventDelegate(new EventDelegate.Callback(NextBet_Click));
-        prevButton.SetEventDelegate(new EventDelegate.Callback(PrevBet_Click));
+        nextButton.SetEventDelegate(NextBet_Click);
+        prevButton.SetEventDelegate(PrevBet_Click);
         betPopup = BaseGenericSingleton<PopupsManager>.Instance.inGamePopups.betPopup;
         isEnabledButtons = true;
     }

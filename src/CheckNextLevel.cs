@@ -93,8 +93,7 @@ public class CheckNextLevel : GameStateFsmAction
 
     private bool PopupWasShown(string popupName)
     {
-        var result = PersistenceManager.GetInt(popupName, -1) > 0;
-        return result;
+        return PersistenceManager.GetInt(popupName, -1) > 0;
     }
 
     private void ShowPopup(string popupName)

@@ -7,7 +7,6 @@ public class IfTutorialStepCompleted : BaseConditionAction
 
 	protected override bool Condition()
 	{
-		int num = PersistenceManager.GetInt(string.Format("Tutorial Step {0}", step), 0);
-		return num == 1;
+		return PersistenceManager.GetInt(string.Format("Tutorial Step {0}", step), 0) == 1;
 	}
 }
