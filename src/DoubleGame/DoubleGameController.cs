@@ -65,7 +65,7 @@ namespace DoubleGame
             Initialize();
 
             UpdateWinLabel();
-            UpdateMultipleLabel();
+            UpdateMultiplierLabel();
             UpdateBetLabel();
 
             AudioManager.PlaySound("Doubler-intro");
@@ -80,7 +80,7 @@ namespace DoubleGame
             this.getCoinsButton.SetEventDelegate(OnGetCoinsButtonClick);
             
             UpdateWinLabel();
-            UpdateMultipleLabel();
+            UpdateMultiplierLabel();
             UpdateBetLabel();
         }
 
@@ -103,7 +103,7 @@ namespace DoubleGame
                 EnableButtons(true);
 
                 this.currentMultiplier = this.currentMultiplier * 2;
-                this.UpdateMultipleLabel();
+                this.UpdateMultiplierLabel();
             }
             this.UpdateWinLabel();
         }
@@ -264,7 +264,7 @@ namespace DoubleGame
             this.betLabel.text = currentBet.ToString(CultureInfo.InvariantCulture);
         }
 
-        private void UpdateMultipleLabel()
+        private void UpdateMultiplierLabel()
         {
             labelMultiplier.text = string.Format("{0}x", currentMultiplier);
         }
