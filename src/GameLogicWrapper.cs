@@ -231,8 +231,7 @@ public class GameLogicWrapper
     if (savedLaunchDay == string.Empty)
     {
       result = utcNow;
-      string s = utcNow.ToString(CultureInfo.InvariantCulture);
-      PersistenceManager.SetString("LaunchDay", s);
+      PersistenceManager.SetString("LaunchDay", utcNow.ToString(CultureInfo.InvariantCulture));
     }
     else if (!DateTime.TryParse(savedLaunchDay, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
       result = utcNow;
