@@ -52,7 +52,7 @@ namespace DoubleGame
         protected UILabel winLabel;
 
         private long currentBet;
-        private int currentMultiplayer;
+        private int currentMultiplier;
         private GameDoubler doubler;
         private GameFeeAsync feeDoubler;
 
@@ -65,7 +65,7 @@ namespace DoubleGame
             Initialize();
 
             UpdateWinLabel();
-            UpdateMultipleLabel();
+            UpdateMultiplierLabel();
             UpdateBetLabel();
 
             AudioManager.PlaySound("Doubler-intro");
@@ -80,7 +80,7 @@ namespace DoubleGame
             this.getCoinsButton.SetEventDelegate(OnGetCoinsButtonClick);
             
             UpdateWinLabel();
-            UpdateMultipleLabel();
+            UpdateMultiplierLabel();
             UpdateBetLabel();
         }
 
@@ -102,8 +102,8 @@ namespace DoubleGame
             {
                 EnableButtons(true);
 
-                this.currentMultiplayer = this.currentMultiplayer * 2;
-                this.UpdateMultipleLabel();
+                this.currentMultiplier = this.currentMultiplier * 2;
+                this.UpdateMultiplierLabel();
             }
             this.UpdateWinLabel();
         }
@@ -144,7 +144,7 @@ namespace DoubleGame
             feeDoubler = new GameFeeAsync(doubler);
             doubler.setCoins(coins);
 			feeDoubler.stop(feeDoubler.startCoins(coins));
-            currentMultiplayer = 2;
+            currentMultiplier = 2;
             currentBet = coins;
         }
 
@@ -264,9 +264,9 @@ namespace DoubleGame
             this.betLabel.text = currentBet.ToString(CultureInfo.InvariantCulture);
         }
 
-        private void UpdateMultipleLabel()
+        private void UpdateMultiplierLabel()
         {
-            labelMultiplier.text = string.Format("{0}x", currentMultiplayer);
+            labelMultiplier.text = string.Format("{0}x", currentMultiplier);
         }
 
         private void UpdateWinLabel()
