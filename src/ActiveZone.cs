@@ -14,10 +14,10 @@ public class ActiveZone : MonoBehaviour {
       DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget(ConstCoinPusher.SOUND_COIN_DROP);
       Vector3 spawnPosition = UICamera.lastWorldPosition;
       spawnPosition.y = 2.5f;
-      Transform o = PathologicalGames.PoolManager.Pools[ConstCoinPusher.ENVIRONMENT].Spawn(ConstCoinPusher.COIN,
-                                                                                           spawnPosition,
-                                                                                           Quaternion.identity);
-      o.localEulerAngles = new Vector3(90f, 0f, 0f);
+      Transform coin = PathologicalGames.PoolManager.Pools[ConstCoinPusher.ENVIRONMENT].Spawn(ConstCoinPusher.COIN,
+                                                                                              spawnPosition,
+                                                                                              Quaternion.identity);
+      coin.localEulerAngles = new Vector3(90f, 0f, 0f);
       
       Singleton<CoinManager>.Instance.Remove();
       Singleton<Pointer>.Instance.ResetTimer();

@@ -127,12 +127,12 @@ public class BonusManager : Singleton<BonusManager>
                 return;
             }
 
-            Transform obj = PoolManager.Pools[Const.FRUITS].Spawn(bi.name);
+            Transform bonus = PoolManager.Pools[Const.FRUITS].Spawn(bi.name);
             int node = UnityEngine.Random.Range(0, Place.Length);
-            obj.position = new Vector3(Place[node].position.x, Place[node].position.y, Singleton<FruitManager>.Instance.GetZ());
+            bonus.position = new Vector3(Place[node].position.x, Place[node].position.y, Singleton<FruitManager>.Instance.GetZ());
 
-            obj.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            obj.GetComponent<Rigidbody>().AddForce(placeInfo[node].direction * UnityEngine.Random.Range(7f, 10f), ForceMode.Impulse);
+            bonus.GetComponent<Rigidbody>().velocity = Vector3.zero;
+            bonus.GetComponent<Rigidbody>().AddForce(placeInfo[node].direction * UnityEngine.Random.Range(7f, 10f), ForceMode.Impulse);
 
             timer = -3;
         }

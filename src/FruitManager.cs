@@ -163,8 +163,8 @@ public class FruitManager : Singleton<FruitManager>
         Vector3 position = cameraCached.ViewportToWorldPoint(new Vector3(0.5f + offset, 0f, 0f));
         position.z = GetZ();
 
-        Transform obj = PoolManager.Pools[Const.FRUITS].Spawn(prefabName, position, Quaternion.identity);
-        Rigidbody body = obj.GetComponent<Rigidbody>();
+        Transform thrown = PoolManager.Pools[Const.FRUITS].Spawn(prefabName, position, Quaternion.identity);
+        Rigidbody body = thrown.GetComponent<Rigidbody>();
         body.velocity = Vector3.zero;
         body.AddForce(new Vector3(-offset, 1f, 0f).normalized * force, ForceMode.Impulse);
     }
