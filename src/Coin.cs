@@ -7,22 +7,22 @@ public class Coin : Entity {
 
   #region Method
   protected void OnTriggerEnter(Collider other) {
-    GameObject obj = other.gameObject;
-    if (obj.CompareTag(ConstCoinPusher.TAG_COIN_ZONE))
+    GameObject otherObject = other.gameObject;
+    if (otherObject.CompareTag(ConstCoinPusher.TAG_COIN_ZONE))
     {
         atCoinZone = true;
     }
-    if (obj.CompareTag(ConstCoinPusher.TAG_EDGE) || atCoinZone)
+    if (otherObject.CompareTag(ConstCoinPusher.TAG_EDGE) || atCoinZone)
     {
         Utility.PlaySoundHit(rigidbodyCached.velocity.sqrMagnitude);
     }
-    PlaySoundCollectors(obj);
+    PlaySoundCollectors(otherObject);
   }
 
   protected void OnTriggerExit(Collider other)
   {
-      GameObject obj = other.gameObject;
-      if (obj.CompareTag(ConstCoinPusher.TAG_COIN_ZONE))
+      GameObject otherObject = other.gameObject;
+      if (otherObject.CompareTag(ConstCoinPusher.TAG_COIN_ZONE))
       {
           atCoinZone = false;
       }
@@ -48,14 +48,14 @@ public class Coin : Entity {
       }
   }
 
-  private void PlaySoundCollectors(GameObject go)
+  private void PlaySoundCollectors(GameObject otherObject)
   {
-      if (go.CompareTag(ConstCoinPusher.TAG_COLLECTOR_OUTSIDE))
+      if (otherObject.CompareTag(ConstCoinPusher.TAG_COLLECTOR_OUTSIDE))
       {
           AudioManager.PlaySound(ConstCoinPusher.SOUND_COIN_DROP_OUTSIDE);
           DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget(ConstCoinPusher.SOUND_SCORE_COIN_CANCEL, 1f, 1f, Singleton<Preference>.Instance.DelayScore);
       }
-      else if (go.CompareTag(ConstCoinPusher.TAG_COLLECTOR_FORWARD))
+      else if (otherObject.CompareTag(ConstCoinPusher.TAG_COLLECTOR_FORWARD))
       {
           DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget(ConstCoinPusher.SOUND_SCORE_COIN_OK, 1f, 1f, Singleton<Preference>.Instance.DelayScore);
       }

@@ -25,9 +25,9 @@ public class CoinBig : Entity {
       cameraShake.ShakeIt();
       for (int i = 0; i < Singleton<EntityCounter>.Instance.EntityList.Count; i++) {
         //impolsive force
-        Rigidbody temp = Singleton<EntityCounter>.Instance.EntityList[i];
+        Rigidbody body = Singleton<EntityCounter>.Instance.EntityList[i];
         direction.x = Random.Range(-1.5f, 1.5f);
-        temp.AddForce(direction * .8f, ForceMode.Impulse);
+        body.AddForce(direction * .8f, ForceMode.Impulse);
       }
     }
   }

@@ -25,22 +25,22 @@ public class Diamond : Entity {
   }
 
   private void OnTriggerEnter(Collider other) {
-    GameObject obj = other.gameObject;
-    if (obj.CompareTag(ConstCoinPusher.TAG_COLLECTOR_OUTSIDE))
+    GameObject otherObject = other.gameObject;
+    if (otherObject.CompareTag(ConstCoinPusher.TAG_COLLECTOR_OUTSIDE))
     {
         AudioManager.PlaySound(ConstCoinPusher.SOUND_DIAMOND_DROP_OUTSIDE);
         DarkTonic.MasterAudio.MasterAudio.PlaySound(
             ConstCoinPusher.SOUND_SCORE_DIAMOND_CANCEL,1f,1f, Singleton<Preference>.Instance.DelayScore);
     }
-    else if (obj.CompareTag(ConstCoinPusher.TAG_COLLECTOR_FORWARD))
+    else if (otherObject.CompareTag(ConstCoinPusher.TAG_COLLECTOR_FORWARD))
     {
         DarkTonic.MasterAudio.MasterAudio.PlaySound(ConstCoinPusher.SOUND_SCORE_DIAMOND_OK, 1f, 1f, Singleton<Preference>.Instance.DelayScore);
     }
   }
 
   private void OnCollisionEnter(Collision other) {
-    GameObject obj = other.gameObject;
-    if (obj.layer == ConstCoinPusher.LAYER_COIN || obj.CompareTag(ConstCoinPusher.TAG_PRICE)) {
+    GameObject otherObject = other.gameObject;
+    if (otherObject.layer == ConstCoinPusher.LAYER_COIN || otherObject.CompareTag(ConstCoinPusher.TAG_PRICE)) {
       if (!wasPlayedSound) {
         AudioManager.PlaySound(ConstCoinPusher.SOUND_DIAMOND);
         wasPlayedSound = true;

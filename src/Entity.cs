@@ -37,12 +37,12 @@ public class Entity : MonoBehaviour {
   // The entering is the sound's (the subclasses' OnTriggerEnter); the entity leaves the board while
   // it stays in a collector.
   private void OnTriggerStay(Collider other) {
-    GameObject obj = other.gameObject;
-    if (obj.CompareTag(ConstCoinPusher.TAG_COLLECTOR_FORWARD)) {
+    GameObject otherObject = other.gameObject;
+    if (otherObject.CompareTag(ConstCoinPusher.TAG_COLLECTOR_FORWARD)) {
       Singleton<ScoreCounter>.Instance.Score += Score;
       PoolManager.Pools[ConstCoinPusher.ENVIRONMENT].Despawn(transformCached);
     }
-    else if (obj.CompareTag(ConstCoinPusher.TAG_COLLECTOR_OUTSIDE)) {
+    else if (otherObject.CompareTag(ConstCoinPusher.TAG_COLLECTOR_OUTSIDE)) {
       PoolManager.Pools[ConstCoinPusher.ENVIRONMENT].Despawn(transformCached);
     }
   }
