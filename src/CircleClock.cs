@@ -45,8 +45,7 @@ public class CircleClock : MonoBehaviour
   private void UpdateLabel(int seconds)
   {
     int minutes = seconds / 60;
-    int seconds2 = seconds - 60 * minutes;
-    string text = string.Format("{0}:{1:00}", minutes, seconds2);
-    label.text = text;
+    int secondsOfMinute = seconds - 60 * minutes;
+    label.text = string.Format("{0}:{1:00}", minutes, secondsOfMinute);
   }
 }

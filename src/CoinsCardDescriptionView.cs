@@ -28,8 +28,7 @@ public class CoinsCardDescriptionView : MonoBehaviour
     FateItem fateItem = card.fateItem;
     itemTitleLabel.text = localizationManager.GetTranslationText(fateItem.titleKey);
     itemSprite.spriteName = fateItem.spriteName;
-    LocalizationFile.Translation translation2 = localizationManager.GetTranslation(fateItem.coinsBonusKey);
-    coinsBonusLabel.text = translation2.GetFormatedText(coins);
+    coinsBonusLabel.text = localizationManager.GetTranslation(fateItem.coinsBonusKey).GetFormatedText(coins);
   }
 
   private void OnOkButtonClick()

@@ -14,12 +14,12 @@ public abstract class MinigameController : MonoBehaviour
 
     public event Action<long> Hided;
 
-    protected void OnHided(long obj)
+    protected void OnHided(long coins)
     {
         var handler = Hided;
         if (handler != null)
         {
-            handler(obj);
+            handler(coins);
         }
     }
 }
