@@ -92,10 +92,10 @@ public class BonusManager : Singleton<BonusManager>
 
     void RandomDirection()
     {
-        placeInfo[0].direction = new Vector3(((float)1), UnityEngine.Random.Range(0.4f, 0.8f), ((float)0));
-        placeInfo[1].direction = new Vector3(UnityEngine.Random.Range(((float)0), ((float)0.7f)), ((float)0), ((float)0));
-        placeInfo[2].direction = new Vector3(((float)-1), UnityEngine.Random.Range(0.3f, 0.8f), ((float)0));
-        placeInfo[3].direction = new Vector3(UnityEngine.Random.Range(((float)0), ((float)-0.7f)), ((float)0), ((float)0));
+        placeInfo[0].direction = new Vector3(1f, UnityEngine.Random.Range(0.4f, 0.8f), 0f);
+        placeInfo[1].direction = new Vector3(UnityEngine.Random.Range(0f, 0.7f), 0f, 0f);
+        placeInfo[2].direction = new Vector3(-1f, UnityEngine.Random.Range(0.3f, 0.8f), 0f);
+        placeInfo[3].direction = new Vector3(UnityEngine.Random.Range(0f, -0.7f), 0f, 0f);
     }
 
     void Update()

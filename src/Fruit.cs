@@ -88,13 +88,13 @@ public abstract class Fruit : MonoBehaviour
             Transform piece = PoolManager.Pools[Const.ENVIRONMENT].Spawn(prefab, picePosition, Quaternion.identity);
             piece.localEulerAngles = new Vector3(0f, 0f, Random.Range(rotationAngle1, rotationAngle2));
             piece.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            piece.GetComponent<Rigidbody>().AddForce(piece.right * Random.Range(((float)2), ((float)6)) * (1f + delta), ForceMode.Impulse);
+            piece.GetComponent<Rigidbody>().AddForce(piece.right * Random.Range(2f, 6f) * (1f + delta), ForceMode.Impulse);
         }
     }
 
     protected float Angle(Vector3 a, Vector3 b)
     {
-        return Mathf.Atan2((b.y - a.y), (b.x - a.x)) * (((float)180) / Mathf.PI);
+        return Mathf.Atan2((b.y - a.y), (b.x - a.x)) * (180f / Mathf.PI);
     }
 
     protected void Blot(string prefab)
