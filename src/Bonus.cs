@@ -38,8 +38,8 @@ public abstract class Bonus : Fruit
         rendererIsVisible = this.trailRenderer.isVisible;
         if (!isVisible)
         {
-            Vector3 p = cameraCached.WorldToViewportPoint(transformCached.position);
-            if (!isVisible && p.x > 0f && p.x < 0.99f && p.y < 1f && p.y > 0f)
+            Vector3 viewportPoint = cameraCached.WorldToViewportPoint(transformCached.position);
+            if (!isVisible && viewportPoint.x > 0f && viewportPoint.x < 0.99f && viewportPoint.y < 1f && viewportPoint.y > 0f)
             {
                 isVisible = true;
             }

@@ -79,9 +79,9 @@ public abstract class Fruit : MonoBehaviour
         float midMin = 0.5f;
         float sqrMag = Mathf.Clamp(fme.Finger.DeltaPosition.sqrMagnitude, min, max);
 
-        float pos = ( midMin * min) / max;
-        float pos2 = ( sqrMag * midMin) / max;
-        float delta = pos2 - pos;
+        float minSpeedFactor = ( midMin * min) / max;
+        float speedFactor = ( sqrMag * midMin) / max;
+        float delta = speedFactor - minSpeedFactor;
 
         for (int i = 0; i < 10; i++)
         {
@@ -122,13 +122,13 @@ public abstract class Fruit : MonoBehaviour
         blot.transform.localScale = scale;
     }
 
-    protected void ProcessPieces(string p1, string p2)
+    protected void ProcessPieces(string prefab1, string prefab2)
     {
-        Transform piece1 = PoolManager.Pools[Const.FRUITS].Spawn(p1, transformCached.position, transformCached.rotation);
+        Transform piece1 = PoolManager.Pools[Const.FRUITS].Spawn(prefab1, transformCached.position, transformCached.rotation);
         piece1.GetComponent<Rigidbody>().velocity = Vector3.zero;
         piece1.GetComponent<Piece>().AdjustProjector(piece1.position);
 
-        Transform piece2 = PoolManager.Pools[Const.FRUITS].Spawn(p2, transformCached.position, transformCached.rotation);
+        Transform piece2 = PoolManager.Pools[Const.FRUITS].Spawn(prefab2, transformCached.position, transformCached.rotation);
         piece2.GetComponent<Rigidbody>().velocity = Vector3.zero;
         piece2.GetComponent<Piece>().AdjustProjector(piece2.position);
 
