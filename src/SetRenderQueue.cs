@@ -14,14 +14,14 @@ public class SetRenderQueue : MonoBehaviour
     public Renderer GetRenderer()
     {
         Renderer result = null;
-        ParticleSystem component = base.GetComponent<ParticleSystem>();
+        ParticleSystem component = GetComponent<ParticleSystem>();
         if (component != null)
         {
             result = component.GetComponent<Renderer>();
         }
         if (result == null)
         {
-            result = base.GetComponent<Renderer>();
+            result = GetComponent<Renderer>();
         }
         return result;
     }
