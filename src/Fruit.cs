@@ -79,22 +79,22 @@ public abstract class Fruit : MonoBehaviour
         float midMin = 0.5f;
         float sqrMag = Mathf.Clamp(fme.Finger.DeltaPosition.sqrMagnitude, min, max);
 
-        float pos = ( midMin * min) / max;
-        float pos2 = ( sqrMag * midMin) / max;
-        float delta = pos2 - pos;
+        float minSpeedFactor = ( midMin * min) / max;
+        float speedFactor = ( sqrMag * midMin) / max;
+        float delta = speedFactor - minSpeedFactor;
 
         for (int i = 0; i < 10; i++)
         {
             Transform piece = PoolManager.Pools[Const.ENVIRONMENT].Spawn(prefab, picePosition, Quaternion.identity);
             piece.localEulerAngles = new Vector3(0f, 0f, Random.Range(rotationAngle1, rotationAngle2));
             piece.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            piece.GetComponent<Rigidbody>().AddForce(piece.right * Random.Range(((float)2), ((float)6)) * (1f + delta), ForceMode.Impulse);
+            piece.GetComponent<Rigidbody>().AddForce(piece.right * Random.Range(2f, 6f) * (1f + delta), ForceMode.Impulse);
         }
     }
 
     protected float Angle(Vector3 a, Vector3 b)
     {
-        return Mathf.Atan2((b.y - a.y), (b.x - a.x)) * (((float)180) / Mathf.PI);
+        return Mathf.Atan2((b.y - a.y), (b.x - a.x)) * (180f / Mathf.PI);
     }
 
     protected void Blot(string prefab)
@@ -122,13 +122,13 @@ public abstract class Fruit : MonoBehaviour
         blot.transform.localScale = scale;
     }
 
-    protected void ProcessPieces(string p1, string p2)
+    protected void ProcessPieces(string prefab1, string prefab2)
     {
-        Transform piece1 = PoolManager.Pools[Const.FRUITS].Spawn(p1, transformCached.position, transformCached.rotation);
+        Transform piece1 = PoolManager.Pools[Const.FRUITS].Spawn(prefab1, transformCached.position, transformCached.rotation);
         piece1.GetComponent<Rigidbody>().velocity = Vector3.zero;
         piece1.GetComponent<Piece>().AdjustProjector(piece1.position);
 
-        Transform piece2 = PoolManager.Pools[Const.FRUITS].Spawn(p2, transformCached.position, transformCached.rotation);
+        Transform piece2 = PoolManager.Pools[Const.FRUITS].Spawn(prefab2, transformCached.position, transformCached.rotation);
         piece2.GetComponent<Rigidbody>().velocity = Vector3.zero;
         piece2.GetComponent<Piece>().AdjustProjector(piece2.position);
 
