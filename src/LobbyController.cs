@@ -87,8 +87,8 @@ public class LobbyController : MonoBehaviour
 
 	private void SceneLoadingController_LevelLoaded()
 	{
-		var g = GameContext.GameLogic.Diamonds;
-		StartCoroutine(Animate(g.CurrentLevel));
+		var diamonds = GameContext.GameLogic.Diamonds;
+		StartCoroutine(Animate(diamonds.CurrentLevel));
 		AudioManager.ChangePlaylist("LobbyMusic");
 		if (IsPreviosSceneIsGame())
 		{
@@ -213,12 +213,12 @@ public class LobbyController : MonoBehaviour
 	{
 		InitializePortals();
 
-		var g = GameContext.GameLogic;
-		g.ResetFee();
+		var gameLogic = GameContext.GameLogic;
+		gameLogic.ResetFee();
 		gameFlow = GameContext.GameFlow;
 
-		coinsController.Initialize(g.Coins);
-		diamondsController.Initialize(g.Diamonds);
+		coinsController.Initialize(gameLogic.Coins);
+		diamondsController.Initialize(gameLogic.Diamonds);
 		EventDelegate.Set(rateUsButton.onClick, RateUs);
 	}
 
