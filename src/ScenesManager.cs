@@ -48,9 +48,9 @@ public class ScenesManager : BaseGenericSingleton<ScenesManager>
         get
         {
             string loadedScene = LoadedScene;
-            foreach (Game argument in gameFlow.Games)
+            foreach (Game game in gameFlow.Games)
             {
-                if (argument.Scene != null && argument.Scene.Name.Equals(loadedScene))
+                if (game.Scene != null && game.Scene.Name.Equals(loadedScene))
                 {
                     return true;
                 }
