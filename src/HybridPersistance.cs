@@ -140,10 +140,10 @@ public class HybridPersistance : IPersistance
 
 		Debug.Log("Float values equals");
 
-		foreach (var floatValue in this.intValues)
+		foreach (var intValue in this.intValues)
 		{
 			int otherInt;
-			if (!other.intValues.TryGetValue(floatValue.Key, out otherInt) || otherInt != floatValue.Value)
+			if (!other.intValues.TryGetValue(intValue.Key, out otherInt) || otherInt != intValue.Value)
 			{
 				Debug.Log("Int values Not equals");
 				return false;
@@ -152,10 +152,10 @@ public class HybridPersistance : IPersistance
 
 		Debug.Log("Int values equals");
 
-		foreach (var floatValue in this.stringValues)
+		foreach (var stringValue in this.stringValues)
 		{
 			string otherString;
-			if (!other.stringValues.TryGetValue(floatValue.Key, out otherString) || otherString != floatValue.Value)
+			if (!other.stringValues.TryGetValue(stringValue.Key, out otherString) || otherString != stringValue.Value)
 			{
 				Debug.Log("String values Not equals");
 				return false;
