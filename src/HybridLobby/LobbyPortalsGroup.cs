@@ -159,15 +159,15 @@ namespace HybridLobby
                 portalView.LoadImage();
         }
 
-        private void Portal_RewardCollected(long obj)
+        private void Portal_RewardCollected(long reward)
         {
-            OnRewardCollected(obj);
+            OnRewardCollected(reward);
         }
 
-        protected void OnRewardCollected(long obj)
+        protected void OnRewardCollected(long reward)
         {
             var handler = RewardCollected;
-            if (handler != null) handler(obj);
+            if (handler != null) handler(reward);
         }
 
         private void AddTweens(GameObject portalGameObject)
