@@ -101,12 +101,10 @@ public class UILocalizeLabel : MonoBehaviour
                     localizedText = localizedText.ToUpper();
                 }
 
-                var widget = GetComponent<UILabel>();
+                var label = GetComponent<UILabel>();
 
-                if (widget != null)
+                if (label != null)
                 {
-                    var label = (widget as UILabel);
-
                     var input = NGUITools.FindInParents<UIInput>(label.gameObject);
 
                     // Writing defaultText puts the translation in the input's default text instead
