@@ -181,8 +181,7 @@ public class HybridPersistance : IPersistance
 
 				string jsonText = Encoding.UTF8.GetString(memoryStream.ToArray(), 0, (int)memoryStream.Length);
 				JSONSerializer jsonSerializer = new JSONSerializer();
-				HybridPersistance hybridPersistance = jsonSerializer.Deserialize<HybridPersistance>(jsonText);
-				return hybridPersistance;
+				return jsonSerializer.Deserialize<HybridPersistance>(jsonText);
 			}
 			catch
 			{

@@ -53,11 +53,9 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>
 
 	public List<LocalizationFile> LoadCommonLocalizationFiles(Language language)
 	{
-		string path = (string.Format("Localization/{0}", language));
+		string path = string.Format("Localization/{0}", language);
 
-		List<LocalizationFile> list = this.LoadLocalizationFilesFromFolder(path);
-
-		return list;
+		return this.LoadLocalizationFilesFromFolder(path);
 	}
 
 	public Slots.GameFlow.GameFlow LoadGlobalGameFlow()
@@ -78,8 +76,7 @@ public class ResourcesManager : BaseGenericSingleton<ResourcesManager>
 	private static T DataFromJson<T>(string text)
 	{
 		JSONSerializer serializer = new JSONSerializer();
-		T res = serializer.Deserialize<T>(text.Replace("\\\"", "\""));
-		return res;
+		return serializer.Deserialize<T>(text.Replace("\\\"", "\""));
 	}
 
 	private static T LoadDataFromJson<T>(string path)
