@@ -148,7 +148,7 @@ public class ScenesManager : BaseGenericSingleton<ScenesManager>
     {
         if (!IsLoading)
         {
-            Scene loadingScene = gameFlow.GetScene("Loading");
+            Scene loadingScene = gameFlow.GetScene(Scenes.Loading);
             Scene gameScene = game.Scene;
 
             LinearMultyAction action = new LinearMultyAction(
@@ -166,7 +166,7 @@ public class ScenesManager : BaseGenericSingleton<ScenesManager>
     {
         if (!IsLoading)
         {
-            Scene loadingScene = gameFlow.GetScene("Loading");
+            Scene loadingScene = gameFlow.GetScene(Scenes.Loading);
 
             LinearMultyAction action = new LinearMultyAction(
                 new FunctionalityAction(StartSceneLoading),
@@ -315,7 +315,7 @@ public class ScenesManager : BaseGenericSingleton<ScenesManager>
 
     private ExecutingAction GetLoadingSceneAction(string scene)
     {
-        Scene loadingScene = gameFlow.GetScene("Loading");
+        Scene loadingScene = gameFlow.GetScene(Scenes.Loading);
         Scene gameScene = gameFlow.GetScene(scene);
 
         LinearMultyAction action = new LinearMultyAction(
@@ -379,7 +379,7 @@ public class ScenesManager : BaseGenericSingleton<ScenesManager>
 
     private void StartSceneLoading()
     {
-        if (LoadedScene != gameFlow.GetScene("Loading").Name)
+        if (LoadedScene != gameFlow.GetScene(Scenes.Loading).Name)
         {
             PreviousScene = LoadedScene;
         }

@@ -365,7 +365,7 @@ namespace HybridLobby
 
         private void PlayStartSound()
         {
-            if (BaseGenericSingleton<ScenesManager>.Instance.PreviousScene == "Start")
+            if (BaseGenericSingleton<ScenesManager>.Instance.PreviousScene == Scenes.Start)
                 AudioManager.PlaySound("Welcome");
             AudioManager.ChangePlaylist("LobbyMusic");
         }
