@@ -43,14 +43,13 @@ public class AspectRatioPosition : MonoBehaviour
 		Position result = null;
 		if (positions != null)
 		{
-			float num = float.MaxValue;
-			Position[] array = positions;
-			foreach (Position position in array)
+			float smallestDifference = float.MaxValue;
+			foreach (Position position in positions)
 			{
-				float num2 = Mathf.Abs(position.Factor - aspectRatio);
-				if (num2 < num)
+				float difference = Mathf.Abs(position.Factor - aspectRatio);
+				if (difference < smallestDifference)
 				{
-					num = num2;
+					smallestDifference = difference;
 					result = position;
 				}
 			}
