@@ -23,20 +23,20 @@ public class StartTweenOnPress : MonoBehaviour
 
 	private bool pressedTweensWasPlayed;
 
-	private List<UITweener> tweensToPressed1;
+	private List<UITweener> pressedTweenList;
 
-	private List<UITweener> tweensToUnpressed1;
+	private List<UITweener> unpressedTweenList;
 
 	public List<UITweener> TweensToPressed
 	{
 		get
 		{
-			if (tweensToPressed1 == null)
+			if (pressedTweenList == null)
 			{
                 CreateTweens();
             }
 
-			return tweensToPressed1;
+			return pressedTweenList;
 		}
 	}
 
@@ -44,11 +44,11 @@ public class StartTweenOnPress : MonoBehaviour
 	{
 		get
         {
-            if (tweensToUnpressed1 == null)
+            if (unpressedTweenList == null)
 			{
                 CreateTweens();
             }
-			return tweensToUnpressed1;
+			return unpressedTweenList;
 		}
 	}
 
@@ -84,59 +84,59 @@ public class StartTweenOnPress : MonoBehaviour
 	{
 		for (int i = 0; i < array.Length; i++)
 		{
-			UITweener uITweener = array[i];
-			if (uITweener != null)
+			UITweener tweener = array[i];
+			if (tweener != null)
 			{
-				list.Add(uITweener);
+				list.Add(tweener);
 			}
 		}
 	}
 
 	private void CreateTweens()
 	{
-		tweensToPressed1 = new List<UITweener>();
-		tweensToUnpressed1 = new List<UITweener>();
+		pressedTweenList = new List<UITweener>();
+		unpressedTweenList = new List<UITweener>();
 		AddTweens(TweensToPressed, tweensToPressed);
 		AddTweens(TweensToUnpressed, tweensToUnpressed);
 	}
 
     private void Play(IEnumerable<UITweener> toPlay, IEnumerable<UITweener> toStop)
     {
-        foreach (UITweener uITweener in toStop)
+        foreach (UITweener tweener in toStop)
         {
-			if (uITweener != null)
+			if (tweener != null)
 			{
-				uITweener.enabled = false;
+				tweener.enabled = false;
 			}
         }
 
-        foreach (UITweener uITweener2 in toPlay)
+        foreach (UITweener tweener in toPlay)
 		{
-			if (uITweener2 != null)
+			if (tweener != null)
 			{
-                uITweener2.tweenFactor = 0f;
-				TweenPosition tweenPosition = uITweener2 as TweenPosition;
+                tweener.tweenFactor = 0f;
+				TweenPosition tweenPosition = tweener as TweenPosition;
 				if (tweenPosition != null)
 				{
 					tweenPosition.from = tweenPosition.value;
 				}
 				else
 				{
-                    TweenScale tweenScale = uITweener2 as TweenScale;
+                    TweenScale tweenScale = tweener as TweenScale;
                     if (tweenScale != null)
                     {
                         tweenScale.from = tweenScale.value;
                     }
                     else
                     {
-                        TweenRotation tweenRotation = uITweener2 as TweenRotation;
+                        TweenRotation tweenRotation = tweener as TweenRotation;
                         if (tweenRotation != null)
                         {
                             tweenRotation.from = tweenRotation.value.eulerAngles;
                         }
                     }
                 }
-                uITweener2.PlayForward();
+                tweener.PlayForward();
             }
 		}
 	}
