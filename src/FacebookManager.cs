@@ -107,12 +107,12 @@ public class FacebookManager : BaseGenericSingleton<FacebookManager>
         }
     }
 
-    private void OnRequestFinished(long obj)
+    private void OnRequestFinished(long prize)
     {
         var handler = RequestFinished;
         if (handler != null)
         {
-            handler(obj);
+            handler(prize);
         }
     }
 

@@ -114,12 +114,11 @@ public class FacebookWrapper : IFacebookWrapper
 
     private List<InviteData> LoadInviteData()
     {
-        string str = PersistenceManager.GetString(GetInviteDataKey(), string.Empty);
-        if (!string.IsNullOrEmpty(str))
+        string json = PersistenceManager.GetString(GetInviteDataKey(), string.Empty);
+        if (!string.IsNullOrEmpty(json))
         {
             var serializer = new JSONSerializer();
-            var list = serializer.Deserialize<List<InviteData>>(str);
-            return list;
+            return serializer.Deserialize<List<InviteData>>(json);
         }
 
         return new List<InviteData>();
