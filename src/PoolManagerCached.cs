@@ -18,12 +18,12 @@ public class PoolManagerCached : MonoBehaviour {
 	{
 		for( int p = 0; p < transform.childCount; p++ ) 
 		{
-			Transform tPool = transform.GetChild (p);
-			SpawnPool spawnPool = tPool.GetComponent<SpawnPool>();
+			Transform poolTransform = transform.GetChild (p);
+			SpawnPool spawnPool = poolTransform.GetComponent<SpawnPool>();
 			for( int i = 0; i < spawnPool._perPrefabPoolOptions.Count; i++ )
 			{
-				PrefabPool prefab = spawnPool._perPrefabPoolOptions[i];
-				CachedPrefab( prefab.preloadAmount, tPool.name, prefab.prefab.name );
+				PrefabPool prefabPool = spawnPool._perPrefabPoolOptions[i];
+				CachedPrefab( prefabPool.preloadAmount, poolTransform.name, prefabPool.prefab.name );
 			}
 
 		}
@@ -35,13 +35,13 @@ public class PoolManagerCached : MonoBehaviour {
 		{
 			// All copies are spawned before any is despawned, so the pool must create size
 			// separate instances rather than reuse one; x -1000 keeps them out of view.
-			Transform newT = PoolManager.Pools[pool].Spawn( prefab, new Vector3(-1000, 0, 0), Quaternion.identity );
-			if (newT.GetComponent<Rigidbody>() != null)
+			Transform spawned = PoolManager.Pools[pool].Spawn( prefab, new Vector3(-1000, 0, 0), Quaternion.identity );
+			if (spawned.GetComponent<Rigidbody>() != null)
 			{
 				// Clearing velocity stops the physics body from carrying motion into its next use.
-				newT.GetComponent<Rigidbody>().velocity = Vector3.zero;
+				spawned.GetComponent<Rigidbody>().velocity = Vector3.zero;
 			}
-			cachedPrefabs[p] = newT;
+			cachedPrefabs[p] = spawned;
 		}
 		for (int i = 0; i < size; i++)
 		{
