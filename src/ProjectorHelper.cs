@@ -1,13 +1,14 @@
 /*
- * Returns lpp with its z replaced by the Preferences Shadow value plus the absolute z of fp.
+ * Returns projectorPosition with its z replaced by the Preferences Shadow value plus the absolute z
+ * of piecePosition.
  */
 using UnityEngine;
 
 public class ProjectorHelper
 {
-	public static Vector3 Adjust( Vector3 lpp, Vector3 fp )
+	public static Vector3 Adjust( Vector3 projectorPosition, Vector3 piecePosition )
 	{
-		lpp.z = Singleton<Preferences>.Instance.Shadow + Mathf.Abs (fp.z);
-		return lpp;
+		projectorPosition.z = Singleton<Preferences>.Instance.Shadow + Mathf.Abs (piecePosition.z);
+		return projectorPosition;
 	}
 }
