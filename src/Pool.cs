@@ -47,7 +47,7 @@ public class Pool<TPullableObject> where TPullableObject : MonoBehaviour, IPoola
 
 			if (parent == null)
 			{
-				go = (GameObject)Object.Instantiate(prefab);
+				go = Object.Instantiate(prefab);
 			}
 			else
 			{
