@@ -23,8 +23,8 @@ public class BaseGenericManager<T> : MonoBehaviour where T : BaseGenericManager<
             }
             if (instance == null)
             {
-                var guiManager = new GameObject(typeof(T) + " (Manager)");
-                instance = guiManager.AddComponent(typeof(T)) as T;
+                var managerObject = new GameObject(typeof(T) + " (Manager)");
+                instance = managerObject.AddComponent(typeof(T)) as T;
                 if (instance != null)
                 {
                     DontDestroyOnLoad(instance.gameObject);
