@@ -16,10 +16,10 @@ public static class GameObjectUtility
 
     public static TInterfaceType GetComponentByInterface<TInterfaceType>(this GameObject gameObject) where TInterfaceType : class
     {
-        var MonoBehaviours = gameObject.GetComponents<MonoBehaviour>();
-        foreach (var MonoBehaviour in MonoBehaviours)
+        var behaviours = gameObject.GetComponents<MonoBehaviour>();
+        foreach (var behaviour in behaviours)
         {
-            var interfaceComponent = MonoBehaviour as TInterfaceType;
+            var interfaceComponent = behaviour as TInterfaceType;
             if (interfaceComponent != null)
             {
                 return interfaceComponent;
