@@ -487,7 +487,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
                 if (sendError)
                 {
                     SendEvent("error during slib bridge function call", 100);
-                    Logger.LogError(e.Message, "UNGROUPED");
+                    Logger.LogError(e.Message, LoggerGroups.UNGROUPED);
                 }
             }
         }
@@ -504,7 +504,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
             catch (Exception e)
             {
                 SendEvent("error during slib bridge function call", 100);
-                Logger.LogError(e.Message, "UNGROUPED");
+                Logger.LogError(e.Message, LoggerGroups.UNGROUPED);
                 return false;
             }
         }
@@ -536,7 +536,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
             catch (Exception e)
             {
                 SendEvent("error during slib bridge function call", 100);
-                Logger.LogError(e.Message, "UNGROUPED");
+                Logger.LogError(e.Message, LoggerGroups.UNGROUPED);
             }
         }
 

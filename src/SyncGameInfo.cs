@@ -70,7 +70,7 @@ public class SyncGameInfo : System.IDisposable
                 SlibBridge.SendEvent("Icon is null or empty", 115);
             }
         }
-        Logger.Log("Icon preload has been finished", "ADVERTIZER");
+        Logger.Log("Icon preload has been finished", LoggerGroups.ADVERTIZER);
     }
 
     private IEnumerator LoadSplash(Texture2D defaultSplash)
@@ -89,18 +89,18 @@ public class SyncGameInfo : System.IDisposable
                 else
                 {
                     splashTexture = defaultSplash;
-                    Logger.Log("Set default splash", "ADVERTIZER");
+                    Logger.Log("Set default splash", LoggerGroups.ADVERTIZER);
                     SlibBridge.SendEvent("Failed to load splash", 121);
                 }
             }
             else
             {
                 splashTexture = defaultSplash;
-                Logger.Log("Set default splash", "ADVERTIZER");
+                Logger.Log("Set default splash", LoggerGroups.ADVERTIZER);
                 SlibBridge.SendEvent("Failed to load splash", 121);
             }
         }
-        Logger.Log("Splash preload has been finished", "ADVERTIZER");
+        Logger.Log("Splash preload has been finished", LoggerGroups.ADVERTIZER);
     }
 
     private IEnumerator LoadIconAndSplash(Texture2D defaultTexture, Texture2D defaultSplash)
@@ -109,6 +109,6 @@ public class SyncGameInfo : System.IDisposable
         yield return contextBehaviour.StartCoroutine(innerLoadCoroutine);
         innerLoadCoroutine = LoadSplash(defaultSplash);
         yield return contextBehaviour.StartCoroutine(innerLoadCoroutine);
-        Logger.Log("Preload finished", "ADVERTIZER");
+        Logger.Log("Preload finished", LoggerGroups.ADVERTIZER);
     }
 }
