@@ -129,8 +129,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
     public static bool IsHybridConfigurationReady()
     {
-        bool res = CallStaticBool("IsHCNF_Ready");
-        return res;
+        return CallStaticBool("IsHCNF_Ready");
     }
 
     public void LaunchPckg(string pckg)
@@ -141,8 +140,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
     public string GetAssetLocalUrl(string assetName)
     {
-        string s = CallStaticString("GetAsset_URL", assetName);
-        return s;
+        return CallStaticString("GetAsset_URL", assetName);
     }
 
     public void CacheAsset(string assetName, string assetUrl)
@@ -160,26 +158,22 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
     public string GetHybridUnorderedSecretPortals(string packageName)
     {
-        string res = CallStaticString("GetUnorderedSync", packageName);
-        return res;
+        return CallStaticString("GetUnorderedSync", packageName);
     }
 
     public string GetHybridSecretPortal(string packageName)
     {
-        string res = CallStaticString("GetSyncSlot", packageName);
-        return res;
+        return CallStaticString("GetSyncSlot", packageName);
     }
 
     public bool IsSyncSlotAvailable()
     {
-        bool res = CallStaticBool("IsSyncSlotAvailable");
-        return res;
+        return CallStaticBool("IsSyncSlotAvailable");
     }
 
     public string GetHybridConfiguration()
     {
-        string res = CallStaticString("GetHCNF");
-        return res;
+        return CallStaticString("GetHCNF");
     }
 
     public bool IsNeedToShowBetAd()
@@ -213,8 +207,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
     public static string GetPackageName()
     {
-        string res = CallStaticString("GetPackageName");
-        return res;
+        return CallStaticString("GetPackageName");
     }
 
     public static void SendAfEvent(string eventName, string sumPaid = "")
@@ -349,8 +342,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
     /// <returns>True if are ready, false otherwise.</returns>
     private static bool IsGoogleTagManagerReady()
     {
-        bool res = CallStaticBool("IsGTMReady");
-        return res;
+        return CallStaticBool("IsGTMReady");
     }
 
     private void DeserealizeAndLoadTexture(string info)
@@ -457,8 +449,7 @@ public class SlibBridge : BaseGenericSingleton<SlibBridge>
 
     private static string GetAdditionalSyncInfo()
     {
-        string info = CallStaticString("GetAdditionalSyncInfo");
-        return info;
+        return CallStaticString("GetAdditionalSyncInfo");
     }
 
     private IEnumerator LoadSyncInfo()
