@@ -97,8 +97,8 @@ public class NotificationPopup : BonusGamePopup
 		SetSyncInfo();
 		AudioManager.PlaySound("win-med_4");
 		yield return StartCoroutine(AnimateAndShow(tryNewSlot, "Open"));
-		int spin = GameContext.GameLogic.Turn;
-		SlibBridge.SendEvent(string.Format("Notif_Ad_Show_Second_{0}", spin), 7);
+		int turn = GameContext.GameLogic.Turn;
+		SlibBridge.SendEvent(string.Format("Notif_Ad_Show_Second_{0}", turn), 7);
 	}
 	#endregion
 }
