@@ -11,8 +11,8 @@ public class ScreenToViewport : MonoBehaviour
 
 	void OnGUI()
 	{
-		Vector3 v = cameraCached.ScreenToViewportPoint (transform.position);
+		Vector3 viewportPoint = cameraCached.ScreenToViewportPoint (transform.position);
 
-		GUI.Label (new Rect (5, 5, 100, 50), new Vector2 (v.x, v.y).ToString ("F4"));
+		GUI.Label (new Rect (5, 5, 100, 50), new Vector2 (viewportPoint.x, viewportPoint.y).ToString ("F4"));
 	}
 }

@@ -11,8 +11,8 @@ public class ScreenToWorldpoint : MonoBehaviour
 
 	void OnGUI()
 	{
-		Vector3 v = cameraCached.ScreenToWorldPoint (transform.position);
+		Vector3 worldPoint = cameraCached.ScreenToWorldPoint (transform.position);
 		
-		GUI.Label (new Rect (5, 5, 200, 50), new Vector2 (v.x, v.y).ToString ("F4"));
+		GUI.Label (new Rect (5, 5, 200, 50), new Vector2 (worldPoint.x, worldPoint.y).ToString ("F4"));
 	}
 }

@@ -12,8 +12,8 @@ public class WorldToViewport : MonoBehaviour {
 	void OnGUI(){
 		// Falls back to the main camera when none is assigned.
 		if( cameraCached == null ) cameraCached = Camera.main;
-		Vector3 vect3 = cameraCached.WorldToViewportPoint( transform.position );
-		GUI.Label (new Rect (5, 55, 100, 50), new Vector2( vect3.x, vect3.y ).ToString ("F4")); //F4 masks data to 4 digits
+		Vector3 viewportPoint = cameraCached.WorldToViewportPoint( transform.position );
+		GUI.Label (new Rect (5, 55, 100, 50), new Vector2( viewportPoint.x, viewportPoint.y ).ToString ("F4")); //F4 masks data to 4 digits
 		
 	}
 }
