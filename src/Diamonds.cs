@@ -67,7 +67,7 @@ public class Diamonds
         fee.stop(id);
         if (fee.getExp() > manager.getExp())
         {
-            Logger.LogErrorFormat("Problem manager/fee exp {0}:{1}", "GameLogic", manager.getExp(), fee.getExp());
+            Logger.LogErrorFormat("Problem manager/fee exp {0}:{1}", LoggerGroups.GameLogic, manager.getExp(), fee.getExp());
         }
     }
 

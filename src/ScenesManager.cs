@@ -194,7 +194,7 @@ public class ScenesManager : BaseGenericSingleton<ScenesManager>
     {
         if (!IsLoading)
         {
-            Logger.LogFormat("Load scene: {0}", "SCENES", scene);
+            Logger.LogFormat("Load scene: {0}", LoggerGroups.SCENES, scene);
             if (LoadedScene != scene || forceReload)
             {
                 if (!IsLoading)

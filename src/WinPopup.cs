@@ -53,7 +53,7 @@ public class WinPopup : MonoBehaviour
 
     public void Show(GameLogic.GameClassWin classWin, long value)
     {
-        Logger.LogFormat("Show win popup {0}", "UI", classWin);
+        Logger.LogFormat("Show win popup {0}", LoggerGroups.UI, classWin);
         this.classWin = classWin;
         switch (classWin)
         {

@@ -122,7 +122,7 @@ namespace HybridLobby
 					else
 					{
 						var message = string.Format("Failed to load Portal image with error {0}", error);
-						Logger.LogError(message, "HYBRID");
+						Logger.LogError(message, LoggerGroups.HYBRID);
 						SlibBridge.SendEvent(message, 0L);
 						break;
 					}
